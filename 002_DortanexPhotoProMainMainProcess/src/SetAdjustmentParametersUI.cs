@@ -1,0 +1,13 @@
+namespace Dortanex.PhotoPro.Main.MainProcess
+{
+    public partial class SetAdjustmentParametersUI
+    {
+        public SetAdjustmentParametersUI()
+        {
+        }
+
+        ~SetAdjustmentParametersUI()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Dortanex.PhotoPro.Manager.FileIOManager
+{
+    public class FileIOCAMF
+    {
+        /**
+         * コンストラクタ
+         */
+        public FileIOCAMF()
+        {
+        }
+    }
+}
