@@ -17,7 +17,12 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
         /// <summary>
         /// ダウンロードサーバURL
         /// </summary>
-        private const string DOWNLOAD_SERVER_URL = "http://update.vendor.example";
+        private const string DOWNLOAD_SERVER_URL_DEFAULT = "http://update.vendor.example";
+
+        /// <summary>
+        /// ダウンロードサーバURL: the preference Preference/DownloadServerURL, else the default
+        /// </summary>
+        private static string DOWNLOAD_SERVER_URL => Manager.PreferenceManager.PreferenceManager.getSPhotoproXMLFileStringValue("Preference/DownloadServerURL") ?? DOWNLOAD_SERVER_URL_DEFAULT;
 
         /// <summary>
         /// UpdInfoLTxtファイルダウンロードパス
@@ -714,11 +719,8 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
                 try
                 {
                     // -- 압축 해제
-                    dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
-                    dynamic DecFile = shell.NameSpace(m_lpdUpdZipFileTempPath);
                     string strcurExePath1 = Path.GetDirectoryName(sDecompressDirPath); 
-                    dynamic folder = shell.NameSpace(strcurExePath1);
-                    folder.CopyHere(DecFile.Items(), 20);
+                    System.IO.Compression.ZipFile.ExtractToDirectory(m_lpdUpdZipFileTempPath, strcurExePath1);
                 }
                 catch 
                 {
@@ -824,11 +826,8 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
             try
             {
                 // -- 압축 해제
-                dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
-                dynamic DecFile = shell.NameSpace(m_lpdUpdZipFileTempPath);
                 string strcurExePath1 = Path.GetDirectoryName(sDecompressDirPath);
-                dynamic folder = shell.NameSpace(strcurExePath1);
-                folder.CopyHere(DecFile.Items(), 20);
+                System.IO.Compression.ZipFile.ExtractToDirectory(m_lpdUpdZipFileTempPath, strcurExePath1);
             }
             catch 
             {

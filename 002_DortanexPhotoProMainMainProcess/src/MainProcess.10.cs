@@ -9,9 +9,6 @@ using SkiaSharp;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Common;
-using Dortanex.PhotoPro.Controller;
-using Dortanex.PhotoPro.Parameter;
-using Dortanex.PhotoPro.Manager.ImageProcessingManager.Runtime;
 using System.Threading.Tasks;
 
 namespace Dortanex.PhotoPro.Main.MainProcess

@@ -153,7 +153,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                     // A new window always starts with effect-gain values in use. This flag later
                     // forces the auto-adjust pass.
-                    ImageProcessingManager.SetAdjustmentParameters.SetFieldPresents(adjParam, EAdjustmentParameters.E_ADJUSTMENT_PARAMETERS_USE_EFFECT_GAIN_VALUE);
+                    ImageProcessingManager.SetAdjustmentParameters.SetFieldPresents(adjParam, (int)EAdjustmentParameters.E_ADJUSTMENT_PARAMETERS_USE_EFFECT_GAIN_VALUE);
                     this.m_usLastProcessedWindowID = adjParam.usWindowID;
                     // DataFormat values 35 to 42 map to three sensor models: 35–36, 37–38 and
                     // 39–42. Any other format leaves eSensorModel unchanged.

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ParameterManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
+using ImageProcessingManager = Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Common;
 using System.IO;
 using SkiaSharp;

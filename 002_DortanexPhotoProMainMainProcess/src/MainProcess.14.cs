@@ -3,7 +3,6 @@ using SkiaSharp;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using Dortanex.PhotoPro.Manager.FileIOManager;
-using Dortanex.PhotoPro.Manager.CommonDefinition;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Manager.VersionCheckManager;
 using Dortanex.PhotoPro.Manager.ParameterManager;
@@ -215,7 +214,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                                 ref tmpd_CameraIndividualNum,
                                                 ref tmpf_CameraHardwareFWVersion);
 
-            UInt32 fCameraFWVer = getCamFWVersion(imageFileInfo);
+            string fCameraFWVer = getCamFWVersion(imageFileInfo);
             bool isLimitImage = imageFileInfo.getImageLimitStatus();
             // Returns whatever selectDllCapabilityData chooses. The only null this method produces
             // itself is for a window with no image.

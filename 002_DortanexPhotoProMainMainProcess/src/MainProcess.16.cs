@@ -806,7 +806,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         /// <param name="order"></param>
         /// <param name="sourceParam"></param>
         /// <param name="isUseOld"></param>
-        private void setNeedToneCurveHistogramUpdate(E_RPEventID order, FuncImagePram sourceParam, bool isUseOld)
+        private void setNeedToneCurveHistogramUpdate(E_RPEventID order, FuncImagePram sourceParam, bool isUseOld = false)
         {
             bool useNow = isNeedToneCurveHistogramUpdate(order); // 実際にUpdateが必要な場合はこの判定で良い
             // The update need is taken from slot 0 only when the order itself needs none and the

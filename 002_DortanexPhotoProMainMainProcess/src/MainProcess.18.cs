@@ -16,6 +16,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         OK = 0,
         OTHER_ERROR = -1,
         NOSUPPORT = -2,
+        ERROR_SKIP_FILE_INVALID_FILE_FORMAT = -3,
+        ERROR_OTHER_ERROR = OTHER_ERROR,
     }
 
     public partial class MainProcess
@@ -83,6 +85,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             /// </summary>
             public E_RPEventID m_eRpOrder;
             public FuncImagePram m_OrderParam;
+            // The order table in MainProcess.cs names the event m_eRpEventTable and adds its handler.
+            public E_RPEventID m_eRpEventTable { get => m_eRpOrder; set => m_eRpOrder = value; }
+            public funcRpOrderPtr m_pFunc;
         };
         /// <summary>
         /// カラーモード

@@ -34,7 +34,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         {
             int iRet = 0;
             string sCamFileType = "";
-            Dortanex.PhotoPro.Manager.FileIOManager.ClassFileIOManager.EemProcessVersion eemProcessVer = 0;
+            ulong eemProcessVer = 0;
             uint uiX3fVersion = 0;
             string err_code = MainProcess.ERROR_CODE_C_14;
             StructAdjustmentParametersFloat clsStVer3Param0 = new StructAdjustmentParametersFloat();
@@ -61,13 +61,13 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         // For a folder import the versions and firmware come from the first file
                         // in x3fDataList. The list must hold at least one entry or indexing
                         // throws.
-                        checkX3FFileVersion(IfParam.cFileInfo.x3fDataList[0], out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(IfParam.cFileInfo.x3fDataList[0], ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                         sCamFwVersion = getCamFWVersion(IfParam.cFileInfo.x3fDataList[0]);
 
                     }
                     else
                     {
-                        checkX3FFileVersion(IfParam.cFileInfo, out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(IfParam.cFileInfo, ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                         sCamFwVersion = getCamFWVersion(IfParam.cFileInfo);
                     }
                     // The process version from the file always replaces whatever the caller passed
@@ -264,7 +264,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         }
                         // Refresh the camera file type and version fields in the struct, since the
                         // loads above may have replaced them.
-                        checkX3FFileVersion(IfParam.cFileInfo, out clsStVer3Param0.pCamfileData, out clsStVer3Param0.eProcessVersion, out clsStVer3Param0.uiX3FileVersion);
+                        checkX3FFileVersion(IfParam.cFileInfo, ref clsStVer3Param0.pCamfileData, ref clsStVer3Param0.eProcessVersion, ref clsStVer3Param0.uiX3FileVersion);
                         SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(clsAdjustmentParameters, clsStVer3Param0, dllData);
 
                         //ローパス
@@ -406,7 +406,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         {
             int iRet = 0;
             string sCamFileType = "";
-            Dortanex.PhotoPro.Manager.FileIOManager.ClassFileIOManager.EemProcessVersion eemProcessVer = 0;
+            ulong eemProcessVer = 0;
             uint uiX3fVersion = 0;
             string sCamFwVersion = "";
             Dortanex.PhotoPro.Manager.ImageProcessingManager.ClassDllCapabilityData dllData = null;
@@ -420,12 +420,12 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 short s = Convert.ToInt16(clsAdjustmentParameters.eProcessMode);
                 if (IfParam.cFileInfo.FileType == EmFileType.X3F_FolderImport)
                 { //バルク調整用
-                    checkX3FFileVersion(IfParam.cFileInfo.x3fDataList[0], out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                    checkX3FFileVersion(IfParam.cFileInfo.x3fDataList[0], ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                     sCamFwVersion = getCamFWVersion(IfParam.cFileInfo.x3fDataList[0]);
                 }
                 else
                 {
-                    checkX3FFileVersion(IfParam.cFileInfo, out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                    checkX3FFileVersion(IfParam.cFileInfo, ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                     sCamFwVersion = getCamFWVersion(IfParam.cFileInfo);
                 }
                 // A DataFormat of 0 means the format has not been read yet, so it is fetched
@@ -518,7 +518,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         {
             int iRet = 0;
             string sCamFileType = "";
-            Dortanex.PhotoPro.Manager.FileIOManager.ClassFileIOManager.EemProcessVersion eemProcessVer = 0;
+            ulong eemProcessVer = 0;
             uint uiX3fVersion = 0;
 
             string err_code = MainProcess.ERROR_CODE_C_14;
@@ -538,12 +538,12 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                     if (fileInfo.FileType == EmFileType.X3F_FolderImport)
                     { //add バルク調整用
-                        checkX3FFileVersion(fileInfo.x3fDataList[0], out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(fileInfo.x3fDataList[0], ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                         sCamFwVersion = getCamFWVersion(fileInfo.x3fDataList[0]);
                     }
                     else
                     {
-                        checkX3FFileVersion(fileInfo, out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(fileInfo, ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                         sCamFwVersion = getCamFWVersion(fileInfo);
                     }
 
@@ -626,9 +626,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         {
             int iRet = 0;
 
-            // Import returns -1 when the settings file cannot be read. customAdjust is whatever
-            // the out parameter was given.
-            if (!m_adjustmentParametersSettingFile.getAdjustmentParameters(xmlPath, out customAdjust))
+            // Import returns -1 when the settings file cannot be read. The settings are read into
+            // the customAdjust the caller passes.
+            if (!m_adjustmentParametersSettingFile.getAdjustmentParameters(xmlPath, ref customAdjust))
             {
                 iRet = -1;
             }
@@ -740,7 +740,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         {
             int iRet = 0;
             string sCamFileType = "";
-            Dortanex.PhotoPro.Manager.FileIOManager.ClassFileIOManager.EemProcessVersion eemProcessVer = 0;
+            ulong eemProcessVer = 0;
             uint uiX3fVersion = 0;
 
             string err_code = MainProcess.ERROR_CODE_C_14;
@@ -755,11 +755,11 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 {
                     if (fileInfo.FileType == EmFileType.X3F_FolderImport)
                     { //add バルク調整用
-                        checkX3FFileVersion(fileInfo.x3fDataList[0], out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(fileInfo.x3fDataList[0], ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                     }
                     else
                     {
-                        checkX3FFileVersion(fileInfo, out sCamFileType, out eemProcessVer, out uiX3fVersion);
+                        checkX3FFileVersion(fileInfo, ref sCamFileType, ref eemProcessVer, ref uiX3fVersion);
                     }
 
                     string sCamFwVersion = null;

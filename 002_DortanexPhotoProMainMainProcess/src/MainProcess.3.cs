@@ -8,11 +8,8 @@ using SkiaSharp;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
-using Dortanex.PhotoPro.Manager.VersionCheckManagement;
 using Dortanex.PhotoPro.Manager.PreferenceManager;
 using Dortanex.PhotoPro.Manager.ParameterManager;
-using Dortanex.PhotoPro.Manager.ShareMemoryManagement;
-using Dortanex.PhotoPro.Main.MainProcess.SpImageProcessingManagement;
 
 namespace Dortanex.PhotoPro.Main.MainProcess
 {

@@ -1,16 +1,9 @@
 using Dortanex.PhotoPro.Common;
 using System;
 using System.Collections.Generic;
-using Dortanex.PhotoPro.Manager.IPManager.ReadWrite;
-using Dortanex.PhotoPro.Manager.ImagePreviewManager;
 using Dortanex.PhotoPro.Manager.PreferenceManager;
-using Dortanex.PhotoPro.Manager.GIDisplayControl;
-using Dortanex.PhotoPro.Manager.PreliminaryFileManager;
-using Dortanex.PhotoPro.Manager.IPManager;
 using System.Diagnostics;
-using Dortanex.PhotoPro.Common.Utilities;
 using SkiaSharp;
-using Dortanex.PhotoPro.Manager.ProcessFolder;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 

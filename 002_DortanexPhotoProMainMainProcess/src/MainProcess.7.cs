@@ -27,7 +27,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // Capability is read from this file's info. A zero step or max, a false flag, or a
             // clear mask bit means the file cannot take that setting, and the file default is
             // kept.
-            ClassPerFileSettingCapabilityData capability = getClsDllCapabilityData(IfParamTemp.cFileInfo);
+            ClassDllCapabilityData capability = getClsDllCapabilityData(IfParamTemp.cFileInfo);
 
             // FileParam starts from the file's own first-generation defaults. Each case below
             // overwrites only fields that are both requested and supported, so anything else stays

@@ -1,5 +1,8 @@
+using System;
 using SkiaSharp;
+#if IOS || MACCATALYST
 using SkiaSharp.Views.iOS;
+#endif
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
@@ -7,7 +10,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Runtime.InteropServices;
+#if IOS || MACCATALYST
 using UIKit;
+#endif
 using static Dortanex.PhotoPro.Manager.FileIOManager.FileIOManager;
 using static Dortanex.PhotoPro.Manager.ImageProcessingManager.ClassImageProcessingManager;
 
@@ -435,7 +440,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         }
                         else
                         {
+#if IOS || MACCATALYST
                             UIImage uiimagepreview = skimage.ToUIImage();
+#endif
 
                             ushort usDngRotate = 0;
                             fileInfo.getTagValue(EmTagID.EXIF_TAG_ORIENTATION, ref usDngRotate);
@@ -692,7 +699,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             uint uiIFDOffset = 0;
             Byte[] pcIFDData = null;
 
-            isFileStatus = m_fileIoManager.getMakerNoteIFDData(fileInfo, ref uiIFDOffset, ref pcIFDData);
+            isFileStatus = m_fileIoManager.getMakerNoteIFDData(fileInfo, out uiIFDOffset, out pcIFDData);
 
             if (isFileStatus != EmReturn.OK)
             {
@@ -705,7 +712,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
             uint uiRawIFDOffset = 0;
             Byte[] pcRawIFDData = null;
-            isFileStatus = m_fileIoManager.getRawIFDData(fileInfo, ref uiRawIFDOffset, ref pcRawIFDData);
+            isFileStatus = m_fileIoManager.getRawIFDData(fileInfo, out uiRawIFDOffset, out pcRawIFDData);
 
             if (isFileStatus != EmReturn.OK)
             {

@@ -310,6 +310,29 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 			return m_mainProcess;
 		}
 
+		/// <summary>
+		/// Creates the managers, window lists and locks the jobs read, the request-order slots, and
+		/// the temporary folder &lt;UserProfile&gt;/Library/Application Support/&lt;process name&gt;/Temp.
+		/// </summary>
+		private MainProcess()
+		{
+			m_clsDllCapabilityDataList = new List<ClassDllCapabilityData>();
+			m_clsVersionCheckManager = new ClassVersionCheckManager();
+			m_clsParameterManager = new ClassParameterManager();
+			m_fileIoManager = new Dortanex.PhotoPro.Manager.FileIOManager.FileIOManager();
+			m_clsImageProcessingManager = new ClassImageProcessingManager();
+			m_reviewWindowInfoManagement = new ReviewWindowInfoManagement();
+			m_frameCheckWindowInfoManagement = new FrameCheckWindowInfoManagement();
+			m_adjustmentParametersSettingFile = new AdjustmentParametersSettingFile();
+			m_syncObject = new object();
+			m_clRetryAdjustParam = new ClassAdjustmentParameters();
+			m_localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + LIBRALY_DIRECTORY + APP_SUPPORT_DIRECTORY;
+			m_sppPath = Path.Combine(m_localAppDataPath, DortanexPhotoProUtility.ExeProcessname.sExeProcessName);
+			m_tmpPath = m_sppPath + TMP_DIRECTORY;
+			preliminaryDirAdd = "";
+			initRequestProcessOrderCtrl();
+		}
+
 		#region public function
 		public bool lockTaken
 		{

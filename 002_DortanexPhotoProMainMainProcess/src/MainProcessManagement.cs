@@ -6,7 +6,6 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.Runtime;
 using System.IO;
-using Dortanex.PhotoPro.Manager.NR;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;

@@ -1,4 +1,3 @@
-using PhotoProject.Add_MACIiOS.Project_Classes;
 using SkiaSharp;
 
 using Dortanex.PhotoPro.Common;
@@ -14,7 +13,6 @@ using System.Threading;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 
-using PhotoProject.Resources;
 
 namespace Dortanex.PhotoPro.Main.MainProcess
 {
@@ -107,7 +105,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 						}
 						finalizeEditImageMain(capD, false, m_usLastProcessedWindowID, E_FREE_DLL.E_FREE_DLL_LTNRML);
 
-						SetAdjustmentParameters.SetFieldPresents(clsAdjustmentParameters, (ulong)EAdjustmentParameters.FIELD_PRESENCE_BASE_REFERENCE);
+						SetAdjustmentParameters.SetFieldPresents(clsAdjustmentParameters, (int)EAdjustmentParameters.FIELD_PRESENCE_BASE_REFERENCE);
 
 						m_usLastProcessedWindowID = clsAdjustmentParameters.usWindowID;
 					}

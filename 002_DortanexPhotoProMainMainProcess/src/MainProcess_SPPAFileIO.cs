@@ -5,10 +5,14 @@ using CoreGraphics;
 using Android.Widget;
 using SkiaSharp.Views.Android;
 #endif
+using System;
+using System.Collections.Generic;
+using System.IO;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
+using FileIOManager = Dortanex.PhotoPro.Manager.FileIOManager;
 
 namespace Dortanex.PhotoPro.Main.MainProcess
 {

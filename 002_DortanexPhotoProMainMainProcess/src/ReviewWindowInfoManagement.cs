@@ -8,6 +8,16 @@ namespace Dortanex.PhotoPro.Main.MainProcess
     public class ReviewWindowInfoManagement
     {
         /// <summary>
+        /// 開始出力窓管理の戻り値 (EmMainReturn の OK/OTHER_ERROR と同じ値、それ以外は負)
+        /// </summary>
+        public enum ReviewWindowManagementReturn
+        {
+            ERROR_OTHER_ERROR = -1,
+            ERROR_REVIEW_WINDOW_ID = -3,
+            ERROR_ADJUST_PARAM = -4,
+        }
+
+        /// <summary>
         ///  開始出力窓の表示上限値
         /// </summary>
         private const int REVIEWWINDOWLIMIT = 3;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using Dortanex.PhotoPro.Common;
-using Dortanex.PhotoPro.Common.Const;
+using static Dortanex.PhotoPro.Common.Const;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using System.Linq;

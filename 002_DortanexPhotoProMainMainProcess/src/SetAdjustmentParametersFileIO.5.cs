@@ -1,11 +1,7 @@
 using Dortanex.PhotoPro.Common;
 using static Dortanex.PhotoPro.Common.Const;
-using Dortanex.PhotoPro.Common.StructData;
-using Dortanex.PhotoPro.Dlg.ConfirmPreDialog;
-using Dortanex.PhotoPro.Main.History;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
-using Dortanex.PhotoPro.Manager.OsDependentManager;
 using Dortanex.PhotoPro.Manager.ParameterManager;
 using System;
 

@@ -1,17 +1,13 @@
-using Dortanex.Common;
 using Dortanex.PhotoPro.Manager.ParameterManager;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using SkiaSharp;
 using Dortanex.PhotoPro.Manager.PreferenceManager;
-using Common_MAUI.ErrorManager;
 using Dortanex.PhotoPro.Manager.VersionCheckManager;
 
 #if WINDOWS || MACCATALYST
 using OrientationManager_MAUI;
 #else
-using Microsoft.Maui.ApplicationModel;
-using Microsoft.Maui.Dispatching;
 #endif
 
 

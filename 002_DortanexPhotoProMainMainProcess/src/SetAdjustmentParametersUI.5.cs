@@ -6,7 +6,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
     /// MainProcessクラスの追加機能
     /// 現像パラメータの存在確認制御管理機能
     /// </summary>
-    public class SetAdjustmentParametersUI
+    public partial class SetAdjustmentParametersUI
     {
         /// <summary>
         /// Rebuilds the presence set from scratch on every call, so the result depends only on

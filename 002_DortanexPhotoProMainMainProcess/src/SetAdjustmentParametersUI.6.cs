@@ -1,13 +1,13 @@
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
-using static Dortanex.PhotoPro.Manager.ImageProcessingManager.ImageProcessingManager;
+using System;
 
 namespace Dortanex.PhotoPro.Main.MainProcess
 {
     /// <summary>
     /// Convert Adjustment (Structure of Class) Parameters in UI setting
     /// </summary>
-    public class SetAdjustmentParametersUI
+    public partial class SetAdjustmentParametersUI
     {
         /// <summary>
         /// Convert Adjustment (Structure of Class) Parameters in UI setting
@@ -52,8 +52,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // version is 6 or 7, the switch goes through getColorAberrationSwitchStatus. The
             // profile amount is also fixed at 1.0, whatever value is stored.
             if (!clAdjustment.bColorAberrationAllowedOFF &&
-                ((DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
-                (DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
+                (((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
+                ((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
             {
                 stAdjustment.eColorAberrationSwitch = (int)DortanexPhotoProUtility.getColorAberrationSwitchStatus(clAdjustment.eColorAberrationSwitch);
                 stAdjustment.srColorAberrationProfile = 1.0f;
@@ -270,8 +270,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // switch and the control are forced to 1.0. This condition must stay identical to the
             // monochrome block below, or the colour and monochrome outputs will disagree.
             if (!clAdjustment.bDistortionAllowedOFF &&
-                ((DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
-                (DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
+                (((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
+                ((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
             {
                 stAdjustment.bDistortionProfileSwitchColor = 1.0f;
                 stAdjustment.srDistortionProfileControlColor = 1.0f;
@@ -293,8 +293,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // This is the same forced-on rule as the colour distortion block, using the same flag
             // and version test, applied to the monochrome fields.
             if (!clAdjustment.bDistortionAllowedOFF &&
-                ((DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
-                (DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
+                (((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion6 ||
+                ((ulong)DortanexPhotoProUtility.GetMaskedProcessVarsion(clAdjustment.eProcessVersion, (ulong)DortanexPhotoProUtility.ProFileSeterObtainEnum.MAIN)) == (ulong)ProcessVersionDefinition.ProcessVersion7))
             {
                 stAdjustment.bDistortionProfileSwitchMonochrome = 1.0f;
                 stAdjustment.srDistortionProfileControlMonochrome = 1.0f;

@@ -40,7 +40,7 @@ namespace Dortanex.PhotoPro.Ui.View
             return ret;
         }
 
-        public System.Windows.Forms.View View {
+        public View View {
             get { return this.ctmListView.View; }
             set {
                 // Setting through the property descriptor raises component change notifications,

@@ -5,10 +5,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using lib = Dortanex.PhotoPro.Common;
-using TIFF = Dortanex.PhotoPro.Common.TIFF;
 using Utility = Dortanex.PhotoPro.Utility;
 using Main = Dortanex.PhotoPro.Main;
-using FileIOManager = Dortanex.PhotoPro.FileIOManager;
 
 
 namespace Dortanex.PhotoPro.Ui.View

@@ -10,6 +10,7 @@ using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Manager.PreferenceManager;
 using Dortanex.PhotoPro.Common;
 using System.Reflection;
+using EnumReturn = Dortanex.PhotoPro.Common.EReturnStatus;
 
 namespace Dortanex.PhotoPro.Manager.VersionCheckManager
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Dortanex.PhotoPro.Common;
-using PreferenceManager;
 
 namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 {

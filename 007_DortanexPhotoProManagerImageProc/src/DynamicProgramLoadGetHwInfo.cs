@@ -1,6 +1,5 @@
 using System;
 using Dortanex.PhotoPro.Common;
-using PreferenceManager;
 
 namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 {

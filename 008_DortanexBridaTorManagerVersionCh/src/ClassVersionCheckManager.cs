@@ -6,8 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-using Dortanex.BridaTor.Common;
-using Dortanex.BridaTor.Manager.ImageProcessingManager;
+using Dortanex.PhotoPro.Common;
+using Dortanex.PhotoPro.Manager.ImageProcessingManager;
+using DortanexBridaTorUtility = Dortanex.PhotoPro.Common.DortanexPhotoProUtility;
 
 namespace Dortanex.BridaTor.Manager.VersionCheckManager
 {

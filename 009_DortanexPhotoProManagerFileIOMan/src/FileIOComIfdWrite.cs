@@ -1,4 +1,3 @@
-using Dortanex.PhotoPro.Manager.FileIO_Manager.ImageProcessingManager;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;

@@ -329,7 +329,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     else
                     {
                         float val1 = 0;
-                        if( DortanexPhotoProUtility.floatParse( str, out val1 ) )
+                        if( DortanexPhotoProUtility.floatParse( str, ref val1 ) )
                         {
                             // The (uint) cast truncates rather than rounds. For example, 0.004 *
                             // 100 gives 0/100.
@@ -379,7 +379,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if( str.IndexOf( '.' ) >= 0 )
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse( str, out val );
+                    DortanexPhotoProUtility.floatParse( str, ref val );
                     denumerator = 10;
                     numberator = (uint)Math.Round( val * denumerator );
                 }
@@ -439,7 +439,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if( str.IndexOf( '.' ) >= 0 )
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse( str, out val );
+                    DortanexPhotoProUtility.floatParse( str, ref val );
                     denumerator = 10;
                     numberator = (uint)Math.Round( val * denumerator );
                 }
@@ -493,7 +493,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 // The fractional part is dropped by the (int) cast. For example, "35.9" gives 35.
                 // A negative value makes Convert.ToUInt16 throw.
                 float val = 0;
-                DortanexPhotoProUtility.floatParse( (string)oldEntry.Value[0], out val );
+                DortanexPhotoProUtility.floatParse( (string)oldEntry.Value[0], ref val );
                 ushort vaule1 = Convert.ToUInt16( (int)val );
 
                 newEntry.Value.Add( vaule1 );
@@ -538,7 +538,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if( str.IndexOf( '.' ) >= 0 )
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse( str, out val );
+                    DortanexPhotoProUtility.floatParse( str, ref val );
                     denumerator = 10;
                     numberator = (int)Math.Round( val * denumerator );
                 }
@@ -585,12 +585,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 string str = (string)oldEntry.Value[0];
 
                 string[] valDataArray = str.Split( ' ' );
-                float valData;
-                DortanexPhotoProUtility.floatParse( valDataArray[0], out valData );
+                float valData = 0;
+                DortanexPhotoProUtility.floatParse( valDataArray[0], ref valData );
                 float valdummy = 0;
                 if( valDataArray.Length > 2 )
                 {
-                    DortanexPhotoProUtility.floatParse( valDataArray[2], out valdummy );
+                    DortanexPhotoProUtility.floatParse( valDataArray[2], ref valdummy );
                 }
 
 
@@ -1180,12 +1180,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 // Uses the same APEX conversion as makeIfdExif. For example, "4.0" gives 2 *
                 // log2(4) = 4, stored as 40/10.
                 string[] valDataArray = str.Split(' ');
-                float valData;
-                DortanexPhotoProUtility.floatParse(valDataArray[0], out valData);
+                float valData = 0;
+                DortanexPhotoProUtility.floatParse(valDataArray[0], ref valData );
                 float valdummy = 0;
                 if (valDataArray.Length > 2)
                 {
-                    DortanexPhotoProUtility.floatParse(valDataArray[2], out valdummy);
+                    DortanexPhotoProUtility.floatParse(valDataArray[2], ref valdummy );
                 }
 
 
@@ -1268,7 +1268,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     else
                     {
                         float val1 = 0;
-                        if (DortanexPhotoProUtility.floatParse(str, out val1))
+                        if (DortanexPhotoProUtility.floatParse(str, ref val1 ))
                         {
                             numberator = (uint)(val1 * denumerator);
                         }
@@ -1315,7 +1315,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if (str.IndexOf('.') >= 0)
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse(str, out val);
+                    DortanexPhotoProUtility.floatParse(str, ref val );
                     denumerator = 10;
                     numberator = (uint)Math.Round(val * denumerator);
                 }
@@ -1636,7 +1636,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if (str.IndexOf('.') >= 0)
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse(str, out val);
+                    DortanexPhotoProUtility.floatParse(str, ref val );
                     denumerator = 10;
                     numberator = (int)Math.Round(val * denumerator);
                 }
@@ -1775,7 +1775,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 if (str.IndexOf(splitChara) >= 0)
                 {
                     float val = 0;
-                    DortanexPhotoProUtility.floatParse(str, out val);
+                    DortanexPhotoProUtility.floatParse(str, ref val );
                     denumerator = 10;
                     numberator = (uint)Math.Round(val * denumerator);
                 }
@@ -1824,7 +1824,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 newEntry = new IfdEntry();
 
                 float val = 0;
-                DortanexPhotoProUtility.floatParse((string)oldEntry.Value[0], out val);
+                DortanexPhotoProUtility.floatParse((string)oldEntry.Value[0], ref val );
                 ushort vaule1 = Convert.ToUInt16((int)val);
 
                 newEntry.Value.Add(vaule1);

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
-using Dortanex.PhotoPro.Manager.FileIOManager.Interface;
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager
 {
@@ -26,14 +25,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint lastPosition = fileRead.getFileSize();
             // Reads the header position.
             uint headerPosition = 0;
-            ret = fileRead.readValue(lastPosition - 4, out headerPosition);
+            ret = fileRead.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             // Read the header.
             byte[] sectionId = new byte[4];
-            ret = fileRead.readBytes((long)headerPosition, out sectionId);
+            ret = fileRead.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -45,7 +44,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return EmReturn.FILE_ERROR;
             }
             uint SectionVersion = 0;
-            ret = fileRead.readValue(out SectionVersion);
+            ret = fileRead.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -54,7 +53,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // Get the Number of Entries.
             uint EntriesNumber = 0;
-            ret = fileRead.readValue(out EntriesNumber);
+            ret = fileRead.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -73,9 +72,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileRead.readValue(out Offset);
-                ret = fileRead.readValue(out Length);
-                ret = fileRead.readBytes(out sectionByte);
+                ret = fileRead.readValue(ref Offset);
+                ret = fileRead.readValue(ref Length);
+                ret = fileRead.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 
@@ -104,14 +103,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint lastPosition = len;
             // Reads the header position.
             uint headerPosition = 0;
-            ret = fileRead.readValue(lastPosition - 4, out headerPosition);
+            ret = fileRead.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             // Read the header.
             byte[] sectionId = new byte[4];
-            ret = fileRead.readBytes((long)headerPosition, out sectionId);
+            ret = fileRead.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -123,7 +122,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return EmReturn.FILE_ERROR;
             }
             uint SectionVersion = 0;
-            ret = fileRead.readValue(out SectionVersion);
+            ret = fileRead.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -132,7 +131,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // Get the Number of Entries.
             uint EntriesNumber = 0;
-            ret = fileRead.readValue(out EntriesNumber);
+            ret = fileRead.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -151,9 +150,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileRead.readValue(out Offset);
-                ret = fileRead.readValue(out Length);
-                ret = fileRead.readBytes(out sectionByte);
+                ret = fileRead.readValue(ref Offset);
+                ret = fileRead.readValue(ref Length);
+                ret = fileRead.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 
@@ -175,7 +174,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint lastPosition = len + position;
             // Reads the header position.
             uint headerPosition = 0;
-            ret = fileRead.readValue(lastPosition - 4, out headerPosition);
+            ret = fileRead.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -183,7 +182,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             headerPosition += position;
             // Read the header.
             byte[] sectionId = new byte[4];
-            ret = fileRead.readBytes((long)headerPosition, out sectionId);
+            ret = fileRead.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -195,7 +194,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return EmReturn.FILE_ERROR;
             }
             uint SectionVersion = 0;
-            ret = fileRead.readValue(out SectionVersion);
+            ret = fileRead.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -205,7 +204,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // Get the Number of Entries.
             uint EntriesNumber = 0;
-            ret = fileRead.readValue(out EntriesNumber);
+            ret = fileRead.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -225,9 +224,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileRead.readValue(out Offset);
-                ret = fileRead.readValue(out Length);
-                ret = fileRead.readBytes(out sectionByte);
+                ret = fileRead.readValue(ref Offset);
+                ret = fileRead.readValue(ref Length);
+                ret = fileRead.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 
@@ -255,14 +254,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint lastPosition = fileRead.getFileSize();
             // Reads the header position.
             uint headerPosition = 0;
-            ret = fileRead.readValue(lastPosition - 4, out headerPosition);
+            ret = fileRead.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             // Read the header.
             byte[] sectionId = new byte[4];
-            ret = fileRead.readBytes((long)headerPosition, out sectionId);
+            ret = fileRead.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -274,7 +273,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return EmReturn.FILE_ERROR;
             }
             uint SectionVersion = 0;
-            ret = fileRead.readValue(out SectionVersion);
+            ret = fileRead.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -284,7 +283,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // Get the Number of Entries.
             uint EntriesNumber = 0;
-            ret = fileRead.readValue(out EntriesNumber);
+            ret = fileRead.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -304,9 +303,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileRead.readValue(out Offset);
-                ret = fileRead.readValue(out Length);
-                ret = fileRead.readBytes(out sectionByte);
+                ret = fileRead.readValue(ref Offset);
+                ret = fileRead.readValue(ref Length);
+                ret = fileRead.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 
@@ -335,19 +334,19 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             //Backing and reading
             uint lastPosition = fileUpdate.getFileSize();
             uint headerPosition = 0;
-            ret = fileUpdate.readValue(lastPosition - 4, out headerPosition);
+            ret = fileUpdate.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             byte[] sectionId = new byte[4];
-            ret = fileUpdate.readBytes((long)headerPosition, out sectionId);
+            ret = fileUpdate.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             uint SectionVersion = 0;
-            ret = fileUpdate.readValue(out SectionVersion);
+            ret = fileUpdate.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -356,7 +355,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             fileInfo.Directory.SectionVersion = SectionVersion;
 
             uint EntriesNumber = 0;
-            ret = fileUpdate.readValue(out EntriesNumber);
+            ret = fileUpdate.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -393,13 +392,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             if (ima2Cnt == 3)
             {
-                fileUpdate.readBytes(out OldOffset);                        // Read the saved area
+                fileUpdate.readBytes(ref OldOffset);                        // Read the saved area
                 fileUpdate.seek(fileUpdate.getPresentPosition() - 12);      // One entry back, specify the update destination
             }
             else if (ima2Cnt == 4)
             {
-                fileUpdate.readBytes(out OldOffset);                        // Read the saved area
-                fileUpdate.readBytes(out OldOffsetSub);                     // Read the saved area
+                fileUpdate.readBytes(ref OldOffset);                        // Read the saved area
+                fileUpdate.readBytes(ref OldOffsetSub);                     // Read the saved area
                 fileUpdate.seek(fileUpdate.getPresentPosition() - 24);      // Back 2 entries, specify the update destination
             }
 
@@ -447,9 +446,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileUpdate.readValue(out entryOffset);
-                ret = fileUpdate.readValue(out entryLength);
-                ret = fileUpdate.readBytes(out sectionByte);
+                ret = fileUpdate.readValue(ref entryOffset);
+                ret = fileUpdate.readValue(ref entryLength);
+                ret = fileUpdate.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 
@@ -479,19 +478,19 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             //Backing and reading
             uint lastPosition = fileUpdate.getFileSize();
             uint headerPosition = 0;
-            ret = fileUpdate.readValue(lastPosition - 4, out headerPosition);
+            ret = fileUpdate.readValue(lastPosition - 4, ref headerPosition);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             byte[] sectionId = new byte[4];
-            ret = fileUpdate.readBytes((long)headerPosition, out sectionId);
+            ret = fileUpdate.readBytes((long)headerPosition, ref sectionId);
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
             uint SectionVersion = 0;
-            ret = fileUpdate.readValue(out SectionVersion);
+            ret = fileUpdate.readValue(ref SectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -500,7 +499,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             fileInfo.Directory.SectionVersion = SectionVersion;
 
             uint EntriesNumber = 0;
-            ret = fileUpdate.readValue(out EntriesNumber);
+            ret = fileUpdate.readValue(ref EntriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -546,7 +545,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 byte[] OldOffset = new byte[12];
                 fileUpdate.seek(fileUpdate.getPresentPosition() + 12 * (putPos + 1));  // IMA1 position
-                fileUpdate.readBytes(out OldOffset);
+                fileUpdate.readBytes(ref OldOffset);
                 fileUpdate.seek(fileUpdate.getPresentPosition() - 12);  // return to IMA1
 
                 BitConverter.GetBytes(BitConverter.ToUInt32(OldOffset, 0) + (lAddedByteSize - uiUpperLength)).CopyTo(OldOffset, 0);
@@ -557,7 +556,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     byte[] OldOffsetSub = new byte[12];
                     fileUpdate.seek(fileUpdate.getPresentPosition() + 12 * (putPos + 2));  // IMA1Sup position
-                    fileUpdate.readBytes(out OldOffsetSub);
+                    fileUpdate.readBytes(ref OldOffsetSub);
                     fileUpdate.seek(fileUpdate.getPresentPosition() - 12);  // return to IMA1Sup
 
                     BitConverter.GetBytes(BitConverter.ToUInt32(OldOffsetSub, 0) + (lAddedByteSize - uiUpperLength)).CopyTo(OldOffsetSub, 0);
@@ -570,7 +569,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 byte[] OldOffset = new byte[12];
                 fileUpdate.seek(fileUpdate.getPresentPosition() + 12 * (putPos + 1));  // IMA1 position
-                fileUpdate.readBytes(out OldOffset);
+                fileUpdate.readBytes(ref OldOffset);
                 fileUpdate.seek(fileUpdate.getPresentPosition() - 12);  // return to IMA1
 
                 BitConverter.GetBytes(BitConverter.ToUInt32(OldOffset, 0) + (lAddedByteSize - uiUpperLength)).CopyTo(OldOffset, 0);
@@ -581,7 +580,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     byte[] OldOffsetSub = new byte[12];
                     fileUpdate.seek(fileUpdate.getPresentPosition() + 12 * (putPos + 2));  // IMA1Sup position
-                    fileUpdate.readBytes(out OldOffsetSub);
+                    fileUpdate.readBytes(ref OldOffsetSub);
                     fileUpdate.seek(fileUpdate.getPresentPosition() - 12);  // return to IMA1Sup
 
                     BitConverter.GetBytes(BitConverter.ToUInt32(OldOffsetSub, 0) + (lAddedByteSize - uiUpperLength)).CopyTo(OldOffsetSub, 0);
@@ -601,9 +600,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 String sectionType = null;
 
                 byte[] sectionByte = new byte[4];
-                ret = fileUpdate.readValue(out entryOffset);
-                ret = fileUpdate.readValue(out entryLength);
-                ret = fileUpdate.readBytes(out sectionByte);
+                ret = fileUpdate.readValue(ref entryOffset);
+                ret = fileUpdate.readValue(ref entryLength);
+                ret = fileUpdate.readBytes(ref sectionByte);
 
                 sectionType = Encoding.ASCII.GetString(sectionByte);
 

@@ -1,4 +1,3 @@
-using ImageProcessingManager_MAUI;
 using Dortanex.PhotoPro.Common;
 using SkiaSharp;
 using System;

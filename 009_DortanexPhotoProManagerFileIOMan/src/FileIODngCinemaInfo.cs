@@ -1,4 +1,3 @@
-using ImageProcessingManager_MAUI;
 using Dortanex.PhotoPro.Common;
 using SkiaSharp;
 using System;
@@ -177,7 +176,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
                 }
 
-                if (GetRequestImageEvent(cinemaImageFileInfo, width, height) != EmReturn.OK)
+                if (GetRequestImageEvent(cinemaImageFileInfo, width, height) != (int)EmReturn.OK)
                 {
                     return EmReturn.NG;
                 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace Dortanex.PhotoPro.Manager.FileIOManager
 {
     /// <summary>

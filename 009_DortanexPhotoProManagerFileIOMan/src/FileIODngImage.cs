@@ -81,7 +81,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     if (IntPtr.Size != 4)
                     {
                         // Stops a bad offset or length from causing a read past the end of the
-                        // file or an array larger than Array.MaxLength.
+                        // file or an array larger than FileIOConstant.ARRAY_MAX_LENGTH.
                         checkStripRange(fileStream, stripOffset, stripByte);
 
                         if (sampleBit != 8)
@@ -293,8 +293,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         private static void checkStripRange(FileStream fileStream, uint stripOffset, uint stripByte)
         {
             // The sum is taken in long so offset + length cannot wrap in uint. Leaving 54 bytes
-            // under Array.MaxLength leaves room for the header in front of the strip.
-            if ((long)stripOffset + stripByte > fileStream.Length || stripByte > (uint)(Array.MaxLength - 54))
+            // under FileIOConstant.ARRAY_MAX_LENGTH leaves room for the header in front of the strip.
+            if ((long)stripOffset + stripByte > fileStream.Length || stripByte > (uint)(FileIOConstant.ARRAY_MAX_LENGTH - 54))
             {
                 throw new InvalidDataException("strip data is out of file range");
             }

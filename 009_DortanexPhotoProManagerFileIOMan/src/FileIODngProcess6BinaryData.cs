@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
 using Dortanex.PhotoPro.Common;
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ImageProcessingManager;
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager
 {

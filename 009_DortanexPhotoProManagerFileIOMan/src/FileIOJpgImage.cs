@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using Dortanex.PhotoPro.Common;
 using SkiaSharp;
 

@@ -314,7 +314,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     emReturn = dngP6PrivateDataImage2.readDngPrivateDataThumbnail(fileInfo, color, ref image);
                     if (emReturn != EmReturn.OK)
                     {
-                        FileIODngImage dngImage = new FileIODngImage();
+                        dngImage = new FileIODngImage();
                         //DNG-Sの場合はサムネイルを取得して、Frameアプリで変形する必要がある
                         if (fileInfo.FileMode == "DNG-S")
                         {
@@ -434,7 +434,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     if (emReturn != EmReturn.OK)
                     {
-                        FileIODngImage dngImage = new FileIODngImage();
+                        dngImage = new FileIODngImage();
                         //DNG-Sの場合はプレビューを取得して、Frameアプリで処理する
                         if (fileInfo.FileMode == "DNG-S")
                         {
@@ -512,7 +512,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     if (emReturn != EmReturn.OK)
                     {
-                        FileIODngImage dngImage = new FileIODngImage();
+                        dngImage = new FileIODngImage();
                         //DNG-Sの場合はプレビューを取得して、Frameアプリで処理する
                         if (fileInfo.FileMode == "DNG-S")
                         {
@@ -752,7 +752,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 case EmFileType.JPEG:
                     FileIOSaveJpgFile jpgWriteImage = new FileIOSaveJpgFile();
-                    emReturn = jpgWriteImage.saveJpgFile(hdlDortanexHuffmanDll, fileInfo, outFileName, image, param);
+                    // FileIOSaveJpgFileはSystem.Drawingの画像を受け取る
+                    using (SKData png = image.Encode(SKEncodedImageFormat.Png, 100))
+                    using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(png.AsStream()))
+                    {
+                        emReturn = jpgWriteImage.saveJpgFile(hdlDortanexHuffmanDll, fileInfo, outFileName, bitmap, param);
+                    }
                     break;
 
                 case EmFileType.TIFF:

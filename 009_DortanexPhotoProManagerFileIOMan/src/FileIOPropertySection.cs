@@ -2,7 +2,6 @@ using Dortanex.PhotoPro.Common;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Dortanex.PhotoPro.Manager.FileIOManager.Interface;
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager
 {
@@ -58,7 +57,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // Reading the Property Section Header
             byte[] sectionIdenti = new byte[4];
-            ret = fileRead.readBytes((long)propOffset, out sectionIdenti);
+            ret = fileRead.readBytes((long)propOffset, ref sectionIdenti);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -66,7 +65,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             property.sectionIdentifier = Encoding.ASCII.GetString(sectionIdenti);
 
             uint w_sectionVersion = 0;
-            ret = fileRead.readValue(out w_sectionVersion);
+            ret = fileRead.readValue(ref w_sectionVersion);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -75,7 +74,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 
             uint w_entriesNumber = 0;
-            ret = fileRead.readValue(out w_entriesNumber);
+            ret = fileRead.readValue(ref w_entriesNumber);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -91,7 +90,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 
             uint w_characterFormat = 0;
-            ret = fileRead.readValue(out w_characterFormat);
+            ret = fileRead.readValue(ref w_characterFormat);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -100,7 +99,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 
             uint w_encryptionKey = 0;
-            ret = fileRead.readValue(out w_encryptionKey);
+            ret = fileRead.readValue(ref w_encryptionKey);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -109,7 +108,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 
             uint w_totalLength = 0;
-            ret = fileRead.readValue(out w_totalLength);
+            ret = fileRead.readValue(ref w_totalLength);
             if (ret != EmReturn.OK)
             {
                 return ret;
@@ -143,13 +142,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 uint wT_offsetName = 0;
                 uint wT_offsetValue = 0;
 
-                ret = fileRead.readValue(out wT_offsetName);
+                ret = fileRead.readValue(ref wT_offsetName);
                 if (ret != EmReturn.OK)
                 {
                     return ret;
                 }
 
-                ret = fileRead.readValue(out wT_offsetValue);
+                ret = fileRead.readValue(ref wT_offsetValue);
                 if (ret != EmReturn.OK)
                 {
                     return ret;
@@ -214,7 +213,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             byte[] tmpBuf = new byte[2];
             while (true)
             {
-                ret = fileRead.readBytes(out tmpBuf);
+                ret = fileRead.readBytes(ref tmpBuf);
                 if (ret != EmReturn.OK)
                 {
                     return ret;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dortanex.PhotoPro.Common;
-using Dortanex.PhotoPro.Manager.FileIOManager.Interface;
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager
 {

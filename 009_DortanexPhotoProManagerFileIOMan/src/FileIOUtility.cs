@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
-using Dortanex.PhotoPro.Manager.ImageProcessingManager.Utility.RAW;
 using SkiaSharp;
 using static Dortanex.PhotoPro.Common.Const;
 using static Dortanex.PhotoPro.Common.DortanexPhotoProUtility;
@@ -15,6 +14,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 {
     public class FileIOUtility
     {
+        // checkDngVerでクロップを上書きするDNG Process6のバージョン範囲（両端を含まない）
+        private const ulong DNG_VERSION_PROCESS_6_25 = 0x0006000000000000, DNG_VERSION_PROCESS_7 = 0x0006010100000000;
         #region CONST
         // このＣＬＡＳ内で使用する定数
         private const string m_stExeProcessName = "DORTANEX_PhotoPro6";

@@ -1,7 +1,6 @@
 using System;
 
 using System.IO;
-using Dortanex.PhotoPro.ImageProcessManager;
 
 using Dortanex.PhotoPro.Common;
 using SkiaSharp;

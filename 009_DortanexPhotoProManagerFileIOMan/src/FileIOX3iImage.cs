@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using Dortanex.PhotoPro.Common;
-using ImageProcessingManager_MAUI;
 using System.IO;
 using SkiaSharp;
 using System.Threading;

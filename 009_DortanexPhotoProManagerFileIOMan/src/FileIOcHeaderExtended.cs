@@ -112,7 +112,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             if (eRt != EmReturn.OK)
                 return eRt;
-            if ((long)FileIO_IFD.ENTRY_SIZE * ifdEntryCnt > Array.MaxLength)
+            if ((long)FileIO_IFD.ENTRY_SIZE * ifdEntryCnt > FileIOConstant.ARRAY_MAX_LENGTH)
                 return EmReturn.NG;
 
             //-----------reads the Ifd entry array----------------
@@ -218,7 +218,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             if (eRt != EmReturn.OK)
                 return eRt;
-            if ((long)FileIO_IFD.ENTRY_SIZE * ifdEntryCnt > Array.MaxLength)
+            if ((long)FileIO_IFD.ENTRY_SIZE * ifdEntryCnt > FileIOConstant.ARRAY_MAX_LENGTH)
                 return EmReturn.NG;
 
             //-----------reads the Ifd entry array----------------

@@ -496,7 +496,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             // The first element is converted through its string form with
             // DortanexPhotoProUtility.floatParse, not by unboxing.
-            DortanexPhotoProUtility.floatParse(currentIfdEntry.Value[0].ToString(), out value);
+            DortanexPhotoProUtility.floatParse(currentIfdEntry.Value[0].ToString(), ref value );
 
             return EmReturn.OK;
         }
@@ -525,7 +525,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             // The first element is converted through its string form with
             // DortanexPhotoProUtility.doubleParse, not by unboxing.
-            DortanexPhotoProUtility.doubleParse(currentIfdEntry.Value[0].ToString(), ref value);
+            DortanexPhotoProUtility.doubleParse(currentIfdEntry.Value[0].ToString(), out value);
 
             return EmReturn.OK;
         }

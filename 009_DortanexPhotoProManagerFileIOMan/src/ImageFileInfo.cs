@@ -14,6 +14,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
     [Serializable()]
     public class ImageFileInfo : IComparable
     {
+        /// BMP（24bpp）のファイルヘッダ+情報ヘッダの大きさ、情報ヘッダの大きさ、1画素のバイト数、ビット数
+        public const int TOKEN_BMP_HEADER_SIZE = 54, TOKEN_BMP_INFO_HEADER_SIZE = 40, TOKEN_LEN_OF_RGB = 3, TOKEN_BIT_COUNT_24_BPP = 24;
         /// 画像ファイル名
         private string m_fileName;
         /// <summary>
@@ -835,6 +837,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         /// <param name="uiId"></param>
         /// <param name="fRet"></param>
         /// <returns></returns>
+        public EmReturn getTagValueCustomFloat<T>(ImageFileInfo clsImageFileInfo, EmTagID uiId, ref T fRet)
+        {
+            float fValue = Convert.ToSingle(fRet);
+            EmReturn ret = getTagValueCustomFloat(clsImageFileInfo, uiId, ref fValue);
+            fRet = (T)Convert.ChangeType(fValue, typeof(T));
+            return ret;
+        }
         public EmReturn getTagValueCustomFloat(
             ImageFileInfo clsImageFileInfo,
             EmTagID uiId,
@@ -863,7 +872,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         clsImageFileInfo.getTagValue(uiId, ref sGetValue);
                         try
                         {
-                            if (!DortanexPhotoProUtility.floatParse(sGetValue, out fRet))
+                            if (!DortanexPhotoProUtility.floatParse(sGetValue, ref fRet ))
                             {
                                 fRet = this.stringParseFloat(sGetValue);
                             }
@@ -948,17 +957,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             if (sValue.StartsWith("+"))
             {
                 sValue = sValue.Remove(0, 1);
-                DortanexPhotoProUtility.floatParse(sValue, out fRetValue);
+                DortanexPhotoProUtility.floatParse(sValue, ref fRetValue );
             }
             else if (sValue.StartsWith("-"))
             {
                 sValue = sValue.Remove(0, 1);
-                DortanexPhotoProUtility.floatParse(sValue, out fRetValue);
+                DortanexPhotoProUtility.floatParse(sValue, ref fRetValue );
                 fRetValue *= -1;
             }
             else
             {
-                DortanexPhotoProUtility.floatParse(sValue, out fRetValue);
+                DortanexPhotoProUtility.floatParse(sValue, ref fRetValue );
             }
             return fRetValue;
         }

@@ -1,5 +1,4 @@
 using Common.Log;
-using Microsoft.Maui;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,8 +225,8 @@ namespace Dortanex.PhotoPro.Manager.PreferenceManager
                 {
                     textData = new StringTxtData();
                     textData.Text = textID;
-                    textData.StringFont = Microsoft.Maui.Font.OfSize("Lucida Grande", 10, FontWeight.Regular, FontSlant.Default, true);
-                    textData.StringColor = Microsoft.Maui.Graphics.Colors.White;
+                    textData.StringFont = new System.Drawing.Font("Lucida Grande", 10);
+                    textData.StringColor = System.Drawing.Color.White;
                 }
                 return textData;
             }

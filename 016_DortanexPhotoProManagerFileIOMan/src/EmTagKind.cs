@@ -26,6 +26,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         TAG_KIND_SPP1           = 0x00210000,    /*!< JPEG-SPPヘッダ情報１ 画像処理範囲、画像データフォーマット */
         TAG_KIND_SPP2           = 0x00220000,    /*!< JPEG-SPPヘッダ情報２ 画像ヘッダ情報 */
         TAG_KIND_SPP3           = 0x00230000,    /*!< JPEG-SPPヘッダ情報３ X3FSpec情報 */
+        TAG_KIND_SPPA           = TAG_KIND_SPP1,   /*!< SPPセクションの先頭 */
+        // 呼び出し側で使われている別名（SPPAグループ1〜3、カラー・参照・白黒）
+        AdjustIfd1stTag = TAG_KIND_SPP1, AdjustIfd2ndTag = TAG_KIND_SPP2, AdjustIfd3rdTag = TAG_KIND_SPP3,
+        EM_IFD_SPPA_GROUP1 = TAG_KIND_SPP1, EM_IFD_SPPA_GROUP2 = TAG_KIND_SPP2, EM_IFD_SPPA_GROUP3 = TAG_KIND_SPP3,
+        PhotoProColor = TAG_KIND_SPP1, PhotoProColorNor2 = TAG_KIND_SPP2, PhotoProColorNor3 = TAG_KIND_SPP3,
+        TAGKIND_DEVICE7 = TAG_KIND_SPP1, TAGKIND_DEVICE8 = TAG_KIND_SPP2, TAGKIND_DEVICE9 = TAG_KIND_SPP3,
+        TagADJCOL_ORG = TAG_KIND_SPP1, TagADJREF = TAG_KIND_SPP2, TagADJBW_Org = TAG_KIND_SPP3,
         TAG_KIND_DNG_PRIVATEDATA= 0x00300000,    /*!< DNGプライベートデータ */
         TAG_KIND_Oth_EXTCAMERA0 = 0x00400000,    /*!< Other IFD(補完データ　全種共通)*/
         TAG_KIND_Oth_EXTCAMERA1 = 0x00410000,    /*!< Other IFD(補完データ　メーカー固有) */
@@ -73,6 +80,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         /// </summary>
         TAG_KIND_DNG_PV_SPPA1 = 0x00301000,   //!< DNGのPrivateData SPPA1形式 
         TAG_KIND_DNG_PV_SPPA2 = 0x00302000,   //!< DNGのPrivateData SPPA2形式 
-        TAG_KIND_DNG_PV_SPPA3 = 0x00303000    //!< DNGのPrivateData SPPA3形式 
+        TAG_KIND_DNG_PV_SPPA3 = 0x00303000,   //!< DNGのPrivateData SPPA3形式 
+        I_ADJ_COL_ORG = TAG_KIND_DNG_PV_SPPA1, I_ADJ_REF = TAG_KIND_DNG_PV_SPPA2, I_ADJ_BW_ORG = TAG_KIND_DNG_PV_SPPA3,   // 呼び出し側の別名
     }
 }

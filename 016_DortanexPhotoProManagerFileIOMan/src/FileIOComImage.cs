@@ -5,10 +5,6 @@ using System.Runtime.InteropServices;
 
 
 
-using Dortanex.Common.UnitManager;
-using Dortanex.Manager.ImageProcessing;
-using Dortanex.Common.CommonUtility;
-using Dortanex.Manager.DortanexPhotoProServerControl;
 
 
 namespace Dortanex.PhotoPro.Manager.FileIOManager

@@ -23,6 +23,23 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
         NOT_SUPPORT = -9,       // サポートしてないカメラMode
 
+        PARAM_ERROR = -10,              // 引数エラー
+        NG_PARAMETER_OVER_SIZE = -11,   // 値の数がエントリのカウントを超える
+        NoEffective32bitImageId = -12,  // 有効な32bit画像IDがない
+        EmReturnNoSPPAError = -13,      // SPPAセクションがない
+        ERROR_RECORD = -14,             // レコードが不正（ディレクトリなど）
+        ERROR_FILE_NOT_DRIVE_PERMISSION = -15,  // ドライブへのアクセス権がない
+        ERROR_FILE_EXIST_NO_THUMB = -16,        // サムネイルがない
+        RETURN_WARN_REREAD_REQUIRED = 1,        // 成功（ファイル情報を読み直した）
+        EM_RET_SUCCESS_NO_USED_CM = 2,          // 成功（CMを使用しない）
+
+        // 呼び出し側で使われている別名
+        RETURN_OK = OK, RETURN_NORMAL = OK, SUCCESS = OK, Success = OK, Ok = OK, NORMAL = OK, EM_OK = OK,
+        EmReturnOK = OK, EM_RTN_OK = OK, EmReturn_Normal = OK, EM_RET_SUCCESS = OK,
+        RETURN_ERR = NG, RETURN_EXPT = NG, EM_RETURN_ERROR_SYSTEM = NG, EmReturnANY = NG,
+        RETURN_ERROR_PARAM_INVALID = PARAM_ERROR, NG_PARAMETER_ERROR = PARAM_ERROR,
+        NG_ILLEGAL_ARGUMENT = TAG_TYPE_UNMATCH,
+
     }   //EmReturn
 
 
@@ -92,6 +109,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         COLOR = 0,
         MONOCHROME = 1,
         NON = 2,
+        NOT_FOUND = NON, NOT_MONOCHROME = COLOR, EmColor_XYZ = COLOR, COLORMONOFLAG_MONO = MONOCHROME, COLORMONOFLAG_COLOR = COLOR,   // 呼び出し側の別名
     }   //EmColor
 
     /// <summary>
@@ -182,6 +200,30 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         DNG_Process6_Still = 7,    // FPと共通
         DNG_Process6_Frame = 8,    // FPと共通
         DNG_Process6_Cinema = 9,   // FPと共通
+
+        // 読み込み側が設定しない種類（呼び出し側で判定だけされる）
+        RAW = 100, SDNG = 101, TIF4 = 102, FILE_TYPE_TIFF32 = 103, TIF_MOSAIC = 104, TIF14_MOSAIC = 105,
+        FILE_TYPE_BAYERBF = 106, FILE_TYPE_BAYERBF_FF = 107, TypeBayer = 108, TypeOnlyTrimmingRaws = 109, SPJ = 110, EM_FILE_SPV = 111,
+        SDR = 112, SDI = 113, SX3F = 114, TX3F = 115, HII = 116, FILETYPE_RAWX = 117,
+        EMFILETYPE_DNG_MERRIL = 118, EMFILETYPE_JPEG_RAW = 119, EMFILETYPE_VIRTUAL_COPY_RAW = 120, E_FILETYPE_LINEARRAW = 121, RW2 = 122, SR2 = 123,
+        ARW = 124, NEF = 125, FileTypeSIRF = 126, DNGJPG = 127, DNGJPGNoCompress = 128, DNGJPGAppleProRAW = 129,
+        CinemaDNGFolder = 130, TYPE_DIRECTORY = 132, TYPE_THUMBNAIL_RAW_EMBEDED = 133, RAW_LoadFile = 134, First_Mail_6_0_Over = 135,
+        Second_Mail_6_0_over = 136, Third_Mail = 137, M_New_First_Spa = 138, M_New_First_BW = 139, E_JPEGRAW = 140, E_JPEGRAWP = 141,
+        E_JPEG8OUT = 142, E_PNGOUT = 143, E_TIFFRAW = 144, E_TIFFOUT = 145, E_Apple = 146, E_SIGMARAW = 147,
+        JEDIT = 148, PSEUDO_DNG_FILE_DIG_FILTER = 149, PSEUDO_DNG_FILE_REVENG = 150, EmFileType_RAW12X3F_THUMB_NG = 151, EmFileType_RAW14X3F_THUMB_NG = 152,
+
+        // 呼び出し側で使われている別名
+        X3F = FOVb, FILE_TYPE_X3F = FOVb, emX3F = FOVb, EmFileTypeX3F = FOVb, EMFILETYPE_X3F = FOVb, EM_FILE_TYPE_X3F = FOVb, FileTypeX3F = FOVb, fjt_X3F = FOVb,
+        X3I = FOVi, E_FILETYPE_X3I = FOVi, fjt_X3I = FOVi,
+        MergedX3F = FOVi, TYPE_X3F_MERGED = FOVi, Float = FOVi, X3FJpeg = FOVi, TYPE_X3F_PLUS_JPEG = FOVi, X3F_FolderImport = FOVi, FileTypeDNG_X3F = FOVi,   // x3fDataListを持つ
+        JPG = JPEG, TYPE_JPEG = JPEG, TYPE_JFIF = JPEG, E_FILETYPE_JPG = JPEG, EM_FILE_TYPE_JPEG = JPEG,
+        TIFF16 = TIFF, TYPE_TIFF = TIFF, E_FILETYPE_TIFF = TIFF, fjt_TIFF = TIFF,
+        TYPE_DNG = DNG, fjt_DNG = DNG, FileTypeDNG = DNG, EMFILETYPE_DNG = DNG,
+        DNG_Process6 = DNG_Process6_Still, DNG_Process6_Partial = DNG_Process6_Frame,
+        FileTypeARW = ARW, FileTypeSR2 = SR2,
+        FileType_DortanexCDNG_CS = DNG_Process6_Cinema, DORTANEX_IMAGE = DNG_Process6_Still, DORTANEX_IMAGE_DIR = DNG_Process6_Cinema, DORTANEX_IMAGE_DP0 = DNG_Process6_Frame,
+        Raw = RAW, emRAW = RAW, TYPE_RAW = RAW, E_FILETYPE_RAW = RAW, EMFILETYPE_RAW = RAW, M_RAW = RAW,
+        TYPE_UNKNOWN = NON,
     }   //EmFileType
 
 
@@ -207,263 +249,5 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         DOUBLE = 1,
         HALF = 2,
         MP39 = 3
-    }
-
-
-    internal class X3FTagIdTable
-    {
-        //                                  ←※X3FTagIDテーブルで定義されている順
-        private object[,] idNameArray = new Object[,]{
-			{0x00100009,"AEMODE"},
-            {0x00100005,"AFMODE"},
-            {0x0010829D,"APERTURE"},
-            {0x00100049,"AP_DESC"},
-            {0x00100019,"BRACKET"},
-            {0x0010004C,"BURST"},
-            {0x0010010F,"CAMMANUF"},
-            {0x00100110,"CAMMODEL"},
-            {0x00100052,"CAMNAME"},
-            {0x00100002,"CAMSERIAL"},
-            {0x00100059,"CM_DESC"},
-            {0x0010000B,"COLORSPACE"},
-            {0x0010005A,"CONT_DESC"},
-            {0x00100038,"DARKTEMP"},
-            {0x00100003,"DRIVE"},
-            {0x00109204,"EXPCOMP"},
-            {0x0010004D,"EXPNET"},
-            {0x0010004B,"EXPTIME"},
-            {0x00100017,"FIRMVERS"},
-            {0x00109209,"FLASH"},
-            {0x00100046,"FLASHPOWER"},
-            {0x0010920A,"FLENGTH"},
-            {0x0010A405,"FLEQ35MM"},
-            {0x00100006,"FOCUS"},
-            {0x00100039,"FPGAVERS"},
-            {0x00100053,"IMAGEBOARDID"},
-            {0x00100055,"IMAGERTEMP"},
-            {0x00108827,"ISO"},
-            {0x00100048,"LENSARANGE"},
-            {0x0010000A,"LENSFRANGE"},
-            {0x00100027,"LENSMODEL"},
-            {0x00100008,"PMODE"},
-            {0x00100004,"RESOLUTION"},
-            {0x00100112,"ROTATION"},
-            {0x0010005C,"SATU_DESC"},
-            {0x00100054,"SENSORID"},
-            {0x0010005B,"SHARP_DESC"},
-            {0x0010829A,"SHUTTER"},
-            {0x0010004A,"SH_DESC"},
-            {0x00100029,"TELECONV"},
-            {0x00109003,"TIME"},
-            {0x00100058,"WB_DESC"},
-            {0x00100056,"FLASHEXPCOMP"},
-		};
-
-
-        /// <summary>
-        /// タグ名からタグIDを取得する
-        /// </summary>
-        public EmReturn getTagId(string tagName, ref uint tagId)
-        {
-            // Each row holds two cells, so Length / 2 is the row count; with 43 rows Length is 86
-            // and records is 43. Adding a column would break this count.
-            int records = idNameArray.Length / 2;
-            // This is a linear scan in table order, so if a name or ID appeared twice, the first
-            // row would win. The whole table is read on every call.
-            for (int x = 0; x < records; x++)
-            {
-                string name = Convert.ToString(idNameArray[x, 1]);
-                // The name match is exact and case-sensitive. A null or unknown tagName returns
-                // NOT_EXIST and leaves tagId unchanged.
-                if (name == tagName)
-                {
-                    // tagId is written only on a match, so callers should check the return code
-                    // before using it.
-                    tagId = Convert.ToUInt32(idNameArray[x, 0]);
-                    return EmReturn.OK;
-                }
-            }
-
-            // A miss returns NOT_EXIST rather than NG, and the caller's ref value is left as it
-            // was.
-            return EmReturn.NOT_EXIST;
-        }
-        /// <summary>
-        /// タグIDからタグ名を取得する
-        /// </summary>
-        public EmReturn tagTagName(uint tagId, ref string tagName)
-        {
-            // This uses the same row count as getTagId: two cells per row.
-            int records = idNameArray.Length / 2;
-            for (int x = 0; x < records; x++)
-            {
-                // Every ID in the table is a positive int literal below 2^31, so converting it to
-                // uint never overflows.
-                uint id = Convert.ToUInt32(idNameArray[x, 0]);
-                if (id == tagId)
-                {
-                    // tagName is set only when an ID matches. On NOT_EXIST the caller's string is
-                    // left untouched.
-                    tagName = Convert.ToString(idNameArray[x, 1]);
-                    return EmReturn.OK;
-                }
-            }
-
-            return EmReturn.NOT_EXIST;
-        }
-    }
-
-    /// <summary>
-    /// This class is marked Serializable, so renaming or retyping its fields changes the serialized
-    /// form.
-    /// </summary>
-    [Serializable]
-    public class PropertySection
-	{
-        private uint m_propOffset;		                                                // プロパティーオフセット保持
-        private string m_sectionIdentifier;                                             // セクション識別文字保持
-        private uint m_sectionVersion;                                                  // セクションバージョン保持
-        private uint m_entriesNumber;                                                   // エントリー数保持
-        private uint m_characterFormat;                                                 // 文字列フォーマット保持
-        private uint m_encryptionKey;                                                   // 暗号キー保持
-
-        private uint m_totalLength;                                                     // 全ﾊﾞｲﾄ数保持
-
-        public uint propOffset{
-            get{
-                return m_propOffset;
-            }
-            set{
-                m_propOffset = value;
-            }
-        }
-        public string sectionIdentifier{
-            get{
-                return m_sectionIdentifier;
-            }
-            set{
-                m_sectionIdentifier = value;
-            }
-        }
-
-        public uint sectionVersion{
-            get{
-                return m_sectionVersion;
-            }
-            set{
-                m_sectionVersion = value;
-            }
-        }
-
-        public uint entriesNumber{
-            get{
-                return m_entriesNumber;
-            }
-            set{
-                m_entriesNumber = value;
-            }
-        }
-
-        public uint characterFormat{
-            get{
-                return m_characterFormat;
-            }
-            set{
-                m_characterFormat = value;
-            }
-        }
-
-        public uint encryptionKey{
-            get{
-                return m_encryptionKey;
-            }
-            set{
-                m_encryptionKey = value;
-            }
-        }
-
-        /// <summary>
-        /// The list is created when the object is built and has no setter, so callers add or remove
-        /// entries on this same instance and it is never null after construction.
-        /// </summary>
-        private List<PropertySectionEntry> m_entry = new List<PropertySectionEntry>();
-        
-        /// <summary>
-        /// totalLength is stored as given and is not recalculated when entries change.
-        /// </summary>
-        public uint totalLength{
-            get{
-                return m_totalLength;
-            }
-            set{
-                m_totalLength = value;
-            }
-        }
-
-        public List<PropertySectionEntry> entry{
-            get{
-                return m_entry;
-            }
-        }
-    }
-
-    /// <summary>
-    /// This class is also Serializable, so the same field rules apply as for PropertySection.
-    /// </summary>
-    [Serializable]
-    public class PropertySectionEntry
-    {
-        private uint m_offsetName;	                                                                        // 名前オフセット保持
-        private uint m_offsetValue;		                                                                    // 値オフセット保持
-
-        private string m_propName;  			                                                            // プロパティ名保持
-        private string m_propValue;                                                                         // プロパティ値保持
-
-        public uint offsetName
-        {
-            get
-            {
-                return m_offsetName;
-            }
-            set
-            {
-                m_offsetName = value;
-            }
-        }
-
-        public uint offsetValue
-        {
-            get
-            {
-                return m_offsetValue;
-            }
-            set
-            {
-                m_offsetValue = value;
-            }
-        }
-        public string propName
-        {
-            get
-            {
-                return m_propName;
-            }
-            set
-            {
-                m_propName = value;
-            }
-        }
-
-        public string propValue
-        {
-            get
-            {
-                return m_propValue;
-            }
-            set
-            {
-                m_propValue = value;
-            }
-        }
     }
 }

@@ -1115,6 +1115,14 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 
         #region "複製"
         /// <summary>
+        /// Whether the item was present in the parameters as first read (the *Org presence words).
+        /// </summary>
+        public bool IsFieldPresentsOrg(EAdjustmentParameters eFieldPresentsNo)
+        {
+            return SetAdjustmentParameters.IsFieldPresentsOrg(this, eFieldPresentsNo);
+        }
+
+        /// <summary>
         /// 調整パラメータを複製する
         /// </summary>
         /// <returns>複製した調整パラメータクラス</returns>

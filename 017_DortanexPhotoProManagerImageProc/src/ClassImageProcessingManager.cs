@@ -52,6 +52,21 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         public const String sCammodelDP20M6_DP2Merrill = "DORTANEX DP2 Merrill";
         public const String sCammodelDP20M6_DP3Merrill = "DORTANEX DP3 Merrill";
         public const String sCammodelF23_TBD = "F23_TBD";
+        // the same models under the names SelectDllCapabilityData uses
+        public const String CammodelNameSD9 = sCammodelF7_SD9, CammodelNameSD10 = sCammodelF7N_SD10, CammodelNameSD14 = sCammodelF13B_SD14;
+        public const String CammodelNameDP1 = sCammodelF13M4_DP1, CammodelNameDP1S = sCammodelF13M4_DP1s, CammodelNameSD15 = sCammodelF13M5A_SD15;
+        public const String CammodelNameDP1X = sCammodelF13M5A_DP1x, CammodelNameDP2X = sCammodelF13M5A_DP2x, CammodelNameDP2 = sCammodelF13M5_DP2;
+        public const String CammodelNameDP2S = sCammodelF13M5_DP2s, CammodelNameSD1 = sCammodelF20M5_SD1, CammodelNameSD1_Merrill = sCammodelF20M5_SD1Merrill;
+        public const String CammodelNameDP1_Merrill = sCammodelDP20M6_DP1Merrill, CammodelNameDP2_Merrill = sCammodelDP20M6_DP2Merrill, CammodelNameDP3_Merrill = sCammodelDP20M6_DP3Merrill;
+        #endregion
+
+        #region " X3F file version (the four that selectDllCapabilityDataSub maps by camera model) "
+        public const UInt32 uiX3FileVersion_v20 = 0x00020002, uiX3FileVersion_v23 = 0x00020003, uiX3FileVersion_v30 = 0x00030000, uiX3FileVersion_v31 = 0x00030001;
+        #endregion
+
+        #region " GPU card strings (SAVED_GPU_CARD buffers) "
+        public static Int32 iDRIVER_VERSION_MAX_SIZE = 64;
+        public static Int32 iOPENCL_PLATFORM_CONF_ITEM_MAX_SIZE = 256;
         #endregion
 
         #region " Process Version "
@@ -74,11 +89,11 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         public static UInt64 ulProcessVersionTiger = 0x0004000000000000;
         public static UInt64 ulProcessVersionKN410 = 0x0006000000000000;
         /// <summary>
-        /// The two high values mark non-RAW inputs; ILLEGAL sets every bit and so matches every
-        /// mask.
+        /// The two high values mark non-RAW inputs (the values MainProcess gives 16-bit and 8-bit
+        /// files); ILLEGAL sets every bit and so matches every mask.
         /// </summary>
-        public static UInt64 ulProcessVersionTIFF16 = 0xFFFF000100000000;
-        public static UInt64 ulProcessVersionJPEGTIFF8 = 0xFFFF000200000000;
+        public static UInt64 ulProcessVersionTIFF16 = 0xFFFE000000000000;
+        public static UInt64 ulProcessVersionJPEGTIFF8 = 0xFFFF000000000000;
         public static UInt64 ulProcessVersionILLEGAL = 0xFFFFFFFFFFFFFFFF;
 
         /// <summary>

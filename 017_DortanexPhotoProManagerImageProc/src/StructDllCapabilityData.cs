@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using SRATIONAL = Dortanex.PhotoPro.Manager.ImageProcessingManager.ClassDllCapabilityData.SRATIONAL;
 
 namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 {

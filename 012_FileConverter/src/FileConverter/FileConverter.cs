@@ -93,7 +93,9 @@ namespace FileConverter
                             DortanexPhotoProUtility.InitLog("imageByte.Length:" + imageByte.Length.ToString(), true);
                             fs.Read(imageByte, 0, imageByte.Length);
 
-                            m_FileIOManager.writeFile_Tiff16(e.ImageFileInfo, e.OutputFileName, imageByte, e.IFD, ref img);
+                            SkiaSharp.SKImage skImg = null;
+                            m_FileIOManager.writeFile_Tiff16(e.ImageFileInfo, e.OutputFileName, imageByte, e.IFD, ref skImg);
+                            img = toImage(skImg);
 
                             imageByte = null;
                             buff = null;
@@ -115,7 +117,7 @@ namespace FileConverter
                                 saveThumbnail(img, e);
                             }
                             e.IFD.setTagValue(EmTagID.TIFFTAG_ORIENTATION, (UInt16)1);
-                            m_FileIOManager.writeFile(e.ImageFileInfo, e.OutputFileName, img, e.IFD);
+                            m_FileIOManager.writeFile(e.ImageFileInfo, e.OutputFileName, toSKImage(img), e.IFD);
 
                             DortanexPhotoProUtility.InitLog("complete for JPEG or 8bit TIFF", true);
 
@@ -277,7 +279,7 @@ namespace FileConverter
 
                 DortanexPhotoProUtility.InitLog("m_FileIOManager.writeThumbnail", true);
                 e.ImageFileInfo.SaveJpgTiff = true;
-                m_FileIOManager.writeThumbnail(e.ImageFileInfo, color, img);
+                m_FileIOManager.writeThumbnail(e.ImageFileInfo, color, toSKImage(img));
 
                 switch (usExifRotate)
                 {
@@ -295,6 +297,24 @@ namespace FileConverter
                 }
 
                 e.IFD.setTagValue(EmTagID.TIFFTAG_ORIENTATION, (UInt16)1);
+            }
+        }
+
+        // FileIOManager takes SKImage: the System.Drawing image is handed over encoded, and back.
+        private static SkiaSharp.SKImage toSKImage(Image img)
+        {
+            using (MemoryStream ms = new MemoryStream())
+            {
+                img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return SkiaSharp.SKImage.FromEncodedData(ms.ToArray());
+            }
+        }
+
+        private static Image toImage(SkiaSharp.SKImage skImg)
+        {
+            using (SkiaSharp.SKData data = skImg.Encode())
+            {
+                return new Bitmap(new MemoryStream(data.ToArray()));
             }
         }
 

@@ -25,6 +25,8 @@ namespace Common.Log
         Suspend,         //!<!<"SUSPEND(A8)" severity.
         Trace,           //!<!<"TRACE(A9)" severity.
         Warning,         //!<!<"Warning(B1)" severity.
-        Initialize,      //!<!<"Initialize(B2)" severity
+        Initialize,      //!<!<"Initialize(B2)" severity,
+
+        Information = Infomation,
     }
 }

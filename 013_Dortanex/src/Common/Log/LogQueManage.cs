@@ -21,7 +21,7 @@ namespace Common.Log
 			if (Que == null)
 			{
 				// 最大10000件キューイングする
-				Que = new BlockingCollection<LogMessageData>(new ConcurrentQueue<LogMessageData>() , 10000);
+				System.Threading.Interlocked.CompareExchange(ref Que, new BlockingCollection<LogMessageData>(new ConcurrentQueue<LogMessageData>() , 10000), null);
 			}
 
 			// Que is created lazily with a bound of 10000, so Add blocks the caller once that many

@@ -1,4 +1,4 @@
-using Dortanex.PhotoPro.Common.DortanexPhotoProUtility;
+using static Dortanex.PhotoPro.Common.DortanexPhotoProUtility;
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;

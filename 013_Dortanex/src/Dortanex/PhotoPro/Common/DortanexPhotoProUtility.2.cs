@@ -112,11 +112,23 @@ namespace Dortanex.PhotoPro.Common
             FO_RENAME = 0x0004,
         }
 
+        /// <summary>Masks of the parts of a process version (EProcessVersion).</summary>
+        public enum ProFileSeterObtainEnum : ulong
+        {
+            MAIN = 0xFFFF000000000000,
+        }
+
         public enum LogMode 
         {
             Operation = 0,
             Develop,
             Off,
+            On = Operation,
+            Debug = Develop,
+
+            LOGMODE_OPERATION = Operation,
+            LOGMODE_DEVELOPMENT = Develop,
+            Testmode = Develop,
         }
 
         /// <summary>
@@ -1586,7 +1598,7 @@ namespace Dortanex.PhotoPro.Common
         /// <param name="str">[IN]文字列</param>
         /// <param name="fOut">[OUT]Float値</param>
         /// <returns>true: 変換成功 / false: 変換失敗</returns>
-        public static bool floatParse(string str, out float fOut)
+        public static bool floatParse(string str, ref float fOut)
         {
             bool bRet = false;
 

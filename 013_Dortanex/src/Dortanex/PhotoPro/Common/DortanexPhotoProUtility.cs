@@ -179,9 +179,9 @@ namespace Dortanex.PhotoPro.Common
         /// </summary>
         /// <param name="ex"></param>
         /// <param name="strErrCode"></param>
-        public static void throwDortanexException(Exception ex, out string strErrCode)
+        public static void throwDortanexException(Exception ex, ref string strErrCode)
         {
-            throwDortanexException(ex, out strErrCode, null);
+            throwDortanexException(ex, ref strErrCode, null);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace Dortanex.PhotoPro.Common
         /// </summary>
         /// <param name="ex"></param>
         /// <param name="strErrCode"></param>
-        public static void throwDortanexException(Exception ex, out string strErrCode, object oForm)
+        public static void throwDortanexException(Exception ex, ref string strErrCode, object oForm)
         {
             E_ErrMsgID enmErr = E_ErrMsgID.E_ERRMSG_C_14;
             enmErr = getErrCodeMsgId(ex, out strErrCode);

@@ -25,5 +25,12 @@ namespace Dortanex.PhotoPro.Common
         E_ERRMSG_C_18,
         E_ERRMSG_C_19,
         E_ERRMSG_C_20,
+
+        ERRMSG_FileOpen = 100,
+        FILE_ACCESS = 101,
+        OUT_OF_MEMORY = 102,
+        RESOURCE_ALLOC = 103,
+        UNEXPECTED_ERROR = 104,
+        C17 = E_ERRMSG_C_17,
     }
 }

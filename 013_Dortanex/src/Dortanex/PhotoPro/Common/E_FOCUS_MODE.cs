@@ -17,5 +17,17 @@ namespace Dortanex.PhotoPro.Common
 
         /// <summary>Automatically select</summary>
         E_FOCUS_AUTOSELECT,
+
+        __DUMMY__ = 0xFF,
+        AF_S = E_FOCUS_AF,
+        FOCUS_AF = E_FOCUS_AF,
+        FOCUS_MODE_AF = E_FOCUS_AF,
+        FOCUS_AF_FAIL = E_FOCUS_NO_LOCK,
+        FOCUS_MODE_NO_LOCK = E_FOCUS_NO_LOCK,
+        FOCUS_AUTOSELECT = E_FOCUS_AUTOSELECT,
+        FOCUS_MODE_AUTOSELECT = E_FOCUS_AUTOSELECT,
+        FOCUS_MANUAL = E_FOCUS_M,
+        FOCUS_MODE_M = E_FOCUS_M,
+        FOCUS_UNKNOWN = E_FOCUS_UNKOWN,
     }
 }

@@ -8,6 +8,9 @@ namespace Dortanex.PhotoPro.Common
         E_IMAGE_DATA_DARK = 0,
         E_IMAGE_DATA_UNPROCESSED,
         E_IMAGE_DATA_PREVIEW,
-        E_IMAGE_DATA_DARKSUB
+        E_IMAGE_DATA_DARKSUB,
+
+        E_IMAGE_DATA_X3F = 100,
+        STANDARD = 101,
     }
 }

@@ -11,6 +11,12 @@ namespace Dortanex.PhotoPro.Common
         E_IMAGE_SIZE_MED,
         E_IMAGE_SIZE_LOW,
         E_IMAGE_SIZE_UHD,
-        E_IMAGE_SIZE_FHD
+        E_IMAGE_SIZE_FHD,
+
+        E_IMAGE_SIZE_MAX = 7,
+        STANDARD = 100,
+        E_IMAGE_SIZE_HIGH = E_IMAGE_SIZE_HI,
+        E_IMAGE_SIZE_MEDIUM = E_IMAGE_SIZE_MED,
+        E_IMAGE_SIZE_NONE = E_IMAGE_SIZE_UNKNOWN,
     }
 }

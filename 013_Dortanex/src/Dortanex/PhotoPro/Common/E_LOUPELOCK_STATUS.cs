@@ -14,6 +14,8 @@ namespace Dortanex.PhotoPro.Common
         E_LOUPELOCK_STANDBY,
 
         /// <summary>LoupeLock display possible</summary>
-        E_LOUPELOCK_ACTIVE
+        E_LOUPELOCK_ACTIVE,
+
+        HofReserved = 100,
     }
 }

@@ -24,5 +24,24 @@ namespace Dortanex.PhotoPro.Common
         /// Custom filter
         /// </summary>
         CUSTOM_MODE,
+
+        BlackAndWhit = 100,
+        CleanUp = 101,
+        EM_FILTER_MODE_AFP = 102,
+        EditWithoutAuto = 103,
+        FILTER_MODE_PREVIEW = 104,
+        GetAdjustPram = 105,
+        LPF = 106,
+        RandomMode = 107,
+        RecommendMode = 108,
+        SingleHueCorrection = 109,
+        UpdateTree = 110,
+        Auto = AUTO_MODE,
+        Custom = CUSTOM_MODE,
+        Default = NON_MODE,
+        NORMAL = NON_MODE,
+        normalMode = NON_MODE,
+        Disabled = NON_MODE,
+        X3I = X3F_MODE,
     }
 }

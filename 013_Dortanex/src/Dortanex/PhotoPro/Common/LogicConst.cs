@@ -11,6 +11,8 @@ namespace Dortanex.PhotoPro.Common
         E_NON = 1,
         /// <summary>ロスレスJPEG</summary>
         E_LOSSLESS_JPEG = 7,
+
+        TAG_VALUE_LOSSLESSJPEG = E_LOSSLESS_JPEG,
     }
 
 
@@ -43,6 +45,11 @@ namespace Dortanex.PhotoPro.Common
         E_MONOTONING_BW = 10,
         /// <summary>カスタム</summary>
         E_MONOTONING_CUSTOM = 11,
+
+        MONOCHROME_TORNING_PRESET_NONE = E_MONOTONING_UNKNOWN,
+        None = E_MONOTONING_UNKNOWN,
+        NORMAL = E_MONOTONING_BW,
+        MONOCHROME_TORNING_PRESET_WHITE_PAPER = E_MONOTONING_BW,
     }
 
     /// <summary>
@@ -68,6 +75,10 @@ namespace Dortanex.PhotoPro.Common
         E_TONECURVE_S_SHAPE = 7,
         /// <summary>反S字</summary>
         E_TONECURVE_REVS_SHAPE = 8,
+
+        NONE = E_TONECURVE_UNKNOWN,
+        STANDARD = E_TONECURVE_LINEAR,
+        PRESET_STANDARD = E_TONECURVE_LINEAR,
     }
 
 }

@@ -24,6 +24,7 @@ namespace Dortanex.PhotoPro.Common
         E_STR_COMMON_COMBO_DISABLE      = 103,        // コンボボックス(値が未設定の場合)      
         E_STR_COMMON_SETTING_ORIGINAL   = 104,        // 撮影条件設定名(カメラ内データ)
         E_STR_COMMON_SETTING_NOTITLE    = 105,        // 撮影条件設定名(名称無し)
+        ModWorldNul = E_STR_COMMON_SETTING_NOTITLE,
         // ---------------------------------
         // ---------  ホワイトバランス設定 --- 
         E_STR_WB_SUNLIGHT               = 106,       // WB 太陽光(X3F)

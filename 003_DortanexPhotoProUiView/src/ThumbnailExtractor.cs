@@ -1,0 +1,36 @@
+using System;
+using System.Drawing;
+using System.IO;
+using SkiaSharp;
+using Dortanex.PhotoPro.Main.MainProcess;
+
+namespace Dortanex.PhotoPro.Ui.View
+{
+    /// <summary>
+    /// サムネイルの取り出し。ファイル情報とサムネイルはエンジン（MainProcess）から読み、
+    /// size に収まる大きさの Bitmap にする。
+    /// </summary>
+    public static class ThumbnailExtractor
+    {
+        public static Image FromFile(string filename, Size size, UseEmbeddedThumbnails useEmbeddedThumbnails, bool useExifOrientation, bool useWIC)
+        {
+            MainProcess mainProcess = MainProcess.getInstance();
+            ImageFileInfoItem imageFileInfoItem = new ImageFileInfoItem();
+            mainProcess.getFileInfo(filename, imageFileInfoItem, false);
+
+            SKImage thumbnail = null;
+            mainProcess.getThumbnailImage(filename, ref thumbnail, imageFileInfoItem.imageFileInfo);
+            if (thumbnail == null)
+            {
+                return null;
+            }
+            using (thumbnail)
+            using (SKData data = thumbnail.Encode(SKEncodedImageFormat.Png, 100))
+            using (Image image = Image.FromStream(new MemoryStream(data.ToArray())))
+            {
+                Rectangle bounds = Utility.GetSizedImageBounds(image, new Rectangle(Point.Empty, size), 0, 0);
+                return new Bitmap(image, bounds.Size);
+            }
+        }
+    }
+}

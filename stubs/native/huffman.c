@@ -1,0 +1,109 @@
+/* Stand-in for HuffmanDll, the native decoder of the camera's compressed raw data and JPEG writer.
+ * The raw decoders can't be had: each fills its output buffer (zeros, the size the call names)
+ * and succeeds. WriteJPEGImage/WriteThumbnail encode the RGB buffer they are handed through
+ * Debian's libjpeg. No certification check. */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <jpeglib.h>
+
+#define EXPORT __attribute__((visibility("default")))
+typedef intptr_t RET;
+enum { OK = 0, ERROR = -1 };
+
+static RET fill(void *out, size_t bytes)
+{
+    if (!out) return ERROR;
+    memset(out, 0, bytes);
+    return OK;
+}
+
+EXPORT RET HuffmanDecode06(void *raw, uint32_t cols, uint32_t rows, uint32_t huffmanBits, void *codewordTable, void *rowPtrTable,
+                           void *dpcmTable, uint32_t lutMode, void *lineDPCM, void *lineHuff, uint32_t sizeDPCM, uint32_t codewords, void *result)
+{
+    return fill(result, (size_t)cols * rows * 3 * sizeof(uint16_t));
+}
+
+EXPORT RET HuffmanDecode30(void *data, void *image, uint16_t width, uint16_t height, void *codeSize, void *code, void *length,
+                           void *defInit, int decodeFloat32)
+{
+    return fill(image, (size_t)width * height * 3 * sizeof(uint16_t));
+}
+
+EXPORT RET HuffmanDecode31(void *data, void *image, uint16_t width, uint16_t height, void *codeSize, void *code, void *length,
+                           void *defInit, int imageFormatVersion, int imageTypeData, int dataFormat, uint32_t rawSize,
+                           void *pixInfoH, void *pixInfoV)
+{
+    return fill(image, (size_t)width * height * 3 * sizeof(uint16_t));
+}
+
+EXPORT RET HuffmanDecodeCAMF_forM7(void *data, void *image, uint32_t sectionFormatVersion, uint32_t typeOfCamfileData,
+                                   uint32_t lengthOfDataInBytes, uint16_t initVal, uint16_t imageInitVal, uint32_t cambCol,
+                                   uint32_t cambRow, void *code, void *length, void *reserved, uint32_t compDataLength)
+{
+    return fill(image, (size_t)cambCol * cambRow * sizeof(uint16_t));
+}
+
+EXPORT RET HuffmanDecode50(void *input, void *output, uint16_t width, uint16_t height, uint16_t bitPerPixel)
+{
+    return fill(output, (size_t)width * height * (bitPerPixel > 8 ? 2 : 1));
+}
+
+EXPORT RET HuffmanDecode51(void *raw, void *decoded, uint32_t rawLength, uint32_t decodedLength, uint16_t width, uint16_t height,
+                           uint8_t rawBit, uint16_t compression, uint32_t stripOffset, uint32_t rowsPerStrip, uint32_t stripByteCount,
+                           uint16_t tileWidth, uint16_t tileLength, void *tileOffsets, void *tileByteCounts, uint16_t tileCounts,
+                           uint16_t whiteLevel, uint16_t processVersionMajor)
+{
+    return fill(decoded, decodedLength);
+}
+
+/* the lens data is handed on as it is */
+EXPORT RET HuffmanDecodeLens(const void *raw, uint32_t dataSize, void *result)
+{
+    if (!raw || !result) return ERROR;
+    memcpy(result, raw, dataSize);
+    return OK;
+}
+
+/* quality: 1..12 as a level, otherwise a percentage */
+static RET write_jpeg(const char *path, int quality, const uint8_t *image, int width, int height, int stride)
+{
+    struct jpeg_compress_struct c;
+    struct jpeg_error_mgr e;
+    FILE *f;
+    int bpp;
+    if (!path || !image || width <= 0 || height <= 0 || stride < width * 3) return ERROR;
+    if (!(f = fopen(path, "wb"))) return ERROR;
+    bpp = stride / width >= 4 ? 4 : 3;
+    c.err = jpeg_std_error(&e);
+    jpeg_create_compress(&c);
+    jpeg_stdio_dest(&c, f);
+    c.image_width = width; c.image_height = height; c.input_components = 3; c.in_color_space = JCS_RGB;
+    jpeg_set_defaults(&c);
+    jpeg_set_quality(&c, quality <= 12 ? quality * 100 / 12 : quality > 100 ? 100 : quality, TRUE);
+    jpeg_start_compress(&c, TRUE);
+    uint8_t *row = malloc((size_t)width * 3);
+    while (c.next_scanline < c.image_height) {
+        const uint8_t *s = image + (size_t)stride * c.next_scanline;
+        for (int x = 0; x < width; x++) memcpy(row + x * 3, s + x * bpp, 3);
+        jpeg_write_scanlines(&c, &row, 1);
+    }
+    free(row);
+    jpeg_finish_compress(&c);
+    jpeg_destroy_compress(&c);
+    fclose(f);
+    return OK;
+}
+
+EXPORT RET WriteJPEGImage(const char *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride)
+{
+    return write_jpeg(outputFilePath, quality, inputImage, width, height, stride);
+}
+
+EXPORT RET WriteThumbnail(const char *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride,
+                          const char *tempThumbFolderPath)
+{
+    (void)tempThumbFolderPath;
+    return write_jpeg(outputFilePath, quality, inputImage, width, height, stride);
+}
