@@ -119,12 +119,34 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
     /// </summary>
     public enum EmDataFormat : uint
     {
-        X3F = 0x101, X3I = 0x101, X3F2 = 0x102, X3I2 = 0x102, X3F3 = 0x103, X3I3 = 0x103, X3F4 = 0x104, X3I4 = 0x104,
+        X3F = 0x101, X3F2 = 0x102, X3F3 = 0x103, X3F4 = 0x104, X3I = 0x105, X3I2 = 0x106, X3I3 = 0x107, X3I4 = 0x108,
         EN_DTF_BAYER12 = 0x112, EN_DTF_BAYER14 = 0x114,
     }
 
     public enum EFileIOImageDataFormat : uint
     {
         MAXImageData = 43,      // リーダーが知る形式（〜42）の次
+    }
+
+    // 同じ画像データ形式の、呼び出し側で使われている別名の集まり（番号は最初のコミットにないので独自の値。0は未取得）
+    public enum EM_SPPA_KIND : uint
+    {
+        UNKNOWN = 0, FOVEON_EXTENDED = 0x201, FOVEON_EXTENDED3 = 0x202, FPL_EXTENDED_MONOCHROME = 0x203,
+        FPL_EXTENDED_MONOCHROME2 = 0x204, FPL_EXTENDED_MONOCHROME3 = 0x205, FPL_EXTENDED_MONOCHROME4 = 0x206,
+    }
+
+    public enum XDataFormat : uint
+    {
+        FKIND_X3L_VS = 0x211, FKIND_X3L_VS_Pola = 0x212, FKIND_X3L_HS = 0x213, FKIND_X3L_HS_Pola = 0x214, FKIND_X3C_HS = 0x215, FKIND_X3C_HS_Pola = 0x216,
+    }
+
+    public enum EmDF : uint
+    {
+        SF_X3F_YYY = 0x221, SF_X3F_14bits = 0x222,
+    }
+
+    public static class Consts
+    {
+        public const uint IMAGE_X3I_DF_RAW = 0x231, IMAGE_X3I_DF_X3F = 0x232;
     }
 }

@@ -167,6 +167,12 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
             }
         }
 
+        /// <summary>The same, for the item as EAdjustmentParameters names it.</summary>
+        static public void SetFieldPresents(ClassAdjustmentParameters clAdjustment, EAdjustmentParameters eFieldPresentsNo)
+        {
+            SetFieldPresents(clAdjustment, (int)eFieldPresentsNo);
+        }
+
         /// <summary>
         /// The effective bit of setting "ulFieldPresents0"-"ulFieldPresents5"
         /// It sets to effective bit with "ulFieldPresents0"-"ulFieldPresents5".

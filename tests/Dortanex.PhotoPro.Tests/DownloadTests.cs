@@ -1,36 +1,31 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.IO.Compression;
-using System.Threading;
-using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.DownloadManager;
-using Dortanex.PhotoPro.Manager.PreferenceManager;
 using Dortanex.PhotoPro.Stubs.UpdateServer;
 using Xunit;
 
 namespace Dortanex.PhotoPro.Tests
 {
     /// <summary>
-    /// DownloadManager against the local stand-in update server (stubs/UpdateServer), reached through the
-    /// preference Preference/DownloadServerURL. The user folder is the one DownloadManager itself uses.
+    /// DownloadManager, run by the application program of AppBundle (HOME of its own, PreferenceManager
+    /// initialized), against the local stand-in update server (stubs/UpdateServer) that the preference
+    /// Preference/DownloadServerURL points at.
     /// </summary>
-    [Collection("PreferenceManager")]
     public class DownloadTests : IDisposable
     {
-        private static readonly string User = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-            + "/DORTANEX/" + DortanexPhotoProUtility.ExeProcessname.sExeProcessName;
-        private readonly string m_www = Path.Combine(Path.GetTempPath(), "updsrv-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_home = Path.Combine(Path.GetTempPath(), "dl-home-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_www = Path.Combine(Path.GetTempPath(), "dl-www-" + Guid.NewGuid().ToString("N"));
         private readonly LocalUpdateServer m_server;
+
+        // the user folder DownloadManager uses (LocalApplicationData/DORTANEX/<process name>)
+        private string User { get { return m_home + "/.local/share/DORTANEX/DORTANEX_PhotoPro6"; } }
 
         public DownloadTests()
         {
             // the installed program's user folders and its lens data revision 1
-            foreach (string dir in new[] { "/Temp", "/LensDatabase/Chromatic" })
-            {
-                if (Directory.Exists(User + dir)) Directory.Delete(User + dir, true);
-                Directory.CreateDirectory(User + dir);
-            }
+            Directory.CreateDirectory(User + "/Temp");
+            Directory.CreateDirectory(User + "/LensDatabase/Chromatic");
             File.WriteAllText(User + "/UpdInfo_L.txt", "REV=1\r\nPATH=\"/lpd_updata/LensUpd_1.zip\"\r\n");
 
             // the server: lens data revision 2, its zip and the application update text
@@ -45,82 +40,57 @@ namespace Dortanex.PhotoPro.Tests
             File.WriteAllText(m_www + "/spp_updata/Update_APP.txt",
                 "(Win)\n99000000\n(Detail-Info-Ver)\n5\n(Update-EN)\nhttp://127.0.0.1/update\n(Detail-Info-EN)\nLens data 2 is out\n");
             m_server = new LocalUpdateServer(m_www);
-
-            PreferenceManager.initialize(true);
-            PreferenceManager.setSPhotoproXMLFileValue("Preference/DownloadServerURL", m_server.Url, true);
         }
 
         public void Dispose()
         {
             m_server.Dispose();
             Directory.Delete(m_www, true);
+            Directory.Delete(m_home, true);
         }
 
-        /// <summary>Starts an asynchronous download and returns the code handed to its end notice.</summary>
-        private static int run(Func<Func<int, bool>, int> start)
+        private string run(params string[] steps)
         {
-            int result = int.MinValue;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, start(code => { result = code; done.Set(); return true; }));
-            Assert.True(done.Wait(20000), "no end notice");
-            return result;
+            string[] args = new string[steps.Length + 2];
+            args[0] = "download";
+            args[1] = m_server.Url;
+            steps.CopyTo(args, 2);
+            return AppBundle.Run(m_home, args);
         }
 
         [Fact]
         public void UpdInfoLTxt_IsFetchedAndItsRevisionComparedWithTheLocalOne()
         {
-            DownloadManager manager = new DownloadManager();
-            Assert.Equal("1", manager.localUpdInfoLTxtRev());
-            string localVer = null, dlVer = null;
-            Assert.Equal(DownloadManager.UPDATE_APP.LENSUPDATE, manager.startFileDownloadUpdInfoLTxtForCheck(ref localVer, ref dlVer));
-            Assert.Equal(("1", "2"), (localVer, dlVer));
-            Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, run(manager.startFileDownloadUpdInfoLTxt));
+            string printed = run("localRev", "check", "ltxt");
+
+            Assert.Contains("localRev=1\n", printed);
+            Assert.Contains("check=" + DownloadManager.UPDATE_APP.LENSUPDATE + ",1,2\n", printed);
+            Assert.Contains("ltxt=" + DownloadManager.DOWNLOAD_SUCCESS + "\n", printed);
 
             // the same revision: nothing to download
             File.WriteAllText(User + "/UpdInfo_L.txt", "REV=2\r\n");
-            Assert.Equal(DownloadManager.DOWNLOAD_REV_SAME, run(new DownloadManager().startFileDownloadUpdInfoLTxt));
-            Assert.Equal(DownloadManager.UPDATE_APP.NOWAPP, new DownloadManager().startFileDownloadUpdInfoLTxtForCheck(ref localVer, ref dlVer));
+            printed = run("check", "ltxt");
+            Assert.Contains("check=" + DownloadManager.UPDATE_APP.NOWAPP + ",2,2\n", printed);
+            Assert.Contains("ltxt=" + DownloadManager.DOWNLOAD_REV_SAME + "\n", printed);
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void LpdUpdZip_IsUnpackedIntoTheUserLensDatabase(bool auto)
+        [InlineData("ltxt", "zip")]
+        [InlineData("check", "auto")]
+        public void LpdUpdZip_IsUnpackedIntoTheUserLensDatabase(string fetch, string unpack)
         {
-            DownloadManager manager = new DownloadManager();
-            if (auto)
-            {
-                string localVer = null, dlVer = null;
-                manager.startFileDownloadUpdInfoLTxtForCheck(ref localVer, ref dlVer);
-                Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, manager.startFileDownloadLpdUpdZipAuto());
-            }
-            else
-            {
-                Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, run(manager.startFileDownloadUpdInfoLTxt));
-                Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, run(manager.startFileDownloadLpdUpdZip));
-            }
+            string printed = run(fetch, unpack, "localRev");
+
+            Assert.Contains(unpack + "=" + DownloadManager.DOWNLOAD_SUCCESS + "\n", printed);
+            Assert.Contains("localRev=2\n", printed);
             Assert.Equal("lens data 2", File.ReadAllText(User + "/LensDatabase/Chromatic/Lens2.lpd"));
-            Assert.Equal("2", manager.localUpdInfoLTxtRev());
             Assert.Empty(Directory.GetFileSystemEntries(User + "/Temp"));
         }
 
         [Fact]
         public void UpdInfoATxt_StoresTheUpdateNoticeInThePreferences()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            try
-            {
-                string hpVersion = null, dlVer = null;
-                Assert.Equal(DownloadManager.UPDATE_APP.NEWAPP, new DownloadManager().startFileDownloadUpdInfoATxt(ref hpVersion, ref dlVer));
-                Assert.Equal(("5", "99000000"), (hpVersion, dlVer));
-                Assert.Equal("http://127.0.0.1/update", PreferenceManager.getSPhotoproXMLFileStringValue("Preference/UpdateURL"));
-                Assert.Equal("Lens data 2 is out", PreferenceManager.getSPhotoproXMLFileStringValue("Preference/UpdateDetail"));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Assert.Contains("atxt=" + DownloadManager.UPDATE_APP.NEWAPP + ",5,99000000,http://127.0.0.1/update,Lens data 2 is out\n", run("atxt"));
         }
 
         [Theory]
@@ -132,20 +102,16 @@ namespace Dortanex.PhotoPro.Tests
         {
             switch (fault)
             {
-                case "unreachable": PreferenceManager.setSPhotoproXMLFileValue("Preference/DownloadServerURL", "http://127.0.0.1:1", true); break;
+                case "unreachable": m_server.Dispose(); break;
                 case "missing": File.Delete(m_www + "/UpdInfo_L.txt"); break;
                 case "corrupt": File.WriteAllText(m_www + "/UpdInfo_L.txt", "REV=two\r\n"); break;
                 case "deadlink": File.Delete(m_www + "/lpd_updata/LensUpd_2.zip"); break;
             }
-            DownloadManager manager = new DownloadManager();
-            int result = run(manager.startFileDownloadUpdInfoLTxt);
-            if (fault == "deadlink")
-            {
-                Assert.Equal(DownloadManager.DOWNLOAD_SUCCESS, result);
-                result = run(manager.startFileDownloadLpdUpdZip);
-            }
-            Assert.Equal(expected, result);
-            Assert.Equal("1", manager.localUpdInfoLTxtRev());
+
+            string printed = fault == "deadlink" ? run("ltxt", "zip", "localRev") : run("ltxt", "localRev");
+
+            Assert.Contains((fault == "deadlink" ? "zip=" : "ltxt=") + expected + "\n", printed);
+            Assert.Contains("localRev=1\n", printed);
         }
     }
 }
