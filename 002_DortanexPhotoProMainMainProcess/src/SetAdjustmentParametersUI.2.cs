@@ -39,6 +39,17 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 return cs;
             }
 
+            // Stores the resolved preset (NONE where the library offers none); a change from the
+            // stored value marks the field present.
+            ushort changeNotApplicableValueToNone(Common.enTornCurveEditorPreset preset, Common.enTornCurveEditorPreset current, Common.EAdjustmentParameters field)
+            {
+                if (preset != current)
+                {
+                    SetAdjustmentParameters.SetFieldPresents(clAdjustment, field);
+                }
+                return (ushort)preset;
+            }
+
             #region [旋转角度] Rotate Enum
             // The incoming float is narrowed to ushort before the comparison, so fractional values
             // compare by their integer part.

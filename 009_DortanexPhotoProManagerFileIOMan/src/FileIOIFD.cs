@@ -1687,7 +1687,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint uiSppaOffset = 20;
 
 			// オプションないIFD
-			for (uint uiKind = 0x00210000; uiKind <= 0x00240000; uiKind += 0x00010000) {
+			for (uint uiKind = 0x00210000; uiKind < 0x00240000; uiKind += 0x00010000) {
 				uiEntryCount = 0;
 				tmpBytes = null;
 

@@ -26,7 +26,6 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         PARAM_ERROR = -10,              // 引数エラー
         NG_PARAMETER_OVER_SIZE = -11,   // 値の数がエントリのカウントを超える
         NoEffective32bitImageId = -12,  // 有効な32bit画像IDがない
-        EmReturnNoSPPAError = -13,      // SPPAセクションがない
         ERROR_RECORD = -14,             // レコードが不正（ディレクトリなど）
         ERROR_FILE_NOT_DRIVE_PERMISSION = -15,  // ドライブへのアクセス権がない
         ERROR_FILE_EXIST_NO_THUMB = -16,        // サムネイルがない
@@ -37,6 +36,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         RETURN_OK = OK, RETURN_NORMAL = OK, SUCCESS = OK, Success = OK, Ok = OK, NORMAL = OK, EM_OK = OK,
         EmReturnOK = OK, EM_RTN_OK = OK, EmReturn_Normal = OK, EM_RET_SUCCESS = OK,
         RETURN_ERR = NG, RETURN_EXPT = NG, EM_RETURN_ERROR_SYSTEM = NG, EmReturnANY = NG,
+        EmReturnNoSPPAError = UNDEINED_TAG,     // readSppがSPPAセクションのないX3Fで返す
         RETURN_ERROR_PARAM_INVALID = PARAM_ERROR, NG_PARAMETER_ERROR = PARAM_ERROR,
         NG_ILLEGAL_ARGUMENT = TAG_TYPE_UNMATCH,
 

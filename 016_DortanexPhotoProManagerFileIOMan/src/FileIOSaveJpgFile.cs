@@ -353,6 +353,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             strTmpThumbnailName = strTmpPath + Const.TMP_THUMB_NAME;
             strTmpJpegName = strTmpPath + Const.TMP_JPEG_NAME;
             strTmpJpegFHDName = strTmpPath + Const.TMP_JPEG_FHD_NAME;
+            Directory.CreateDirectory(strTmpPath);     // 作業用フォルダ（作るところが他にない）
 
             IntPtr hOutfileNameW = Marshal.StringToHGlobalUni(strTmpJpegName);
             IntPtr hOutfileNameWFHD = Marshal.StringToHGlobalUni(strTmpJpegFHDName);

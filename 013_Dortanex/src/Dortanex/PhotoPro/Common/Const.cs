@@ -180,6 +180,18 @@ namespace Dortanex.PhotoPro.Common
             new MonoTornDispData { preset = enMonochromeTorningPreset.E_MONOTONING_CUSTOM,     color = null },
         };
 
+        public class MonoTornCalcData
+        {
+            public enMonochromeTorningPreset PRESET;
+            public ushort R;
+            public ushort G;
+            public ushort B;
+        }
+
+        /// <summary>The RGB tone of each preset, on the usMonochromeTone* scale (0x8000 = 1.0).</summary>
+        public static readonly List<MonoTornCalcData> MONOTONE_CALC_DATAS = MONOTONE_DISP_DATAS.Where(d => d.color != null)
+            .Select(d => new MonoTornCalcData { PRESET = d.preset, R = (ushort)(d.color.R * 0x8000), G = (ushort)(d.color.G * 0x8000), B = (ushort)(d.color.B * 0x8000) }).ToList();
+
         #region ICC profiles
 
         public static readonly byte[] ICCProfile_sRGB = IccProfile("sRGB", 0.3127, 0.3290, 2.2, 0.64, 0.33, 0.30, 0.60, 0.15, 0.06);

@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using Dortanex.PhotoPro.Manager.FileIOManager;
+using SkiaSharp;
+using Xunit;
+
+namespace Dortanex.PhotoPro.Tests
+{
+    /// <summary>
+    /// FileIO part: the FileIOManager jobs on files the tests make (TIFF and JPEG from the project's
+    /// own writers, an X3F laid out as FileIOX3ffileInfo reads it). FileIOManager loads HuffmanDll
+    /// (JPEG encoder, stubs/native) relative to the entry assembly, so the jobs run in an AppDomain whose
+    /// entry assembly is an empty program in the test output folder.
+    /// </summary>
+    public class FileIOTests
+    {
+        private static AppDomain s_host;
+
+        private static void InHost(CrossAppDomainDelegate job)
+        {
+            if (s_host == null)
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "FileIOHost.exe");
+                if (!File.Exists(exe))
+                {
+                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("FileIOHost"), AssemblyBuilderAccess.Save, dir);
+                    TypeBuilder tb = ab.DefineDynamicModule("FileIOHost", "FileIOHost.exe").DefineType("FileIOHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+                    main.GetILGenerator().Emit(OpCodes.Ret);
+                    tb.CreateType();
+                    ab.SetEntryPoint(main);
+                    ab.Save("FileIOHost.exe");
+                }
+                s_host = AppDomain.CreateDomain("fileio", null, new AppDomainSetup { ApplicationBase = dir });
+                s_host.ExecuteAssembly(exe);
+            }
+            s_host.SetData("job", job);
+            s_host.DoCallBack(RunJob);
+        }
+
+        private static void RunJob()
+        {
+            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
+            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
+        }
+
+        // ---- inside the host domain ----
+        private static FileIOManager s_manager;
+        private static FileIOManager Manager => s_manager ?? (s_manager = new FileIOManager());
+
+        private static string NewFile(string ext) => Path.Combine(Path.GetTempPath(), "fileio-" + Guid.NewGuid().ToString("N") + ext);
+
+        private static SKImage Picture(int w, int h)
+        {
+            var bmp = new SKBitmap(w, h);
+            for (int y = 0; y < h; y++) for (int x = 0; x < w; x++) bmp.SetPixel(x, y, new SKColor((byte)x, (byte)y, 128));
+            return SKImage.FromBitmap(bmp);
+        }
+
+        /// <summary>The request Ifd as MainProcess hands it to writeFile: it always holds the Exif white balance.</summary>
+        private static Ifd Request(params IfdEntry[] more)
+        {
+            var ifd = new Ifd();
+            ifd.addEntry(Entry((uint)EmTagID.TAG_WHITEBALANCE, EmFieldType.SHORT, (ushort)0));
+            foreach (IfdEntry e in more) ifd.addEntry(e);
+            return ifd;
+        }
+
+        private static IfdEntry Entry(uint tag, EmFieldType type, params object[] values)
+        {
+            var e = new IfdEntry { tagId = tag, fieldType = type, count = values.Length };
+            foreach (object v in values) e.Value.Add(v);
+            return e;
+        }
+
+        /// <summary>An X3F without an SPPA section reads as EmReturnNoSPPAError, which MainProcess takes as OK.</summary>
+        private static ImageFileInfo Read(string file, EmReturn expected = EmReturn.OK)
+        {
+            var info = new ImageFileInfo();
+            Assert.Equal(expected, Manager.readFileInfo(file, info));
+            return info;
+        }
+
+        /// <summary>
+        /// A V4 X3F as the reader parses it: header (version, byte order, unique id, mark bits, rows,
+        /// columns, rotation, no extended entries), IMA2 sections (28-byte SECi header, then data), a CAMF
+        /// section, the SECd directory and its offset in the last four bytes.
+        /// </summary>
+        private static string X3f(int w, int h)
+        {
+            byte[] jpeg = Picture(w, h).Encode(SKEncodedImageFormat.Jpeg, 90).ToArray();
+            var images = new List<(uint format, byte[] data)> { (18, ExifJpeg(jpeg, "DORTANEX")), (30, new byte[64]) };
+            var ms = new MemoryStream();
+            var wr = new BinaryWriter(ms);
+            wr.Write(Encoding.ASCII.GetBytes("FOVb")); wr.Write(0x00040000u); wr.Write(1u); wr.Write(new byte[8]);
+            wr.Write(new byte[16]); wr.Write(0u); wr.Write((uint)h); wr.Write((uint)w); wr.Write(0u); wr.Write(0u); wr.Write(0u);
+            var dir = new List<(uint offset, uint length, string type)>();
+            foreach (var im in images)
+            {
+                uint off = (uint)ms.Position;
+                wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(im.format);
+                wr.Write((uint)w); wr.Write((uint)h); wr.Write((uint)im.data.Length); wr.Write(im.data);
+                while (ms.Position % 4 != 0) wr.Write((byte)0);
+                dir.Add((off, (uint)ms.Position - off, "IMA2"));
+            }
+            dir.Add(((uint)ms.Position, 28, "CAMF"));
+            wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(new byte[20]);
+            uint dirPos = (uint)ms.Position;
+            wr.Write(Encoding.ASCII.GetBytes("SECd")); wr.Write(0x00020000u); wr.Write((uint)dir.Count);
+            foreach (var d in dir) { wr.Write(d.offset); wr.Write(d.length); wr.Write(Encoding.ASCII.GetBytes(d.type)); }
+            wr.Write(dirPos);
+            string file = NewFile(".x3f");
+            File.WriteAllBytes(file, ms.ToArray());
+            return file;
+        }
+
+        /// <summary>The in-camera JPEG with an Exif APP1 whose IFD0 holds Make.</summary>
+        private static byte[] ExifJpeg(byte[] jpeg, string make)
+        {
+            byte[] mk = Encoding.ASCII.GetBytes(make + "\0");
+            var t = new MemoryStream();
+            var w = new BinaryWriter(t);
+            w.Write(Encoding.ASCII.GetBytes("II")); w.Write((ushort)42); w.Write(8u);
+            w.Write((ushort)1); w.Write((ushort)0x010F); w.Write((ushort)2); w.Write((uint)mk.Length); w.Write(26u); w.Write(0u); w.Write(mk);
+            var o = new MemoryStream();
+            int len = 8 + (int)t.Length;
+            o.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1, (byte)(len >> 8), (byte)len }, 0, 6);
+            o.Write(Encoding.ASCII.GetBytes("Exif\0\0"), 0, 6);
+            o.Write(t.ToArray(), 0, (int)t.Length);
+            o.Write(jpeg, 2, jpeg.Length - 2);
+            return o.ToArray();
+        }
+
+        [Fact]
+        public void ReadsFileInfoAndTags() => InHost(() =>
+        {
+            string file = NewFile(".tif");
+            Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), file, Picture(200, 150), Request()));
+            ImageFileInfo info = Read(file);
+            Assert.Equal(EmFileType.TIFF, info.FileType);
+            ushort width = 0, orientation = 0;
+            Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_IMAGEWIDTH, ref width));
+            Assert.Equal(200, width);
+            Assert.Equal(EmReturn.OK, info.setTagValue(EmTagID.TAG_ORIENTATION, (ushort)6));
+            Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_ORIENTATION, ref orientation));
+            Assert.Equal(6, orientation);
+            string text = null;
+            Assert.Equal(EmReturn.UNDEINED_TAG, info.getTagValue(EmTagID.TAG_LENSMODEL, ref text));
+        });
+
+        [Fact]
+        public void ReadsAndWritesThumbnails() => InHost(() =>
+        {
+            string file = X3f(96, 64);
+            ImageFileInfo info = Read(file, EmReturn.EmReturnNoSPPAError);
+            Assert.Equal(EmReturn.OK, Manager.writeThumbnail(info, EmColor.COLOR, Picture(80, 40)));
+            info = Read(file, EmReturn.EmReturnNoSPPAError);
+            SKImage thumb = null;
+            Assert.Equal(EmReturn.OK, Manager.readThumbnail(file, EmColor.COLOR, ref thumb, info));
+            Assert.Equal(80, thumb.Width);
+            Assert.Equal(64 * 80 / 96, thumb.Height);   // scaled to the aspect of the file's image
+        });
+
+        [Fact]
+        public void ReadsPreviewInCameraJpegAndExtractsMainImage() => InHost(() =>
+        {
+            string x3f = X3f(96, 64);
+            ImageFileInfo info = Read(x3f, EmReturn.EmReturnNoSPPAError);
+            SKImage image = null;
+            Assert.Equal(EmReturn.OK, Manager.readInCameraJPEGImage(info, ref image));
+            Assert.Equal(96, image.Width);
+            image = null;
+            Assert.Equal(EmReturn.OK, Manager.readMainImage(info, ref image));
+            Assert.Equal(64, image.Height);
+            string jpg = NewFile(".jpg");
+            Assert.Equal(EmReturn.OK, Manager.extractMainImage(info, jpg));
+            using (SKBitmap extracted = SKBitmap.Decode(jpg)) Assert.Equal(96, extracted.Width);
+        });
+
+        [Fact]
+        public void WritesDevelopedImageAsTiff8Tiff16AndJpeg() => InHost(() =>
+        {
+            string jpg = NewFile(".jpg");
+            Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), jpg, Picture(240, 180), Request()));
+            ImageFileInfo info = Read(jpg);
+            Assert.Equal(EmFileType.JPEG, info.FileType);
+            SKImage image = null;
+            Assert.Equal(EmReturn.OK, Manager.readMainImage(info, ref image));
+            Assert.Equal(240, image.Width);
+
+            // 16 bit: the engine hands a 48-bit BMP (14 + 40 byte headers, rows padded to 4 bytes)
+            int w = 320, h = 240, row = (w * 6 + 3) / 4 * 4;
+            var bmp = new byte[54 + row * h];
+            BitConverter.GetBytes(54).CopyTo(bmp, 10); BitConverter.GetBytes(40).CopyTo(bmp, 14);
+            BitConverter.GetBytes(w).CopyTo(bmp, 18); BitConverter.GetBytes(h).CopyTo(bmp, 22); BitConverter.GetBytes((short)48).CopyTo(bmp, 28);
+            string tif16 = NewFile(".tif");
+            SKImage thumb = null;
+            Assert.Equal(EmReturn.OK, Manager.writeFile_Tiff16(new ImageFileInfo(), tif16, bmp,
+                Request(Entry((uint)EmTagID.TAG_PRM_TIFF_BIT, EmFieldType.SHORT, (ushort)16)), ref thumb));
+            ushort bits = 0;
+            Assert.Equal(EmReturn.OK, Read(tif16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
+            Assert.Equal(16, bits);
+            Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeFile_Tiff16(new ImageFileInfo(), NewFile(".jpg"), bmp, Request(), ref thumb));
+        });
+
+        [Fact]
+        public void WritesTagsAndSppaSectionIntoX3f() => InHost(() =>
+        {
+            string file = X3f(96, 64);
+            ImageFileInfo info = Read(file, EmReturn.EmReturnNoSPPAError);
+            var rw = new FileIOReadWrite();
+            Assert.Equal(EmReturn.OK, rw.openUpdate(file));
+            Assert.Equal(EmReturn.OK, new FileIOSPP().writeSppSection1st(rw, info));
+            rw.close();
+            info = Read(file);   // all three SPPA groups are read back, and no fourth one
+            Assert.NotNull(info.fineIfdEntry(0x00230003u));
+
+            var exposure = new IfdEntry(info.fineIfdEntry(0x00210003u));
+            exposure.Value[0] = 5;
+            exposure.Value[1] = 10;
+            Assert.Equal(EmReturn.OK, Manager.writeFileInfo(info, Request(exposure, Entry((uint)EmTagID.TAG_HEAD_ROTATION, EmFieldType.LONG, 90u))));
+            info = Read(file);
+            uint rotation = 0;
+            Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_HEAD_ROTATION, ref rotation));
+            Assert.Equal(90u, rotation);
+            Assert.Equal(new object[] { 5, 10 }, info.fineIfdEntry(0x00210003u).Value.ToArray());
+        });
+
+        [Fact]
+        public void RefusesWhatItCannotReadOrWrite() => InHost(() =>
+        {
+            string png = NewFile(".png");
+            File.WriteAllBytes(png, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            Read(png, EmReturn.NOT_IMAGE);
+            Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeFile(new ImageFileInfo(), png, Picture(8, 8), Request()));
+            string fake = NewFile(".tif");
+            File.WriteAllBytes(fake, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0 });   // a JPEG under a TIFF name
+            Assert.NotEqual(EmReturn.OK, Manager.readFileInfo(fake, new ImageFileInfo()));
+            Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeThumbnail(Read(NewTiff()), EmColor.COLOR, Picture(8, 8)));
+        });
+
+        private static string NewTiff()
+        {
+            string file = NewFile(".tif");
+            Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), file, Picture(200, 150), Request()));
+            return file;
+        }
+    }
+}
