@@ -66,7 +66,7 @@ namespace Dortanex.PhotoPro.Ui.View
         private CtmListViewItem mHoveredItem;
         private CtmListViewItem mFocusedItem;
         internal CtmListViewLayoutManager layoutManager;
-        internal Point mViewOffset;
+        private Point mViewOffset;
 
         public event ItemClickEventHandler ItemClick;
         public event ItemDoubleClickEventHandler ItemDoubleClick;
@@ -549,8 +549,8 @@ namespace Dortanex.PhotoPro.Ui.View
 
         public Rectangle GetItemBounds(int index)
         {
-            return new Rectangle(new Point(iMargin + (index % mCols) * ItemStep.Width - mCtmListView.mViewOffset.X,
-                                           iMargin + (index / mCols) * ItemStep.Height - mCtmListView.mViewOffset.Y), ItemSize);
+            return new Rectangle(new Point(iMargin + (index % mCols) * ItemStep.Width - mCtmListView.ViewOffset.X,
+                                           iMargin + (index / mCols) * ItemStep.Height - mCtmListView.ViewOffset.Y), ItemSize);
         }
 
         /// <summary>
@@ -564,8 +564,8 @@ namespace Dortanex.PhotoPro.Ui.View
 
         public int HitTest(Point pt)
         {
-            int x = pt.X + mCtmListView.mViewOffset.X - iMargin;
-            int y = pt.Y + mCtmListView.mViewOffset.Y - iMargin;
+            int x = pt.X + mCtmListView.ViewOffset.X - iMargin;
+            int y = pt.Y + mCtmListView.ViewOffset.Y - iMargin;
             if (x < 0 || y < 0 || x % ItemStep.Width >= ItemSize.Width || y % ItemStep.Height >= ItemSize.Height || x / ItemStep.Width >= mCols)
             {
                 return -1;

@@ -9,38 +9,35 @@ using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 namespace EngineExample
 {
     /// <summary>
-    /// Starts the engine in the order its code implies (log server, preferences, settings file, engine
-    /// libraries), runs the jobs of MainProcess on each file named on the command line, prints what each
-    /// returns and ends the engine. Usage: DORTANEX_PhotoPro6.exe &lt;output folder&gt; &lt;image file&gt;...
+    /// Starts the engine in the order its code implies (log server, preferences, engine libraries),
+    /// runs the jobs of MainProcess on each file named on the command line, prints what each returns
+    /// and ends the engine. Files it writes go beside each input file.
+    /// Usage: DORTANEX_PhotoPro6.exe &lt;image file&gt;...
     /// </summary>
     internal static class Program
     {
         private static int Main(string[] args)
         {
-            if (args.Length < 2)
+            if (args.Length < 1)
             {
-                Console.WriteLine("usage: DORTANEX_PhotoPro6.exe <output folder> <image file>...");
+                Console.WriteLine("usage: DORTANEX_PhotoPro6.exe <image file>...");
                 return 2;
             }
-            string outDir = Path.GetFullPath(args[0]);
-            Directory.CreateDirectory(outDir);
-
             DortanexPhotoProUtility.StartLogServerDefalutSetting();
             MainProcess mp = MainProcess.getInstance();
             Print("initializePreferenceMgr", mp.initializePreferenceMgr());
             Print("initializeProcess", mp.initializeProcess());
-            Print("getDllVerInfo", mp.getDllVerInfo());
-            Print("engines", mp.clsDllCapabilityDataList.Count);
+            Print("getDllVerInfo", mp.getDllVerInfo(), mp.clsDllCapabilityDataList.Count + " engines");
 
-            for (int i = 1; i < args.Length; i++)
+            foreach (string arg in args)
             {
                 try
                 {
-                    RunJobs(mp, Path.GetFullPath(args[i]), outDir);
+                    RunJobs(mp, Path.GetFullPath(arg));
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine(args[i] + ": " + ex);
+                    Console.WriteLine(arg + ": " + ex);
                 }
             }
             Print("terminateProcess", mp.terminateProcess());
@@ -48,73 +45,105 @@ namespace EngineExample
             return 0;
         }
 
-        private static void RunJobs(MainProcess mp, string file, string outDir)
+        private static void RunJobs(MainProcess mp, string file)
         {
-            string name = Path.GetFileNameWithoutExtension(file);
+            string stem = Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file));
             Console.WriteLine("== " + file);
 
             // 1. file information
             ImageFileInfoItem item = new ImageFileInfoItem();
             Print("getFileInfo", mp.getFileInfo(file, item, false));
             ImageFileInfo fi = item.imageFileInfo;
-            Print("FileType", fi.FileType);
-
-            // 2. thumbnail
-            SKImage thumb = null;
-            Print("getThumbnailImage", mp.getThumbnailImage(file, ref thumb, fi), thumb);
-            if (thumb != null)
-            {
-                Print("setThumbnailImage", mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, thumb));
-            }
+            Print("FileType", fi.FileType, fi.width + "x" + fi.height);
+            bool x3f = fi.FileType == EmFileType.X3F;
 
             // 3. preview, in-camera JPEG, main image
-            SKImage preview = null;
+            SKImage preview = null, inCamera = null;
             Print("getPreviewImage", mp.getPreviewImage(fi, ref preview), preview);
-            SKImage inCamera = null;
             Print("getInCameraJPEGImage", mp.getInCameraJPEGImage(fi, ref inCamera), inCamera);
-            Print("extractMainImage", mp.extractMainImage(fi, Path.Combine(outDir, name + "_main.jpg")));
+            Print("extractMainImage", mp.extractMainImage(fi, stem + "_main.jpg"));
 
-            // 5. adjustment parameters from the file, and back into it
-            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
-            Print("getAdjustmentParameters", mp.getAdjustmentParameters(EmFilterMode.normalMode, 1, "", new AdjustmentParametersIF(fi), ref adj));
-            mp.fillAdjustParamFromFileInfo(fi, 0, ref adj);
-            Print("fillAdjustParamFromFileInfo", adj.usWidth + "x" + adj.usHeight + " rotate " + adj.eRotate);
-
-            // 4. save as JPEG and as TIFF with the tags of the adjustment parameters
-            SKImage image = preview ?? thumb;
-            if (image != null)
+            // 2. thumbnail: an X3F gets one written from its preview first
+            if (x3f && preview != null)
             {
-                Print("saveImageFile jpg", mp.saveImageFile(fi, Path.Combine(outDir, name + "_out.jpg"), image, new Ifd(), adj));
-                Print("saveImageFile tif", mp.saveImageFile(fi, Path.Combine(outDir, name + "_out.tif"), image, new Ifd(), adj));
+                Print("setThumbnailImage", mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, preview));
+            }
+            SKImage thumb = null;
+            Print("getThumbnailImage", mp.getThumbnailImage(file, ref thumb, fi), thumb);
+
+            // 5. adjustment parameters from the file's header / SPPA section
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+            Print("getAdjustmentParameters", mp.getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(fi), ref adj),
+                "process version " + ((ulong)adj.eProcessVersion).ToString("X16") + ", mode " + adj.eProcessMode);
+            mp.fillAdjustParamFromFileInfo(fi, 0, ref adj);
+            Print("fillAdjustParamFromFileInfo", "shutter " + adj.urShutterSpeed.ulNum + "/" + adj.urShutterSpeed.ulDen);
+
+            // 4. save as JPEG and 8-bit TIFF from the preview, as 16-bit TIFF from the developed 48-bit BMP
+            if (preview != null)
+            {
+                Print("saveImageFile jpg", mp.saveImageFile(fi, stem + "_out.jpg", preview, new Ifd(), adj));
+                Print("saveImageFile tif8", mp.saveImageFile(fi, stem + "_out8.tif", preview, new Ifd(), adj));
+                Directory.CreateDirectory(mp.m_tmpPath);
+                File.WriteAllBytes(Path.Combine(mp.m_tmpPath, Const.TMP_INPUT_NAME), Bmp48(preview));
+                Ifd tiff16 = new Ifd();
+                tiff16.setTagValue(EmTagID.TAG_PRM_TIFF_BIT, (ushort)16);
+                Print("saveImageFile tif16", mp.saveImageFile(fi, stem + "_out16.tif", null, tiff16, adj));
             }
 
-            if (fi.FileType == EmFileType.X3F)
+            // 5. adjustment parameters back into the X3F, and its last SPPA section
+            if (x3f)
             {
                 Print("setX3FAdjustmentParameters", mp.setX3FAdjustmentParameters(fi, adj));
                 mp.saveX3FAdjustmentParametersMain(fi, adj);
-                Print("setSppaLastSection", mp.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_SELECT_COL_FIN, EProcessMode.E_PROCESS_MODE_COLOR));
-                Print("getSppaLastSection", mp.getSppaLastSection(fi, EProcessMode.E_PROCESS_MODE_COLOR));
+                Print("saveX3FAdjustmentParametersMain", "done");
+                Print("setSppaLastSection", mp.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_SELECT_COL_FIN, EProcessMode.PROCESS_MODE_0));
+                Print("getSppaLastSection", mp.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
             }
 
-            // 6. custom settings round trip
-            string xml = Path.Combine(outDir, "custom.xml");
+            // 6. a named custom setting: export, import
+            string xml = stem + "_custom.xml";
+            mp.customAdjust.addColor("EngineExample", new CustomAdjustColorEntry());
             Print("export", mp.export(xml));
             CustomAdjust custom = new CustomAdjust();
-            Print("import", mp.import(xml, ref custom));
+            Print("import", mp.import(xml, ref custom), string.Join(",", custom.getColorNameList()));
+            mp.customAdjust.removeColor("EngineExample");
 
-            // 7. undo / redo of review window 0
+            // 7. undo / redo in review window 0
             ReviewWindowInfoItem window = mp.reviewWindowInfoManagement.reviewWindowInfoItemArray[0];
             window.imageFileInfo = fi;
             window.clsAdjustmentParameters = adj.clone();
-            Print("setAjustmentValue", mp.setAjustmentValue(0));
-            window.clsAdjustmentParameters.usWidth = (ushort)(adj.usWidth / 2);
-            Print("setAjustmentValue", mp.setAjustmentValue(0));
-            ClassAdjustmentParameters undone = window.clsAdjustmentParameters.clone();
-            Print("undoAdjustment", mp.undoAdjustment(0, ref undone), "width " + undone.usWidth);
-            ClassAdjustmentParameters redone = undone.clone();
-            Print("redoAdjustment", mp.redoAdjustment(0, ref redone), "width " + redone.usWidth);
+            Print("setAjustmentValue", mp.setAjustmentValue(0), "width " + window.clsAdjustmentParameters.usWidth);
+            window.clsAdjustmentParameters.usWidth = (ushort)(adj.usWidth / 2 + 1);
+            Print("setAjustmentValue", mp.setAjustmentValue(0), "width " + window.clsAdjustmentParameters.usWidth);
+            ClassAdjustmentParameters p = window.clsAdjustmentParameters.clone();
+            Print("undoAdjustment", mp.undoAdjustment(0, ref p), "width " + p.usWidth);
+            Print("redoAdjustment", mp.redoAdjustment(0, ref p), "width " + p.usWidth);
             mp.clearUndoRedoBuffer(0);
             Print("clearUndoRedoBuffer", "done");
+        }
+
+        /// <summary>The image as the developing library leaves it in input.tmp: a 48-bit BMP, rows bottom up.</summary>
+        private static byte[] Bmp48(SKImage image)
+        {
+            SKBitmap bmp = SKBitmap.FromImage(image);
+            int w = bmp.Width, h = bmp.Height, row = (w * 6 + 3) / 4 * 4;
+            byte[] b = new byte[54 + row * h];
+            b[0] = (byte)'B'; b[1] = (byte)'M';
+            BitConverter.GetBytes(b.Length).CopyTo(b, 2); BitConverter.GetBytes(54).CopyTo(b, 10); BitConverter.GetBytes(40).CopyTo(b, 14);
+            BitConverter.GetBytes(w).CopyTo(b, 18); BitConverter.GetBytes(h).CopyTo(b, 22);
+            BitConverter.GetBytes((short)1).CopyTo(b, 26); BitConverter.GetBytes((short)48).CopyTo(b, 28);
+            for (int y = 0; y < h; y++)
+            {
+                for (int x = 0; x < w; x++)
+                {
+                    SKColor c = bmp.GetPixel(x, h - 1 - y);
+                    int o = 54 + y * row + x * 6;
+                    BitConverter.GetBytes((ushort)(c.Blue * 257)).CopyTo(b, o);
+                    BitConverter.GetBytes((ushort)(c.Green * 257)).CopyTo(b, o + 2);
+                    BitConverter.GetBytes((ushort)(c.Red * 257)).CopyTo(b, o + 4);
+                }
+            }
+            return b;
         }
 
         private static void Print(string job, object result, object detail = null)

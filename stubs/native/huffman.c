@@ -96,14 +96,39 @@ static RET write_jpeg(const char *path, int quality, const uint8_t *image, int w
     return OK;
 }
 
-EXPORT RET WriteJPEGImage(const char *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride)
+/* the callers hand the paths over as UTF-16 (Marshal.StringToHGlobalUni) */
+static char *utf8_path(const uint16_t *w, const char *suffix)
 {
-    return write_jpeg(outputFilePath, quality, inputImage, width, height, stride);
+    size_t n = 0, o = 0;
+    while (w && w[n]) n++;
+    char *s = malloc(n * 3 + strlen(suffix) + 1);
+    for (size_t i = 0; i < n; i++) {
+        uint32_t c = w[i];
+        if (c >= 0xD800 && c < 0xDC00 && i + 1 < n) c = 0x10000 + ((c - 0xD800) << 10) + (w[++i] - 0xDC00);
+        if (c < 0x80) s[o++] = (char)c;
+        else if (c < 0x800) { s[o++] = 0xC0 | (c >> 6); s[o++] = 0x80 | (c & 0x3F); }
+        else if (c < 0x10000) { s[o++] = 0xE0 | (c >> 12); s[o++] = 0x80 | ((c >> 6) & 0x3F); s[o++] = 0x80 | (c & 0x3F); }
+        else { s[o++] = 0xF0 | (c >> 18); s[o++] = 0x80 | ((c >> 12) & 0x3F); s[o++] = 0x80 | ((c >> 6) & 0x3F); s[o++] = 0x80 | (c & 0x3F); }
+    }
+    strcpy(s + o, suffix);
+    return s;
 }
 
-EXPORT RET WriteThumbnail(const char *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride,
-                          const char *tempThumbFolderPath)
+EXPORT RET WriteJPEGImage(const uint16_t *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride)
 {
-    (void)tempThumbFolderPath;
-    return write_jpeg(outputFilePath, quality, inputImage, width, height, stride);
+    char *path = utf8_path(outputFilePath, "");
+    RET r = write_jpeg(path, quality, inputImage, width, height, stride);
+    free(path);
+    return r;
+}
+
+/* the caller reads the thumbnail back from <tempThumbFolderPath>/thumb.jpg */
+EXPORT RET WriteThumbnail(const uint16_t *outputFilePath, int quality, const uint8_t *inputImage, int width, int height, int stride,
+                          const uint16_t *tempThumbFolderPath)
+{
+    (void)outputFilePath;
+    char *path = utf8_path(tempThumbFolderPath, "/thumb.jpg");
+    RET r = write_jpeg(path, quality, inputImage, width, height, stride);
+    free(path);
+    return r;
 }

@@ -38,15 +38,16 @@ static class P {
     ImageFileInfo info = new ImageFileInfo();
     io.readFileInfo(a[2], info);
     info.FileName = a[2];
-    Ifd param = new Ifd();
-    param.setTagValue(EmTagID.TAG_MAKERCOLORSPACE, a[4]);
+    Ifd param = new Ifd(); // the requested tags, as the engine adds them
+    param.addEntry(new IfdEntry { Value = { a[4] }, count = a[4].Length, valueSize = a[4].Length > 4 ? a[4].Length : 0, fieldType = EmFieldType.ASCII, tagId = (uint)EmTagID.TAG_MAKERCOLORSPACE });
+    param.addEntry(new IfdEntry { Value = { (ushort)1 }, count = 1, fieldType = EmFieldType.SHORT, tagId = (uint)EmTagID.TAG_WHITEBALANCE });
     mp.startFileConverter(info, Const.TMP_INPUT_NAME, a[3], param, int.Parse(a[1]));
     ClassFileInfo.clsServerResult r = ((ClassFileInfo)Activator.GetObject(typeof(ClassFileInfo), ""ipc://FileConverter_Process/message"")).serverResult;
     Console.WriteLine(""result="" + r.iServerResult + ""|"" + r.sErrorMessage);
     if (a[1] == ""0"" && File.Exists(a[3])) {
-      ImageFileInfo written = new ImageFileInfo(); ushort colorSpace = 0;
-      io.readFileInfo(a[3], written); written.getTagValue(EmTagID.TAG_COLORSPACE, ref colorSpace);
-      Console.WriteLine(""colorspace="" + colorSpace);
+      ImageFileInfo written = new ImageFileInfo(); ushort colorSpace = 0, whiteBalance = 0;
+      io.readFileInfo(a[3], written); written.getTagValue(EmTagID.TAG_COLORSPACE, ref colorSpace); written.getTagValue(EmTagID.TAG_WHITEBALANCE, ref whiteBalance);
+      Console.WriteLine(""colorspace="" + colorSpace + "" whitebalance="" + whiteBalance);
     }
   }
   static void download(string[] a) {
@@ -113,6 +114,7 @@ static class P {
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
+                RedirectStandardError = true,
             };
             info.EnvironmentVariables["HOME"] = home;
             info.EnvironmentVariables.Remove("XDG_DATA_HOME");
@@ -124,7 +126,7 @@ static class P {
         {
             using (Process program = Process.Start(Start("DORTANEX_PhotoPro6.exe", home, args)))
             {
-                string printed = program.StandardOutput.ReadToEnd();
+                string printed = program.StandardOutput.ReadToEnd() + program.StandardError.ReadToEnd();
                 Assert.True(program.WaitForExit(120000));
                 return printed.Replace("\r", "");
             }
@@ -221,13 +223,13 @@ static class P {
             if (bits == 24)
                 using (Bitmap temp = image(64, 48)) temp.Save(m_converter.TempInput, ImageFormat.Bmp);
             else
-                File.WriteAllBytes(m_converter.TempInput, bmp48(64, 48));
+                File.WriteAllBytes(m_converter.TempInput, bmp48(320, 240)); // the 16-bit writer's thumbnail needs 160x120 at least
             string output = Path.Combine(m_converter.Root, name);
 
             string printed = m_converter.Request(0, m_source, output, "AdobeRGB");
 
             Assert.Contains("result=0|\n", printed);
-            Assert.Contains("colorspace=65535\n", printed); // Exif ColorSpace "uncalibrated": the AdobeRGB asked for
+            Assert.Contains("colorspace=65535 whitebalance=1\n", printed); // Exif ColorSpace "uncalibrated" for the AdobeRGB asked for
             Assert.False(File.Exists(m_converter.TempInput));
         }
 

@@ -47,6 +47,7 @@ static class P { static void Main(string[] args) {
             string outDir = AppDomain.CurrentDomain.BaseDirectory;
             string root = Path.Combine(Path.GetTempPath(), "prefs-bundle-" + Guid.NewGuid().ToString("N"));
             string app = Path.Combine(root, "a", "b", "App");
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(root, true);
             CopyDirectory(Path.Combine(outDir, "Contents"), Path.Combine(app, "Contents"));
             CopyDirectory(Path.Combine(outDir, "Resources"), Path.Combine(root, "Resources"));
             string exe = Path.Combine(app, "DORTANEX_PhotoPro6.exe");
