@@ -526,7 +526,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     // When the request dispatcher does not return Continue, the job is not started
                     // and 0 is still returned, so a zero result does not mean an image was
                     // produced.
-                    if (getRequestProcessExecute(eRpEventId, param) != EReturnStatus.Continue)
+                    if (getRequestProcessExecute(eRpEventId, param) != EReturnStatus.RP_EXECUTE)
                     {
                         return iRet;
                     }
@@ -787,7 +787,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                     // Picker jobs always go through the dispatcher as AUTO_FOCUS, whatever the
                     // picker type.
-                    if (getRequestProcessExecute(E_RPEventID.AUTO_FOCUS, param) != EReturnStatus.Continue)
+                    if (getRequestProcessExecute(E_RPEventID.AUTO_FOCUS, param) != EReturnStatus.RP_EXECUTE)
                     {
                         return iRet;
                     }

@@ -54,7 +54,7 @@ namespace EngineExample
             ImageFileInfoItem item = new ImageFileInfoItem();
             Print("getFileInfo", mp.getFileInfo(file, item, false));
             ImageFileInfo fi = item.imageFileInfo;
-            Print("FileType", fi.FileType, fi.width + "x" + fi.height);
+            Print("FileType", fi.FileType);
             bool x3f = fi.FileType == EmFileType.X3F;
 
             // 3. preview, in-camera JPEG, main image
