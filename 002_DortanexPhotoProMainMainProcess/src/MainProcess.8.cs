@@ -523,7 +523,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     param.filterMode = filterMode;
                     param.RevForm = oRevForm;
 
-                    // When the request dispatcher does not return Continue, the job is not started
+                    // When the request dispatcher does not return RP_EXECUTE, the job is not started
                     // and 0 is still returned, so a zero result does not mean an image was
                     // produced.
                     if (getRequestProcessExecute(eRpEventId, param) != EReturnStatus.RP_EXECUTE)

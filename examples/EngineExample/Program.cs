@@ -69,6 +69,11 @@ namespace EngineExample
                 Print("setThumbnailImage", mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, preview));
             }
             SKImage thumb = null;
+            if (x3f)
+            {
+                mp.getFileInfo(file, item, false);
+                fi = item.imageFileInfo;
+            }
             Print("getThumbnailImage", mp.getThumbnailImage(file, ref thumb, fi), thumb);
 
             // 5. adjustment parameters from the file's header / SPPA section
@@ -81,10 +86,11 @@ namespace EngineExample
             // 4. save as JPEG and 8-bit TIFF from the preview, as 16-bit TIFF from the developed 48-bit BMP
             if (preview != null)
             {
+                byte[] developed = Bmp48(preview);
                 Print("saveImageFile jpg", mp.saveImageFile(fi, stem + "_out.jpg", preview, new Ifd(), adj));
                 Print("saveImageFile tif8", mp.saveImageFile(fi, stem + "_out8.tif", preview, new Ifd(), adj));
                 Directory.CreateDirectory(mp.m_tmpPath);
-                File.WriteAllBytes(Path.Combine(mp.m_tmpPath, Const.TMP_INPUT_NAME), Bmp48(preview));
+                File.WriteAllBytes(Path.Combine(mp.m_tmpPath, Const.TMP_INPUT_NAME), developed);
                 Ifd tiff16 = new Ifd();
                 tiff16.setTagValue(EmTagID.TAG_PRM_TIFF_BIT, (ushort)16);
                 Print("saveImageFile tif16", mp.saveImageFile(fi, stem + "_out16.tif", null, tiff16, adj));
