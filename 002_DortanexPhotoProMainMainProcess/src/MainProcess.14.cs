@@ -198,8 +198,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
         private ClassDllCapabilityData getCapabilityClassFromWindowID(ushort usWindowID)
         {
-            // Window IDs start at 1, so ID n uses array slot n - 1. An ID of 0 is out of range.
-            ImageFileInfo imageFileInfo = reviewWindowInfoManagement.reviewWindowInfoItemArray[usWindowID - 1].imageFileInfo;
+            // Window IDs start at 1, so ID n uses array slot n - 1. ID 0 (no window developed yet) has no image.
+            ImageFileInfo imageFileInfo = usWindowID == 0 ? null : reviewWindowInfoManagement.reviewWindowInfoItemArray[usWindowID - 1].imageFileInfo;
             if (imageFileInfo == null)
             {
                 return null;

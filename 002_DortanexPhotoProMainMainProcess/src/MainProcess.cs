@@ -362,6 +362,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 			{
 				//----- エンジンのDLL が持っている機能情報を取得する -----
 				result = m_clsVersionCheckManager.makeDllCapabilityDataList(m_clsDllCapabilityDataList);
+				//----- the surfaces that the engine's libraries develop into (getSurface) -----
+				if (0 == result) result = m_clsImageProcessingManager.initSurface();
 			}	//lint !e534
 			catch (DortanexPhotoProException ee)
 			{

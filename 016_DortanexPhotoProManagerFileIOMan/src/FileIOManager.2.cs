@@ -202,8 +202,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         DNG_Process6_Cinema = 9,   // FPと共通
 
         // 読み込み側が設定しない種類（呼び出し側で判定だけされる）
-        RAW = 100, SDNG = 101, TIF4 = 102, FILE_TYPE_TIFF32 = 103, TIF_MOSAIC = 104, TIF14_MOSAIC = 105,
-        FILE_TYPE_BAYERBF = 106, FILE_TYPE_BAYERBF_FF = 107, TypeBayer = 108, TypeOnlyTrimmingRaws = 109, SPJ = 110, EM_FILE_SPV = 111,
+        RAW = 100, TIF4 = 102, FILE_TYPE_TIFF32 = 103, TIF_MOSAIC = 104, TIF14_MOSAIC = 105,
+        FILE_TYPE_BAYERBF = 106, FILE_TYPE_BAYERBF_FF = 107, TypeBayer = 108, TypeOnlyTrimmingRaws = 109, EM_FILE_SPV = 111,
         SDR = 112, SDI = 113, SX3F = 114, TX3F = 115, HII = 116, FILETYPE_RAWX = 117,
         EMFILETYPE_DNG_MERRIL = 118, EMFILETYPE_JPEG_RAW = 119, EMFILETYPE_VIRTUAL_COPY_RAW = 120, E_FILETYPE_LINEARRAW = 121, RW2 = 122, SR2 = 123,
         ARW = 124, NEF = 125, FileTypeSIRF = 126, DNGJPG = 127, DNGJPGNoCompress = 128, DNGJPGAppleProRAW = 129,
@@ -220,6 +220,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         TIFF16 = TIFF, TYPE_TIFF = TIFF, E_FILETYPE_TIFF = TIFF, fjt_TIFF = TIFF,
         TYPE_DNG = DNG, fjt_DNG = DNG, FileTypeDNG = DNG, EMFILETYPE_DNG = DNG,
         DNG_Process6 = DNG_Process6_Still, DNG_Process6_Partial = DNG_Process6_Frame,
+        SPJ = FOVb, SDNG = DNG_Process6_Still,   // V4 X3F / カメラDNG の調整値の書き戻し先
         FileTypeARW = ARW, FileTypeSR2 = SR2,
         FileType_DortanexCDNG_CS = DNG_Process6_Cinema, DORTANEX_IMAGE = DNG_Process6_Still, DORTANEX_IMAGE_DIR = DNG_Process6_Cinema, DORTANEX_IMAGE_DP0 = DNG_Process6_Frame,
         Raw = RAW, emRAW = RAW, TYPE_RAW = RAW, E_FILETYPE_RAW = RAW, EMFILETYPE_RAW = RAW, M_RAW = RAW,

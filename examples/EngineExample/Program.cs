@@ -92,7 +92,9 @@ namespace EngineExample
                 Directory.CreateDirectory(mp.m_tmpPath);
                 File.WriteAllBytes(Path.Combine(mp.m_tmpPath, Const.TMP_INPUT_NAME), developed);
                 Ifd tiff16 = new Ifd();
-                tiff16.setTagValue(EmTagID.TAG_PRM_TIFF_BIT, (ushort)16);
+                IfdEntry bits = new IfdEntry { tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT, fieldType = EmFieldType.SHORT, count = 1 };
+                bits.Value.Add((ushort)16);
+                tiff16.addEntry(bits);
                 Print("saveImageFile tif16", mp.saveImageFile(fi, stem + "_out16.tif", null, tiff16, adj));
             }
 
@@ -102,8 +104,8 @@ namespace EngineExample
                 Print("setX3FAdjustmentParameters", mp.setX3FAdjustmentParameters(fi, adj));
                 mp.saveX3FAdjustmentParametersMain(fi, adj);
                 Print("saveX3FAdjustmentParametersMain", "done");
-                Print("setSppaLastSection", mp.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_SELECT_COL_FIN, EProcessMode.PROCESS_MODE_0));
-                Print("getSppaLastSection", mp.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
+                Print("setSppaLastSection", mp.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, EProcessMode.PROCESS_MODE_0));
+                Print("getSppaLastSection", (int)mp.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
             }
 
             // 6. a named custom setting: export, import
@@ -114,16 +116,18 @@ namespace EngineExample
             Print("import", mp.import(xml, ref custom), string.Join(",", custom.getColorNameList()));
             mp.customAdjust.removeColor("EngineExample");
 
-            // 7. undo / redo in review window 0
+            // 7. undo / redo in review window 0: the file's parameters, then the flash switch changed
             ReviewWindowInfoItem window = mp.reviewWindowInfoManagement.reviewWindowInfoItemArray[0];
             window.imageFileInfo = fi;
             window.clsAdjustmentParameters = adj.clone();
-            Print("setAjustmentValue", mp.setAjustmentValue(0), "width " + window.clsAdjustmentParameters.usWidth);
-            window.clsAdjustmentParameters.usWidth = (ushort)(adj.usWidth / 2 + 1);
-            Print("setAjustmentValue", mp.setAjustmentValue(0), "width " + window.clsAdjustmentParameters.usWidth);
+            Print("setAjustmentValue", mp.setAjustmentValue(0), "flash " + window.clsAdjustmentParameters.bFlash);
+            window.clsAdjustmentParameters = adj.clone();
+            window.clsAdjustmentParameters.bFlash = !adj.bFlash;
+            SetAdjustmentParameters.SetFieldPresents(window.clsAdjustmentParameters, EAdjustmentParameters.FLASH);
+            Print("setAjustmentValue", mp.setAjustmentValue(0), "flash " + window.clsAdjustmentParameters.bFlash);
             ClassAdjustmentParameters p = window.clsAdjustmentParameters.clone();
-            Print("undoAdjustment", mp.undoAdjustment(0, ref p), "width " + p.usWidth);
-            Print("redoAdjustment", mp.redoAdjustment(0, ref p), "width " + p.usWidth);
+            Print("undoAdjustment", mp.undoAdjustment(0, ref p), "flash " + p.bFlash);
+            Print("redoAdjustment", mp.redoAdjustment(0, ref p), "flash " + p.bFlash);
             mp.clearUndoRedoBuffer(0);
             Print("clearUndoRedoBuffer", "done");
         }

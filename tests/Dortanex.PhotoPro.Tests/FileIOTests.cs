@@ -138,18 +138,22 @@ namespace Dortanex.PhotoPro.Tests
         [Fact]
         public void ReadsFileInfoAndTags() => InHost(() =>
         {
-            string file = NewFile(".tif");
+            string file = NewFile(".jpg");   // the project's JPEG writer puts the Exif tags in
             Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), file, Picture(200, 150), Request()));
             ImageFileInfo info = Read(file);
-            Assert.Equal(EmFileType.TIFF, info.FileType);
-            ushort width = 0, orientation = 0;
-            Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_IMAGEWIDTH, ref width));
-            Assert.Equal(200, width);
+            Assert.Equal(EmFileType.JPEG, info.FileType);
+            uint width = 0;
+            ushort orientation = 0;
+            Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_PIXELXDIMENSION, ref width));
+            Assert.Equal(200u, width);
             Assert.Equal(EmReturn.OK, info.setTagValue(EmTagID.TAG_ORIENTATION, (ushort)6));
             Assert.Equal(EmReturn.OK, info.getTagValue(EmTagID.TAG_ORIENTATION, ref orientation));
             Assert.Equal(6, orientation);
             string text = null;
             Assert.Equal(EmReturn.UNDEINED_TAG, info.getTagValue(EmTagID.TAG_LENSMODEL, ref text));
+            SKImage thumb = null;
+            Assert.Equal(EmReturn.OK, Manager.readThumbnail(file, EmColor.COLOR, ref thumb, info));
+            Assert.Equal(160, thumb.Width);
         });
 
         [Fact]
@@ -191,6 +195,10 @@ namespace Dortanex.PhotoPro.Tests
             SKImage image = null;
             Assert.Equal(EmReturn.OK, Manager.readMainImage(info, ref image));
             Assert.Equal(240, image.Width);
+            string tif8 = NewTiff();
+            ushort bits = 0;
+            Assert.Equal(EmReturn.OK, Read(tif8).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
+            Assert.Equal(8, bits);
 
             // 16 bit: the engine hands a 48-bit BMP (14 + 40 byte headers, rows padded to 4 bytes)
             int w = 320, h = 240, row = (w * 6 + 3) / 4 * 4;
@@ -201,7 +209,6 @@ namespace Dortanex.PhotoPro.Tests
             SKImage thumb = null;
             Assert.Equal(EmReturn.OK, Manager.writeFile_Tiff16(new ImageFileInfo(), tif16, bmp,
                 Request(Entry((uint)EmTagID.TAG_PRM_TIFF_BIT, EmFieldType.SHORT, (ushort)16)), ref thumb));
-            ushort bits = 0;
             Assert.Equal(EmReturn.OK, Read(tif16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
             Assert.Equal(16, bits);
             Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeFile_Tiff16(new ImageFileInfo(), NewFile(".jpg"), bmp, Request(), ref thumb));

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Main.MainProcess;
@@ -12,28 +16,72 @@ using Xunit;
 namespace Dortanex.PhotoPro.Tests
 {
     /// <summary>
-    /// The jobs of MainProcess (the engine) through MainProcess.getInstance(), on JPEG and TIFF files the
-    /// tests make with System.Drawing.
+    /// The jobs of MainProcess (the engine) through MainProcess.getInstance(), started as the window program
+    /// starts it (initializePreferenceMgr, initializeProcess), on JPEG/TIFF files made with System.Drawing and
+    /// an X3F laid out as FileIOX3ffileInfo reads it. The engine finds its native libraries and the GPU-info
+    /// helper relative to the entry assembly (folder + "/../../", "/../../../Resources"), so the jobs run in an
+    /// AppDomain whose entry assembly is an empty program in the test output folder.
     /// </summary>
-    [Collection("PreferenceManager")]
-    public class MainProcessTests : IDisposable
+    public class MainProcessTests
     {
-        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "mp-" + Guid.NewGuid().ToString("N"));
-        private readonly MainProcess m_mp = MainProcess.getInstance();
+        private static AppDomain s_engine;
 
-        public MainProcessTests()
+        private static void InEngine(CrossAppDomainDelegate job)
         {
-            Directory.CreateDirectory(m_dir);
+            if (s_engine == null)
+            {
+                string app = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(app, "MainProcessHost.exe");
+                if (!File.Exists(exe))
+                {
+                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("MainProcessHost"), AssemblyBuilderAccess.Save, app);
+                    TypeBuilder tb = ab.DefineDynamicModule("MainProcessHost", "MainProcessHost.exe").DefineType("MainProcessHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+                    main.GetILGenerator().Emit(OpCodes.Ret);
+                    tb.CreateType();
+                    ab.SetEntryPoint(main);
+                    ab.Save("MainProcessHost.exe");
+                }
+                s_engine = AppDomain.CreateDomain("mainprocess", null, new AppDomainSetup { ApplicationBase = app });
+                string dir = Path.Combine(Path.GetTempPath(), "mainprocess-" + Guid.NewGuid().ToString("N"));
+                s_engine.SetData("dir", dir);
+                AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+                s_engine.ExecuteAssembly(exe);
+            }
+            s_engine.SetData("job", job);
+            s_engine.DoCallBack(RunJob);
         }
 
-        public void Dispose()
+        // assertion exceptions do not cross AppDomains: their text does
+        private static void RunJob()
         {
-            Directory.Delete(m_dir, true);
+            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
+            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
         }
 
-        private string MakeImage(string name, ImageFormat format, int width = 64, int height = 48)
+        // ---- inside the engine domain ----
+        private static MainProcess s_mp;
+
+        private static MainProcess Engine
         {
-            string path = Path.Combine(m_dir, name);
+            get
+            {
+                if (s_mp == null)
+                {
+                    s_mp = MainProcess.getInstance();
+                    Assert.Equal(0, s_mp.initializePreferenceMgr());
+                    Assert.Equal(0, s_mp.initializeProcess());
+                    Assert.Equal(0, s_mp.getDllVerInfo());   // the engines
+                }
+                return s_mp;
+            }
+        }
+
+        private static readonly string s_dir = (string)AppDomain.CurrentDomain.GetData("dir");
+
+        private static string MakeImage(string name, ImageFormat format, int width = 64, int height = 48)
+        {
+            Directory.CreateDirectory(s_dir);
+            string path = Path.Combine(s_dir, Guid.NewGuid().ToString("N") + name);
             using (Bitmap bmp = new Bitmap(width, height))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -46,100 +94,222 @@ namespace Dortanex.PhotoPro.Tests
             return path;
         }
 
-        private ImageFileInfo ReadInfo(string path)
+        /// <summary>
+        /// A V4 X3F of process version 3.1 (served by the F23 engine): header, an IMA2 section with the
+        /// in-camera JPEG (format 18), a raw IMA2 section, CAMF, the SECd directory; then an SPPA section
+        /// written by the project's FileIOSPP.
+        /// </summary>
+        private static string MakeX3f(int w = 320, int h = 240)
+        {
+            // the in-camera JPEG carries an Exif APP1 whose IFD0 holds Make, as a camera writes it
+            byte[] plain = File.ReadAllBytes(MakeImage(".jpg", ImageFormat.Jpeg, w, h)), make = Encoding.ASCII.GetBytes("DORTANEX\0");
+            var exif = new MemoryStream();
+            var ew = new BinaryWriter(exif);
+            ew.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1, 0, (byte)(34 + make.Length) }); ew.Write(Encoding.ASCII.GetBytes("Exif\0\0II"));
+            ew.Write((ushort)42); ew.Write(8u); ew.Write((ushort)1); ew.Write((ushort)0x010F); ew.Write((ushort)2); ew.Write((uint)make.Length); ew.Write(26u); ew.Write(0u); ew.Write(make);
+            ew.Write(plain, 2, plain.Length - 2);
+            byte[] jpeg = exif.ToArray();
+            var ms = new MemoryStream();
+            var wr = new BinaryWriter(ms);
+            wr.Write(Encoding.ASCII.GetBytes("FOVb")); wr.Write(0x00040000u); wr.Write(1u);
+            wr.Write((ushort)3); wr.Write((ushort)1); wr.Write((ushort)0); wr.Write((ushort)0);
+            wr.Write(new byte[16]); wr.Write(0u); wr.Write((uint)h); wr.Write((uint)w); wr.Write(0u); wr.Write(0u); wr.Write(0u);
+            var dir = new List<uint>();
+            foreach (var section in new[] { Tuple.Create(18u, jpeg), Tuple.Create(30u, new byte[64]) })
+            {
+                dir.Add((uint)ms.Position);
+                wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(section.Item1);
+                wr.Write((uint)w); wr.Write((uint)h); wr.Write((uint)section.Item2.Length); wr.Write(section.Item2);
+                while (ms.Position % 4 != 0) wr.Write((byte)0);
+                dir.Add((uint)ms.Position - dir[dir.Count - 1]);
+            }
+            dir.Add((uint)ms.Position); dir.Add(28);
+            wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(new byte[20]);
+            uint dirPos = (uint)ms.Position;
+            wr.Write(Encoding.ASCII.GetBytes("SECd")); wr.Write(0x00020000u); wr.Write(3u);
+            for (int i = 0; i < 6; i += 2) { wr.Write(dir[i]); wr.Write(dir[i + 1]); wr.Write(Encoding.ASCII.GetBytes(i < 4 ? "IMA2" : "CAMF")); }
+            wr.Write(dirPos);
+            string file = Path.Combine(s_dir, Guid.NewGuid().ToString("N") + ".x3f");
+            File.WriteAllBytes(file, ms.ToArray());
+
+            ImageFileInfo info = new ImageFileInfo();
+            new FileIOManager().readFileInfo(file, info);
+            var rw = new FileIOReadWrite();
+            Assert.Equal(EmReturn.OK, rw.openUpdate(file));
+            Assert.Equal(EmReturn.OK, new FileIOSPP().writeSppSection1st(rw, info));
+            rw.close();
+            return file;
+        }
+
+        private static ImageFileInfo ReadInfo(string path)
         {
             ImageFileInfoItem item = new ImageFileInfoItem();
-            Assert.Equal((int)EmMainReturn.OK, m_mp.getFileInfo(path, item, false));
+            Assert.Equal((int)EmMainReturn.OK, Engine.getFileInfo(path, item, false));
             return item.imageFileInfo;
         }
 
-        [Fact]
-        public void GetFileInfo_ReadsJpegAndTiff()
+        private static ClassAdjustmentParameters AdjustmentOf(ImageFileInfo fi)
         {
-            Assert.Equal(EmFileType.JPG, ReadInfo(MakeImage("a.jpg", ImageFormat.Jpeg)).FileType);
-            Assert.Equal(EmFileType.TIFF, ReadInfo(MakeImage("a.tif", ImageFormat.Tiff)).FileType);
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+            Assert.Equal(0, Engine.getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(fi), ref adj));
+            return adj;
         }
 
         [Fact]
-        public void GetFileInfo_ErrorsAndSkips()
+        public void GetFileInfo_ReadsX3fJpegAndTiff() => InEngine(() =>
         {
-            Assert.Equal((int)EmMainReturn.ERROR_OTHER_ERROR, m_mp.getFileInfo(MakeImage("b.jpg", ImageFormat.Jpeg), null, false));
+            Assert.Equal(EmFileType.X3F, ReadInfo(MakeX3f()).FileType);
+            Assert.Equal(EmFileType.JPG, ReadInfo(MakeImage(".jpg", ImageFormat.Jpeg)).FileType);
+            Assert.Equal(EmFileType.TIFF, ReadInfo(MakeImage(".tif", ImageFormat.Tiff)).FileType);
+        });
+
+        [Fact]
+        public void GetFileInfo_ErrorsAndSkips() => InEngine(() =>
+        {
+            Assert.Equal((int)EmMainReturn.ERROR_OTHER_ERROR, Engine.getFileInfo(MakeImage(".jpg", ImageFormat.Jpeg), null, false));
             // a "._" file beside a picture is the system's hidden companion file: skipped before FileIO reads it
-            string hidden = MakeImage("._c.jpg", ImageFormat.Jpeg);
-            Assert.Equal((int)EmMainReturn.ERROR_SKIP_FILE_INVALID_FILE_FORMAT, m_mp.getFileInfo(hidden, new ImageFileInfoItem(), false));
-        }
+            string hidden = MakeImage("c.jpg", ImageFormat.Jpeg);
+            string companion = Path.Combine(s_dir, "._c.jpg");
+            File.Move(hidden, companion);
+            Assert.Equal((int)EmMainReturn.ERROR_SKIP_FILE_INVALID_FILE_FORMAT, Engine.getFileInfo(companion, new ImageFileInfoItem(), false));
+        });
 
         [Fact]
-        public void Thumbnail_GetAndSet()
+        public void Thumbnail_OfAJpegAndWrittenIntoAnX3f() => InEngine(() =>
         {
-            string path = MakeImage("t.jpg", ImageFormat.Jpeg, 640, 480);
-            ImageFileInfo fi = ReadInfo(path);
+            string jpg = MakeImage(".jpg", ImageFormat.Jpeg, 640, 480);
             SKImage thumb = null;
-            Assert.Equal(0, m_mp.getThumbnailImage(path, ref thumb, fi));
-            Assert.NotNull(thumb);
-            Assert.Equal(0, m_mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, thumb));
-        }
+            Assert.Equal(0, Engine.getThumbnailImage(jpg, ref thumb, ReadInfo(jpg)));
+            Assert.Equal(160, thumb.Width);
+
+            string x3f = MakeX3f();
+            thumb = null;
+            Assert.Equal(-1, Engine.getThumbnailImage(x3f, ref thumb, ReadInfo(x3f)));   // none yet
+            Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3f), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(jpg)));
+            Assert.Equal(0, Engine.getThumbnailImage(x3f, ref thumb, ReadInfo(x3f)));
+            Assert.Equal(new SKSizeI(160, 120), new SKSizeI(thumb.Width, thumb.Height));
+        });
 
         [Fact]
-        public void Preview_IsTheImageOfTheFile()
+        public void PreviewInCameraJpegAndMainImage() => InEngine(() =>
         {
-            string path = MakeImage("p.jpg", ImageFormat.Jpeg, 320, 200);
-            SKImage preview = null;
-            Assert.Equal(0, m_mp.getPreviewImage(ReadInfo(path), ref preview));
+            ImageFileInfo fi = ReadInfo(MakeX3f(320, 240));
+            SKImage preview = null, inCamera = null;
+            Assert.Equal(0, Engine.getPreviewImage(fi, ref preview));
             Assert.Equal(320, preview.Width);
-            Assert.Equal(200, preview.Height);
-        }
+            Assert.Equal(0, Engine.getInCameraJPEGImage(fi, ref inCamera));
+            Assert.Equal(240, inCamera.Height);
+            string main = Path.Combine(s_dir, "main.jpg");
+            Assert.Equal(0, Engine.extractMainImage(fi, main));
+            using (Bitmap extracted = new Bitmap(main)) Assert.Equal(new Size(320, 240), extracted.Size);
+
+            // a JPEG is its own preview and holds no in-camera JPEG
+            ImageFileInfo jpg = ReadInfo(MakeImage(".jpg", ImageFormat.Jpeg, 200, 100));
+            preview = inCamera = null;
+            Assert.Equal(0, Engine.getPreviewImage(jpg, ref preview));
+            Assert.Equal(200, preview.Width);
+            Assert.Equal(-1, Engine.getInCameraJPEGImage(jpg, ref inCamera));
+        });
 
         [Fact]
-        public void SaveImageFile_WritesJpegAndTiffOfTheImageSize()
+        public void SaveImageFile_JpegTiff8AndTiff16FromTheDevelopedBitmap() => InEngine(() =>
         {
-            string path = MakeImage("s.jpg", ImageFormat.Jpeg, 120, 80);
+            string path = MakeImage(".jpg", ImageFormat.Jpeg, 240, 160);
             ImageFileInfo fi = ReadInfo(path);
-            SKImage image = SKImage.FromEncodedData(path);
-            foreach (string outName in new[] { "out.jpg", "out.tif" })
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters { eRotate = ERotate.Dortanex_RL_90 };
+            foreach (string outName in new[] { "out.jpg", "out8.tif" })
             {
-                string outPath = Path.Combine(m_dir, outName);
-                Assert.Equal(0, m_mp.saveImageFile(fi, outPath, image, new Ifd(), new ClassAdjustmentParameters()));
-                using (Bitmap saved = new Bitmap(outPath))
-                {
-                    Assert.Equal(new Size(120, 80), saved.Size);
-                }
+                Ifd param = new Ifd();
+                Assert.Equal(0, Engine.saveImageFile(fi, Path.Combine(s_dir, outName), SKImage.FromEncodedData(path), param, adj));
+                ushort orientation = 0;   // the tag of SetIfdFromAdjustParameter for a JPEG source
+                Assert.Equal(EmReturn.OK, param.getTagValue(EmTagID.Orientation, ref orientation));
+                Assert.Equal((ushort)ERotate.Dortanex_RL_90, orientation);
+                using (Bitmap saved = new Bitmap(Path.Combine(s_dir, outName))) Assert.Equal(new Size(240, 160), saved.Size);
             }
-        }
+
+            // no image: the engine's developed 48-bit BMP in <tmp>/input.tmp goes out as a 16-bit TIFF
+            int w = 240, h = 160, row = (w * 6 + 3) / 4 * 4;
+            byte[] bmp = new byte[54 + row * h];
+            bmp[0] = (byte)'B'; bmp[1] = (byte)'M';
+            BitConverter.GetBytes(54).CopyTo(bmp, 10); BitConverter.GetBytes(40).CopyTo(bmp, 14);
+            BitConverter.GetBytes(w).CopyTo(bmp, 18); BitConverter.GetBytes(h).CopyTo(bmp, 22);
+            BitConverter.GetBytes((short)1).CopyTo(bmp, 26); BitConverter.GetBytes((short)48).CopyTo(bmp, 28);
+            Directory.CreateDirectory(Engine.m_tmpPath);
+            File.WriteAllBytes(Path.Combine(Engine.m_tmpPath, Const.TMP_INPUT_NAME), bmp);
+            Ifd tiff16 = new Ifd();
+            IfdEntry bitsEntry = new IfdEntry { tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT, fieldType = EmFieldType.SHORT, count = 1 };
+            bitsEntry.Value.Add((ushort)16);
+            tiff16.addEntry(bitsEntry);
+            string out16 = Path.Combine(s_dir, "out16.tif");
+            Assert.Equal(0, Engine.saveImageFile(fi, out16, null, tiff16, adj));
+            ushort bits = 0;
+            Assert.Equal(EmReturn.OK, ReadInfo(out16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
+            Assert.Equal(16, bits);
+        });
 
         [Fact]
-        public void CustomSetting_ExportImportRoundTrip()
+        public void AdjustmentParameters_FromTheX3fAndBackIntoItsSppaSection() => InEngine(() =>
         {
-            string xml = Path.Combine(m_dir, "custom.xml");
-            m_mp.customAdjust.addColor("MyColor", new CustomAdjustColorEntry());
-            Assert.Equal(0, m_mp.export(xml));
+            string x3f = MakeX3f();
+            ImageFileInfo fi = ReadInfo(x3f);
+            ClassAdjustmentParameters adj = AdjustmentOf(fi);
+            Assert.Equal(0x0003000100000000ul, (ulong)adj.eProcessVersion);   // from the file's header
+            Engine.fillAdjustParamFromFileInfo(fi, 0, ref adj);
+
+            Assert.Equal(0, Engine.setX3FAdjustmentParameters(fi, adj));
+            Engine.saveX3FAdjustmentParametersMain(fi, adj);
+            fi = ReadInfo(x3f);
+            Assert.Equal(EmReturn.OK, Engine.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, EProcessMode.PROCESS_MODE_0));
+            Assert.Equal(E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, Engine.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
+            // the colour and the monochrome last section are kept apart
+            Assert.Equal(EmReturn.OK, Engine.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_GROUP_3, EProcessMode.PROCESS_MODE_1));
+            fi = ReadInfo(x3f);
+            Assert.Equal(E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, Engine.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
+            Assert.Equal(E_SPPA_SELECT_GROUP.E_SPPA_GROUP_3, Engine.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_1));
+            Assert.Equal(0x0003000100000000ul, (ulong)AdjustmentOf(fi).eProcessVersion);
+        });
+
+        [Fact]
+        public void CustomSetting_ExportImportRoundTrip() => InEngine(() =>
+        {
+            Directory.CreateDirectory(s_dir);
+            string xml = Path.Combine(s_dir, "custom.xml");
+            Engine.customAdjust.addColor("MyColor", new CustomAdjustColorEntry());
+            Assert.Equal(0, Engine.export(xml));
+            Engine.customAdjust.removeColor("MyColor");
             CustomAdjust imported = new CustomAdjust();
-            Assert.Equal(0, m_mp.import(xml, ref imported));
+            Assert.Equal(0, Engine.import(xml, ref imported));
             Assert.Contains("MyColor", imported.getColorNameList());
-            m_mp.customAdjust.removeColor("MyColor");
-        }
+        });
 
         [Fact]
-        public void UndoRedo_ReturnsTheRecordedParameters()
+        public void UndoRedo_ReturnsTheRecordedParameters() => InEngine(() =>
         {
-            ReviewWindowInfoItem window = m_mp.reviewWindowInfoManagement.reviewWindowInfoItemArray[0];
-            window.clsAdjustmentParameters = new ClassAdjustmentParameters { usWidth = 100 };
-            Assert.Equal(0, m_mp.setAjustmentValue(0));
-            window.clsAdjustmentParameters = new ClassAdjustmentParameters { usWidth = 50 };
-            Assert.Equal(0, m_mp.setAjustmentValue(0));
+            ReviewWindowInfoItem window = Engine.reviewWindowInfoManagement.reviewWindowInfoItemArray[0];
+            window.clsAdjustmentParameters = new ClassAdjustmentParameters();
+            Assert.Equal(0, Engine.setAjustmentValue(0));
+            // a change the window marks as set is recorded; one it does not mark only replaces the last state
+            window.clsAdjustmentParameters = new ClassAdjustmentParameters { bFlash = true };
+            SetAdjustmentParameters.SetFieldPresents(window.clsAdjustmentParameters, EAdjustmentParameters.FLASH);
+            Assert.Equal(0, Engine.setAjustmentValue(0));
             ClassAdjustmentParameters p = window.clsAdjustmentParameters.clone();
-            Assert.Equal(0, m_mp.undoAdjustment(0, ref p));
-            Assert.Equal(100, p.usWidth);
-            Assert.Equal(0, m_mp.redoAdjustment(0, ref p));
-            Assert.Equal(50, p.usWidth);
-            m_mp.clearUndoRedoBuffer(0);
-        }
+            Assert.Equal(0, Engine.undoAdjustment(0, ref p));
+            Assert.False(p.bFlash);
+            Assert.Equal(0, Engine.redoAdjustment(0, ref p));
+            Assert.True(p.bFlash);
+            Engine.clearUndoRedoBuffer(0);
+            p = new ClassAdjustmentParameters { bFlash = true };
+            Engine.undoAdjustment(0, ref p);
+            Assert.True(p.bFlash);   // nothing left to undo
+        });
 
         [Fact]
-        public void SetAjustmentValue_RejectsAWindowOutOfRange()
+        public void SetAjustmentValue_RejectsAWindowOutOfRangeOrWithoutParameters() => InEngine(() =>
         {
-            Assert.NotEqual(0, m_mp.setAjustmentValue(m_mp.reviewWindowInfoManagement.reviewwindowlimit));
-            Assert.NotEqual(0, m_mp.setAjustmentValue(-1));
-        }
+            Assert.Equal((int)ReviewWindowInfoManagement.ReviewWindowManagementReturn.ERROR_REVIEW_WINDOW_ID, Engine.setAjustmentValue(Engine.reviewWindowInfoManagement.reviewwindowlimit));
+            Assert.Equal((int)ReviewWindowInfoManagement.ReviewWindowManagementReturn.ERROR_REVIEW_WINDOW_ID, Engine.setAjustmentValue(-1));
+            Engine.reviewWindowInfoManagement.reviewWindowInfoItemArray[1].clsAdjustmentParameters = null;
+            Assert.Equal((int)ReviewWindowInfoManagement.ReviewWindowManagementReturn.ERROR_ADJUST_PARAM, Engine.setAjustmentValue(1));
+        });
     }
 }
