@@ -47,7 +47,7 @@ namespace EngineExample
 
         private static void RunJobs(MainProcess mp, string file)
         {
-            string stem = Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file));
+            string stem = Path.ChangeExtension(file, null) + "_" + Path.GetExtension(file).TrimStart('.');
             Console.WriteLine("== " + file);
 
             // 1. file information
@@ -130,24 +130,55 @@ namespace EngineExample
             Print("redoAdjustment", mp.redoAdjustment(0, ref p), "flash " + p.bFlash);
             mp.clearUndoRedoBuffer(0);
             Print("clearUndoRedoBuffer", "done");
+
+            // FileConverter.exe (started or found by startFileConverter; it needs a display, e.g. xvfb-run):
+            // mode 0 turns the temp 24-bit image into a JPEG and a 48-bit one into a TIFF, mode 1 writes a BMP
+            if (mp.getPreviewImage(fi, ref preview) == 0 && preview != null)
+            {
+                Ifd tags = new Ifd();
+                IfdEntry wb = new IfdEntry { tagId = (uint)EmTagID.TAG_WHITEBALANCE, fieldType = EmFieldType.SHORT, count = 1 };
+                wb.Value.Add((ushort)1);
+                tags.addEntry(wb);
+                Convert(mp, fi, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv.jpg", tags, 0);
+                Convert(mp, fi, Bmp48(preview), Const.TMP_INPUT_NAME, stem + "_conv.tif", tags, 0);
+                Convert(mp, fi, null, file, stem + "_conv.bmp", tags, 1);
+                Convert(mp, new ImageFileInfo { FileName = stem + "_missing.jpg" }, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv2.jpg", tags, 0);
+            }
         }
 
-        /// <summary>The image as the developing library leaves it in input.tmp: a 48-bit BMP, rows bottom up.</summary>
-        private static byte[] Bmp48(SKImage image)
+        private static void Convert(MainProcess mp, ImageFileInfo fi, byte[] input, string name, string output, Ifd tags, int mode)
+        {
+            if (input != null)
+            {
+                Directory.CreateDirectory(mp.m_tmpPath);
+                File.WriteAllBytes(Path.Combine(mp.m_tmpPath, name), input);
+            }
+            mp.startFileConverter(fi, name, output, tags, mode);
+            var r = ((RemoteTranceObject.ClassFileInfo)Activator.GetObject(typeof(RemoteTranceObject.ClassFileInfo), "ipc://FileConverter_Process/message")).serverResult;
+            Print("startFileConverter mode " + mode, r.iServerResult, File.Exists(output) ? Path.GetFileName(output) + " " + new FileInfo(output).Length + " bytes" : r.sErrorMessage);
+        }
+
+        /// <summary>The image as the developing library leaves it in input.tmp: a 48-bit (or 24-bit) BMP, rows bottom up.</summary>
+        private static byte[] Bmp48(SKImage image, int bits = 48)
         {
             SKBitmap bmp = SKBitmap.FromImage(image);
-            int w = bmp.Width, h = bmp.Height, row = (w * 6 + 3) / 4 * 4;
+            int n = bits / 8, w = bmp.Width, h = bmp.Height, row = (w * n + 3) / 4 * 4;
             byte[] b = new byte[54 + row * h];
             b[0] = (byte)'B'; b[1] = (byte)'M';
             BitConverter.GetBytes(b.Length).CopyTo(b, 2); BitConverter.GetBytes(54).CopyTo(b, 10); BitConverter.GetBytes(40).CopyTo(b, 14);
             BitConverter.GetBytes(w).CopyTo(b, 18); BitConverter.GetBytes(h).CopyTo(b, 22);
-            BitConverter.GetBytes((short)1).CopyTo(b, 26); BitConverter.GetBytes((short)48).CopyTo(b, 28);
+            BitConverter.GetBytes((short)1).CopyTo(b, 26); BitConverter.GetBytes((short)bits).CopyTo(b, 28);
             for (int y = 0; y < h; y++)
             {
                 for (int x = 0; x < w; x++)
                 {
                     SKColor c = bmp.GetPixel(x, h - 1 - y);
-                    int o = 54 + y * row + x * 6;
+                    int o = 54 + y * row + x * n;
+                    if (n == 3)
+                    {
+                        b[o] = c.Blue; b[o + 1] = c.Green; b[o + 2] = c.Red;
+                        continue;
+                    }
                     BitConverter.GetBytes((ushort)(c.Blue * 257)).CopyTo(b, o);
                     BitConverter.GetBytes((ushort)(c.Green * 257)).CopyTo(b, o + 2);
                     BitConverter.GetBytes((ushort)(c.Red * 257)).CopyTo(b, o + 4);

@@ -2,8 +2,8 @@
  * Exports the entry points that the DynamicProgramLoad* classes look up, with their delegates'
  * signatures, and does plain work: fills the capability data, renders a BMP of the requested
  * size from a BMP input (nearest pixel, exposure as gain) or grey from anything else, answers
- * auto adjustment from the input's mean levels, calls the progress callback (stops a develop with
- * 0xFFFF when the callback answers nonzero).
+ * auto adjustment from the input's mean levels, calls the progress callback (a develop stops with Cancel_Success (1)
+ * when the callback answers nonzero).
  * Built once per process version (-DPROCESS_VERSION) by native.targets. No certification check. */
 #include <math.h>
 #include <stdint.h>
@@ -18,7 +18,7 @@ typedef intptr_t RET;
 typedef int (*GETSURF)(uint32_t, void *, void *);
 typedef int (*RETSURF)(void *, uint32_t);
 typedef int (*PROGRESS)(int, void *);
-enum { OK = 0, COMPOSE_COMPLETE = 2, INVALID_PARAMETER = -2, MEMORY_FULL = -13, CANCEL_DONE = 0xFFFF };
+enum { OK = 0, COMPOSE_COMPLETE = 2, INVALID_PARAMETER = -2, MEMORY_FULL = -13, CANCEL_SUCCESS = 1 };
 
 static PROGRESS g_progress;
 static void *g_progressData;
@@ -145,7 +145,7 @@ static RET render(const ADJUSTMENT_PARAMETERS *p, stRECT loupe, uint32_t designa
                 else d[x * 3 + c] = (uint8_t)iv;
             }
         }
-        if (y == h / 2 && progress(cb, data, 50)) return CANCEL_DONE;
+        if (y == h / 2 && progress(cb, data, 50)) return CANCEL_SUCCESS;
     }
     progress(cb, data, 100);
     return OK;

@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
+using SkiaSharp;
+using Dortanex.PhotoPro.Common;
+using Dortanex.PhotoPro.Main.MainProcess;
+using Dortanex.PhotoPro.Manager.FileIOManager;
+using Dortanex.PhotoPro.Manager.ImageProcessingManager;
+using Xunit;
+
+namespace Dortanex.PhotoPro.Tests
+{
+    /// <summary>
+    /// The develop pipeline of MainProcess on the native stand-ins: engine choice, develop, save,
+    /// cancel, auto adjustment and picker, batch, preliminary, zoom/loupe decisions. MainProcess
+    /// finds the libraries from the entry assembly, so the jobs run in an AppDomain whose entry
+    /// assembly is an empty program in the test output folder (as in ImageProcessingTests).
+    /// </summary>
+    [Collection("PreferenceManager")]
+    public class MainProcessPipelineTests
+    {
+        private static AppDomain s_engine;
+
+        private static void InEngine(CrossAppDomainDelegate job)
+        {
+            if (s_engine == null)
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                string exe = Path.Combine(dir, "PipelineHost.exe");
+                if (!File.Exists(exe))
+                {
+                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PipelineHost"), AssemblyBuilderAccess.Save, dir);
+                    TypeBuilder tb = ab.DefineDynamicModule("PipelineHost", "PipelineHost.exe").DefineType("PipelineHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+                    main.GetILGenerator().Emit(OpCodes.Ret);
+                    tb.CreateType();
+                    ab.SetEntryPoint(main);
+                    ab.Save("PipelineHost.exe");
+                }
+                s_engine = AppDomain.CreateDomain("pipeline", null, new AppDomainSetup { ApplicationBase = dir });
+                s_engine.ExecuteAssembly(exe);
+            }
+            s_engine.SetData("job", job);
+            s_engine.DoCallBack(RunJob);
+        }
+
+        private static void RunJob()
+        {
+            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
+            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
+        }
+
+        // ---- inside the engine domain ----
+        private static MainProcess s_mp;
+        private static readonly string s_dir = Path.Combine(Path.GetTempPath(), "mpp-" + Guid.NewGuid().ToString("N"));
+
+        private static MainProcess Engine()
+        {
+            if (s_mp == null)
+            {
+                Directory.CreateDirectory(s_dir);
+                MainProcess mp = MainProcess.getInstance();
+                Assert.Equal(0, mp.initializePreferenceMgr());
+                Assert.Equal(0, mp.initializeProcess());
+                Assert.Equal(0, mp.getDllVerInfo());
+                s_mp = mp;
+            }
+            return s_mp;
+        }
+
+        private static ImageFileInfo Image(string name, ImageFormat format, Color color, int width = 160, int height = 120)
+        {
+            string path = Path.Combine(s_dir, name);
+            using (Bitmap bmp = new Bitmap(width, height))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(color);
+                    g.FillRectangle(Brushes.Red, 0, 0, width / 4, height / 4);
+                }
+                bmp.Save(path, format);
+            }
+            ImageFileInfoItem item = new ImageFileInfoItem();
+            Assert.Equal(0, Engine().getFileInfo(path, item, false));
+            return item.imageFileInfo;
+        }
+
+        private static ClassAdjustmentParameters Params(ImageFileInfo fi, ushort width, ushort height)
+        {
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+            Engine().fillAdjustParamFromFileInfo(fi, 0, ref adj);
+            adj.usWindowID = 1;
+            adj.usWidth = width;
+            adj.usHeight = height;
+            adj.uiDevelopingDesignation = (uint)EAdjustmentParametersDevelopingDesignation.EDIT_IMAGE_REFLECTING;
+            return adj;
+        }
+
+        private class Result { public int status = -999; public SKBitmap image; public IntPtr input; }
+
+        /// <summary>getEditImage and the end callback's answer; answer is the progress callback's return.</summary>
+        private static Result Develop(ImageFileInfo fi, ClassAdjustmentParameters adj, Func<int, int> answer = null)
+        {
+            Result r = new Result();
+            ManualResetEvent done = new ManualResetEvent(false);
+            funcPtrPercentage progress = (percent, data) => answer == null ? Engine().iApp2DllNormalID : answer(percent);
+            funcImageEditEndPtr end = (input, lens, bmp, rc, cam, status, param) => { r.status = status; r.image = bmp; r.input = input; done.Set(); };
+            Assert.Equal(0, Engine().getEditImage(E_RPEventID.RP_EVE_LOAD, adj, fi, progress, IntPtr.Zero, end, IntPtr.Zero, IntPtr.Zero, new stRECT(), null));
+            Assert.True(done.WaitOne(30000));
+            GC.KeepAlive(progress);
+            return r;
+        }
+
+        [Fact]
+        public void EngineChoice_PicksTheStandInLibraryOfTheFileType()
+        {
+            InEngine(() =>
+            {
+                MainProcess mp = Engine();
+                Assert.NotEmpty(mp.clsDllCapabilityDataList);
+                ImageFileInfo jpg = Image("c.jpg", ImageFormat.Jpeg, Color.Gray);
+                Assert.Equal(ClassImageProcessingConst.ulProcessVersionJPEGTIFF8, mp.getClassDllCapabilityData(jpg).ulProcessVersion);
+                Assert.Equal(ClassImageProcessingConst.ulProcessVersionJPEGTIFF8, mp.getClsDllCapabilityData(jpg).ulProcessVersion);
+                Assert.Null(mp.getClassDllCapabilityData(null));
+            });
+        }
+
+        [Fact]
+        public void Develop_EndCallbackGetsAnImageOfTheRequestedSize()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Image("d.jpg", ImageFormat.Jpeg, Color.Blue);
+                Result r = Develop(fi, Params(fi, 80, 60));
+                Assert.Equal(0, r.status);
+                Assert.Equal(80, r.image.Width);
+                Assert.Equal(60, r.image.Height);
+                // the input was developed: blue outside the red corner (bottom-right pixel)
+                SKColor px = r.image.GetPixel(70, 50);
+                Assert.True(px.Blue > 200 && px.Red < 50, px.ToString());
+                Engine().finalizeEditImage(fi, true, 1);
+                Engine().returnInitialSurface();
+            });
+        }
+
+        [Fact]
+        public void DevelopAndSave_ReadsBackAsJpegAndTiffOfThatSize()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Image("s.tif", ImageFormat.Tiff, Color.Green);
+                ClassAdjustmentParameters adj = Params(fi, 64, 48);
+                Result r = Develop(fi, adj);
+                Assert.Equal(0, r.status);
+                foreach (string name in new[] { "dev.jpg", "dev.tif" })
+                {
+                    string path = Path.Combine(s_dir, name);
+                    Assert.Equal(0, Engine().saveImageFile(fi, path, SKImage.FromBitmap(r.image), new Ifd(), adj));
+                    using (Bitmap saved = new Bitmap(path))
+                    {
+                        Assert.Equal(new Size(64, 48), saved.Size);
+                        Assert.Equal(name.EndsWith(".jpg") ? ImageFormat.Jpeg : ImageFormat.Tiff, saved.RawFormat);
+                    }
+                }
+                Engine().finalizeEditImage(fi, true, 1);
+            });
+        }
+
+        [Fact]
+        public void Develop_StopsWhenTheProgressCallbackAnswersCancel()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Image("x.jpg", ImageFormat.Jpeg, Color.Gray);
+                Result r = Develop(fi, Params(fi, 80, 60), percent => percent == 50 ? Engine().iApp2DllCancelID : Engine().iApp2DllNormalID);
+                Assert.Equal((int)EReturnStatus.E_RTS_REQPRO_RTN_CANCEL_SUCCESS, r.status);
+                Assert.Null(r.image);
+                // the engine is free again: the next develop runs
+                Assert.Equal(0, Develop(fi, Params(fi, 40, 30)).status);
+                Engine().finalizeEditImage(fi, true, 1);
+            });
+        }
+
+        [Fact]
+        public void AutoAdjustAndPicker_TakeTheLibrarysAnswer()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Image("a.jpg", ImageFormat.Jpeg, Color.FromArgb(30, 30, 30));
+                ClassAdjustmentParameters adj = Params(fi, 80, 60);
+                Result r = Develop(fi, adj);
+                Assert.Equal(0, r.status);
+                funcPtrPercentage progress = (percent, data) => 0;
+
+                ClassAdjustmentParameters auto = adj.clone();
+                auto.eProcessMode = EProcessMode.E_PROCESS_MODE_COLOR;
+                Assert.Equal(0, Engine().getAutoAdjustmentParametersMainProcess(fi, r.input, ref auto, progress, IntPtr.Zero, 1));
+                Assert.True(auto.srExposureColor.slNum > 10, auto.srExposureColor.slNum.ToString());   // a dark image is brightened
+
+                // white balance picked on the red corner: red is weighted down against blue
+                ClassAdjustmentParameters picked = adj.clone();
+                Assert.Equal(0, Engine().getPickerAdjustmentParameters(fi, r.input, ref picked, E_SELF_ADJ.DEF_SELF_ADJ_WB, 5, 115, progress, IntPtr.Zero));
+                Assert.True(picked.usColorAdjustRed < picked.usColorAdjustBlue, picked.usColorAdjustRed + " " + picked.usColorAdjustBlue);
+                Engine().finalizeEditImage(fi, true, 1);
+            });
+        }
+
+        [Fact]
+        public void Batch_MergesTheRequestedFieldsAndWritesEachFile()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Image("b.jpg", ImageFormat.Jpeg, Color.Gray);
+                ClassAdjustmentParameters batch = new ClassAdjustmentParameters();
+                batch.srExposureColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 7, slDen = 10 };
+                batch.srContrastColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 3, slDen = 10 };
+                var fields = new List<EAdjustmentParameters> { EAdjustmentParameters.exposure_color };
+                ClassAdjustmentParameters merged = Engine().createAdjustParamBatch(batch, fields, new AdjustmentParametersIF(fi));
+                Assert.Equal(7, merged.srExposureColor.slNum);
+                Assert.Equal(0, merged.srContrastColor.slNum);   // not requested: the file's own value
+                Assert.Equal(0, Engine().setX3FAdjustmentParametersBatch(fi, merged, fields));
+                Assert.Equal(-1, Engine().setX3FAdjustmentParametersBatch(null, merged, fields));
+            });
+        }
+
+        [Fact]
+        public void Preliminary_RunsInTheBackgroundStopsAndDeletesItsCacheEntry()
+        {
+            InEngine(() =>
+            {
+                MainProcess mp = Engine();
+                ImageFileInfo fi = Image("p.jpg", ImageFormat.Jpeg, Color.Gray);
+                mp.m_isOpen = false;   // no image is being opened (a develop sets it)
+                mp.preliminary(new List<string> { fi.FileName }, 5, true, 1);
+                Thread.Sleep(1500);
+                mp.preliminaryStop(true, true, false);
+                Assert.False(mp.m_isPreliminary);
+                string cached = mp.m_tmpPath + "/" + fi.FileName.GetHashCode();
+                Directory.CreateDirectory(mp.m_tmpPath);
+                File.WriteAllText(cached, "");
+                mp.preliminaryDeleteFile(fi.FileName);
+                Assert.False(File.Exists(cached));
+            });
+        }
+
+        [Fact]
+        public void Decision_AnswersForARectangleAndRatio()
+        {
+            InEngine(() =>
+            {
+                MainProcess mp = Engine();
+                ImageFileInfo fi = Image("z.jpg", ImageFormat.Jpeg, Color.Gray);
+                ClassAdjustmentParameters adj = Params(fi, 80, 60);
+                Rectangle rect = new Rectangle(0, 0, 40, 30);
+                Assert.Equal(EDevelopingDesignation.E_DevelopingDesignation_DRAPERE, mp.decision(E_RPEventID.ZOOM_EVENT_EXE, 2.0, rect, fi, ref adj, true, false, false, false, false, false, E_LOUPELOCK_STATUS.E_LOUPELOCK_DISABLE));
+                Assert.Equal(EDevelopingDesignation.E_DevelopingDesignation_FINISH, mp.decision(E_RPEventID.ZOOM_EVENT_EXE, 2.0, rect, fi, ref adj, true, false, false, true, false, false, E_LOUPELOCK_STATUS.E_LOUPELOCK_DISABLE));
+                Assert.Equal(EDevelopingDesignation.E_DevelopingDesignation_INVALID, mp.decision(E_RPEventID.PREVIEW_CANCEL_COMMAND, 2.0, rect, fi, ref adj, true, false, false, false, false, false, E_LOUPELOCK_STATUS.E_LOUPELOCK_DISABLE));
+                Assert.True(mp.decisionLoupe(new RectangleF(0, 0, 10, 10), fi));   // not an X3F: always redeveloped
+            });
+        }
+    }
+}
