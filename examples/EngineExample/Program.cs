@@ -130,6 +130,7 @@ namespace EngineExample
             Print("redoAdjustment", mp.redoAdjustment(0, ref p), "flash " + p.bFlash);
             mp.clearUndoRedoBuffer(0);
             Print("clearUndoRedoBuffer", "done");
+            RunDevelopJobs(mp, fi, stem);
 
             // FileConverter.exe (started or found by startFileConverter; it needs a display, e.g. xvfb-run):
             // mode 0 turns the temp 24-bit image into a JPEG and a 48-bit one into a TIFF, mode 1 writes a BMP
@@ -185,6 +186,68 @@ namespace EngineExample
                 }
             }
             return b;
+        }
+
+        // The develop pipeline (issue 8): engine choice, develop and save, cancel, auto adjustment and
+        // picker, batch, zoom/loupe decisions, preliminary develop.
+        private static void RunDevelopJobs(MainProcess mp, ImageFileInfo fi, string stem)
+        {
+            ClassDllCapabilityData cap = mp.getClassDllCapabilityData(fi);
+            Print("getClassDllCapabilityData", cap == null ? "none" : cap.ulProcessVersion.ToString("X16"));
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+            mp.fillAdjustParamFromFileInfo(fi, 0, ref adj);
+            adj.usWindowID = 1;
+            adj.usWidth = 320;
+            adj.usHeight = 240;
+            adj.uiDevelopingDesignation = (uint)EAdjustmentParametersDevelopingDesignation.EDIT_IMAGE_REFLECTING;
+            SKBitmap developed = null;
+            IntPtr input = IntPtr.Zero;
+            foreach (bool cancel in new[] { false, true })
+            {
+                var done = new System.Threading.ManualResetEvent(false);
+                funcPtrPercentage progress = (percent, data) => cancel && percent == 50 ? mp.iApp2DllCancelID : mp.iApp2DllNormalID;
+                funcImageEditEndPtr end = (inImage, lens, bmp, rc, cam, status, param) =>
+                {
+                    Print(cancel ? "getEditImage (cancelled at 50%)" : "getEditImage", status, bmp == null ? "no image" : bmp.Width + "x" + bmp.Height);
+                    if (!cancel) { developed = bmp; input = inImage; }
+                    done.Set();
+                };
+                mp.getEditImage(E_RPEventID.RP_EVE_LOAD, adj.clone(), fi, progress, IntPtr.Zero, end, IntPtr.Zero, IntPtr.Zero, new stRECT(), null);
+                done.WaitOne(60000);
+                GC.KeepAlive(progress);
+            }
+            if (developed != null)
+            {
+                Print("saveImageFile developed jpg", mp.saveImageFile(fi, stem + "_dev.jpg", SKImage.FromBitmap(developed), new Ifd(), adj));
+                Print("saveImageFile developed tif", mp.saveImageFile(fi, stem + "_dev.tif", SKImage.FromBitmap(developed), new Ifd(), adj));
+                ClassAdjustmentParameters auto = adj.clone();
+                Print("getAutoAdjustmentParametersMainProcess", mp.getAutoAdjustmentParametersMainProcess(fi, input, ref auto, (pc, d) => 0, IntPtr.Zero, 1),
+                    "exposure " + auto.srExposureColor.slNum + "/" + auto.srExposureColor.slDen + ", mono " + auto.srExposureMonochrome.slNum + "/" + auto.srExposureMonochrome.slDen);
+                ClassAdjustmentParameters picked = adj.clone();
+                Print("getPickerAdjustmentParameters", mp.getPickerAdjustmentParameters(fi, input, ref picked, E_SELF_ADJ.DEF_SELF_ADJ_WB, 10, 10, (pc, d) => 0, IntPtr.Zero),
+                    "RGB " + picked.usColorAdjustRed + "/" + picked.usColorAdjustGreen + "/" + picked.usColorAdjustBlue);
+            }
+            mp.finalizeEditImage(fi, true, 1);
+            mp.returnInitialSurface();
+
+            var fields = new System.Collections.Generic.List<EAdjustmentParameters> { EAdjustmentParameters.exposure_color };
+            ClassAdjustmentParameters batch = new ClassAdjustmentParameters { srExposureColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 5, slDen = 10 } };
+            ClassAdjustmentParameters merged = mp.createAdjustParamBatch(batch, fields, new AdjustmentParametersIF(fi));
+            Print("createAdjustParamBatch", "exposure " + merged.srExposureColor.slNum + "/" + merged.srExposureColor.slDen);
+            Print("setX3FAdjustmentParametersBatch", mp.setX3FAdjustmentParametersBatch(fi, merged, fields));
+
+            var rect = new System.Drawing.Rectangle(0, 0, adj.usWidth / 2, adj.usHeight / 2);
+            Print("decision x2", mp.decision(E_RPEventID.ZOOM_EVENT_EXE, 2.0, rect, fi, ref adj, true, false, false, false, false, false, E_LOUPELOCK_STATUS.E_LOUPELOCK_DISABLE));
+            Print("decisionLoupe", mp.decisionLoupe(rect, fi));
+
+            mp.m_isOpen = false;
+            mp.preliminary(new System.Collections.Generic.List<string> { fi.FileName }, 5, true, 1);
+            System.Threading.Thread.Sleep(2000);
+            mp.preliminaryStop(true, true, false);
+            string cached = mp.m_tmpPath + "/" + fi.FileName.GetHashCode();
+            Print("preliminary", File.Exists(cached) ? "cached" : "not a preliminary format");
+            mp.preliminaryDeleteFile(fi.FileName);
+            Print("preliminaryDeleteFile", File.Exists(cached) ? "still there" : "no cache entry");
         }
 
         private static void Print(string job, object result, object detail = null)

@@ -204,7 +204,7 @@ namespace Dortanex.PhotoPro.Tests
 
                 // white balance picked on the red corner: red is weighted down against blue
                 ClassAdjustmentParameters picked = adj.clone();
-                Assert.Equal(0, Engine().getPickerAdjustmentParameters(fi, r.input, ref picked, E_SELF_ADJ.DEF_SELF_ADJ_WB, 5, 115, progress, IntPtr.Zero));
+                Assert.Equal(0, Engine().getPickerAdjustmentParameters(fi, r.input, ref picked, E_SELF_ADJ.DEF_SELF_ADJ_WB, 5, 5, progress, IntPtr.Zero));
                 Assert.True(picked.usColorAdjustRed < picked.usColorAdjustBlue, picked.usColorAdjustRed + " " + picked.usColorAdjustBlue);
                 Engine().finalizeEditImage(fi, true, 1);
             });

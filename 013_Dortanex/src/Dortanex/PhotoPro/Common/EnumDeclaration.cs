@@ -885,7 +885,7 @@ namespace Dortanex.PhotoPro.Common
         /// </summary>
         E_PROCESS_MODE_NONE = 0xFFFF,
 
-        EM_NORMAL_PROCESS = 2,
+        EM_NORMAL_PROCESS = E_PROCESS_MODE_COLOR,
         MODE_MERGE = 3,
         EM_ALL_PROCESS = 4,
         EDIT = 5,
