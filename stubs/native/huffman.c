@@ -86,7 +86,9 @@ static RET write_jpeg(const char *path, int quality, const uint8_t *image, int w
     uint8_t *row = malloc((size_t)width * 3);
     while (c.next_scanline < c.image_height) {
         const uint8_t *s = image + (size_t)stride * c.next_scanline;
-        for (int x = 0; x < width; x++) memcpy(row + x * 3, s + x * bpp, 3);
+        for (int x = 0; x < width; x++) {   /* the rows arrive in DIB order: B, G, R */
+            row[x * 3] = s[x * bpp + 2]; row[x * 3 + 1] = s[x * bpp + 1]; row[x * 3 + 2] = s[x * bpp];
+        }
         jpeg_write_scanlines(&c, &row, 1);
     }
     free(row);
