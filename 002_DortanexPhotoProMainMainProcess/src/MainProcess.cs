@@ -297,8 +297,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 		#endregion
 
 		#region DLL interface
-		[DllImport("kernel32.dll", EntryPoint = "CopyMemory", SetLastError = false)]
-		public static extern void CopyMemory(IntPtr dest, IntPtr src, uint count);
+		// kernel32's CopyMemory, done in managed code so that it runs under Mono too
+		public static unsafe void CopyMemory(IntPtr dest, IntPtr src, uint count) { Buffer.MemoryCopy((void*)src, (void*)dest, count, count); }
 		#endregion
 
 		/// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Reflection;
-using System.Reflection.Emit;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Main.MainProcess;
@@ -16,52 +14,17 @@ namespace Dortanex.PhotoPro.Tests
     /// <summary>
     /// The adjustment classes of the engine: the maker-note tags of SetIfdFromAdjustParameter in a saved
     /// file, the rules of SetAdjustmentParametersUI, the custom settings file and the undo/redo history
-    /// of a review window, all through MainProcess.getInstance() where the program goes that way. The
-    /// engine loads its native libraries relative to the entry assembly, so the jobs run in an AppDomain
-    /// whose entry assembly is an empty program in the test output folder.
+    /// of a review window, all through MainProcess.getInstance() where the program goes that way, in
+    /// an EngineHost domain.
     /// </summary>
     public class AdjustmentTests
     {
-        private static AppDomain s_host;
-
-        private static void InHost(CrossAppDomainDelegate job)
-        {
-            if (s_host == null)
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "AdjustHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("AdjustHost"), AssemblyBuilderAccess.Save, dir);
-                    TypeBuilder tb = ab.DefineDynamicModule("AdjustHost", "AdjustHost.exe").DefineType("AdjustHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("AdjustHost.exe");
-                }
-                s_host = AppDomain.CreateDomain("adjust", null, new AppDomainSetup { ApplicationBase = dir });
-                s_host.ExecuteAssembly(exe);
-            }
-            s_host.SetData("job", job);
-            s_host.DoCallBack(RunJob);
-        }
-
-        // assertion exceptions do not cross AppDomains: their text does
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InHost(CrossAppDomainDelegate job) => EngineHost.Run("adjust", job);
 
         // ---- inside the host domain ----
         private static MainProcess Mp => MainProcess.getInstance();
 
-        private static string NewDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "adj-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
+        private static string NewDir() => Directory.CreateDirectory(Path.Combine(EngineHost.Dir, Guid.NewGuid().ToString("N"))).FullName;
 
         private static ClassAdjustmentParameters.SRATIONAL R(int num, int den) => new ClassAdjustmentParameters.SRATIONAL { slNum = num, slDen = den };
 

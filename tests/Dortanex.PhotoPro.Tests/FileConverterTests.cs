@@ -94,7 +94,7 @@ static class P {
             CompilerParameters options = new CompilerParameters(new[] { app + "/Dortanex.PhotoPro.dll", app + "/SkiaSharp.dll", "System.Drawing.dll", "System.Runtime.Remoting.dll" }, app + "/DORTANEX_PhotoPro6.exe") { GenerateExecutable = true };
             CompilerResults compiled = new CSharpCodeProvider().CompileAssemblyFromSource(options, Driver);
             Assert.False(compiled.Errors.HasErrors, string.Join("\n", compiled.Output));
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(Root, true); } catch (IOException) { } };
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => { try { Directory.Delete(Root, true); } catch (IOException) { } };
             return app;
         }
 
@@ -201,16 +201,7 @@ static class P {
         // a bottom-up BMP of 16 bits a channel, as the engine dumps it for a 16-bit TIFF
         private static byte[] bmp48(int width, int height)
         {
-            int stride = (width * 6 + 3) & ~3;
-            byte[] bmp = new byte[54 + stride * height];
-            bmp[0] = (byte)'B'; bmp[1] = (byte)'M';
-            BitConverter.GetBytes(bmp.Length).CopyTo(bmp, 2);
-            BitConverter.GetBytes(54).CopyTo(bmp, 10);
-            BitConverter.GetBytes(40).CopyTo(bmp, 14);
-            BitConverter.GetBytes(width).CopyTo(bmp, 18);
-            BitConverter.GetBytes(height).CopyTo(bmp, 22);
-            BitConverter.GetBytes((short)1).CopyTo(bmp, 26);
-            BitConverter.GetBytes((short)48).CopyTo(bmp, 28);
+            byte[] bmp = EngineHost.Bmp(width, height, 48);
             for (int i = 54; i < bmp.Length; i++) bmp[i] = (byte)(i * 7);
             return bmp;
         }

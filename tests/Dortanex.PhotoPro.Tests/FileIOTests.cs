@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using Dortanex.PhotoPro.Manager.FileIOManager;
 using SkiaSharp;
@@ -13,46 +11,17 @@ namespace Dortanex.PhotoPro.Tests
     /// <summary>
     /// FileIO part: the FileIOManager jobs on files the tests make (TIFF and JPEG from the project's
     /// own writers, an X3F laid out as FileIOX3ffileInfo reads it). FileIOManager loads HuffmanDll
-    /// (JPEG encoder, stubs/native) relative to the entry assembly, so the jobs run in an AppDomain whose
-    /// entry assembly is an empty program in the test output folder.
+    /// (JPEG encoder, stubs/native) relative to the entry assembly, so the jobs run in an EngineHost domain.
     /// </summary>
     public class FileIOTests
     {
-        private static AppDomain s_host;
-
-        private static void InHost(CrossAppDomainDelegate job)
-        {
-            if (s_host == null)
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "FileIOHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("FileIOHost"), AssemblyBuilderAccess.Save, dir);
-                    TypeBuilder tb = ab.DefineDynamicModule("FileIOHost", "FileIOHost.exe").DefineType("FileIOHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("FileIOHost.exe");
-                }
-                s_host = AppDomain.CreateDomain("fileio", null, new AppDomainSetup { ApplicationBase = dir });
-                s_host.ExecuteAssembly(exe);
-            }
-            s_host.SetData("job", job);
-            s_host.DoCallBack(RunJob);
-        }
-
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InHost(CrossAppDomainDelegate job) => EngineHost.Run("fileio", job);
 
         // ---- inside the host domain ----
         private static FileIOManager s_manager;
         private static FileIOManager Manager => s_manager ?? (s_manager = new FileIOManager());
 
-        private static string NewFile(string ext) => Path.Combine(Path.GetTempPath(), "fileio-" + Guid.NewGuid().ToString("N") + ext);
+        private static string NewFile(string ext) => Path.Combine(EngineHost.Dir, Guid.NewGuid().ToString("N") + ext);
 
         private static SKImage Picture(int w, int h)
         {

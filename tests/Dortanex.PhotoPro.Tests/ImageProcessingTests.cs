@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
@@ -13,44 +11,11 @@ namespace Dortanex.PhotoPro.Tests
 {
     /// <summary>
     /// ImageProcessing part: engine discovery, develop, auto adjustment on the native stand-ins
-    /// (stubs/native), and the rules of the adjustment parameters.
-    /// The managers look for the native libraries relative to the entry assembly (folder + "/../../"),
-    /// which a test runner does not have: the native jobs run in an AppDomain whose entry assembly is
-    /// an empty program in the test output folder, the place of the program that hosts the engine.
+    /// (stubs/native), and the rules of the adjustment parameters. The native jobs run in an EngineHost domain.
     /// </summary>
     public class ImageProcessingTests
     {
-        private static AppDomain s_engine;
-
-        private static void InEngine(CrossAppDomainDelegate job)
-        {
-            if (s_engine == null)
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                string exe = Path.Combine(dir, "EngineHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("EngineHost"), AssemblyBuilderAccess.Save, dir);
-                    TypeBuilder tb = ab.DefineDynamicModule("EngineHost", "EngineHost.exe").DefineType("EngineHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("EngineHost.exe");
-                }
-                s_engine = AppDomain.CreateDomain("engine", null, new AppDomainSetup { ApplicationBase = dir });
-                s_engine.ExecuteAssembly(exe);
-            }
-            s_engine.SetData("job", job);
-            s_engine.DoCallBack(RunJob);
-        }
-
-        // assertion exceptions do not cross AppDomains: their text does
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InEngine(CrossAppDomainDelegate job) => EngineHost.Run("engine", job);
 
         // ---- inside the engine domain ----
         private static ClassVersionCheckManager s_versionCheck;   // held as MainProcess holds it: its finalizer unloads the libraries
@@ -77,16 +42,8 @@ namespace Dortanex.PhotoPro.Tests
         /// <summary>A 24-bit BMP in native memory, every pixel (b, g, r).</summary>
         private static IntPtr Bmp(int w, int h, byte b, byte g, byte r)
         {
-            int row = (w * 3 + 3) & ~3;
-            var bytes = new byte[54 + row * h];
-            bytes[0] = (byte)'B'; bytes[1] = (byte)'M';
-            BitConverter.GetBytes(bytes.Length).CopyTo(bytes, 2);
-            BitConverter.GetBytes(54).CopyTo(bytes, 10);
-            BitConverter.GetBytes(40).CopyTo(bytes, 14);
-            BitConverter.GetBytes(w).CopyTo(bytes, 18);
-            BitConverter.GetBytes(h).CopyTo(bytes, 22);
-            BitConverter.GetBytes((short)1).CopyTo(bytes, 26);
-            BitConverter.GetBytes((short)24).CopyTo(bytes, 28);
+            byte[] bytes = EngineHost.Bmp(w, h, 24);
+            int row = (bytes.Length - 54) / h;
             for (int y = 0; y < h; y++)
                 for (int x = 0; x < w; x++) { int o = 54 + y * row + x * 3; bytes[o] = b; bytes[o + 1] = g; bytes[o + 2] = r; }
             IntPtr p = Marshal.AllocHGlobal(bytes.Length);

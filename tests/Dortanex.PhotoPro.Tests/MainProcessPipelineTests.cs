@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Threading;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
@@ -17,53 +15,22 @@ namespace Dortanex.PhotoPro.Tests
 {
     /// <summary>
     /// The develop pipeline of MainProcess on the native stand-ins: engine choice, develop, save,
-    /// cancel, auto adjustment and picker, batch, preliminary, zoom/loupe decisions. MainProcess
-    /// finds the libraries from the entry assembly, so the jobs run in an AppDomain whose entry
-    /// assembly is an empty program in the test output folder (as in ImageProcessingTests).
+    /// cancel, auto adjustment and picker, batch, preliminary, zoom/loupe decisions. The jobs run
+    /// in an EngineHost domain.
     /// </summary>
     [Collection("PreferenceManager")]
     public class MainProcessPipelineTests
     {
-        private static AppDomain s_engine;
-
-        private static void InEngine(CrossAppDomainDelegate job)
-        {
-            if (s_engine == null)
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                string exe = Path.Combine(dir, "PipelineHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PipelineHost"), AssemblyBuilderAccess.Save, dir);
-                    TypeBuilder tb = ab.DefineDynamicModule("PipelineHost", "PipelineHost.exe").DefineType("PipelineHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("PipelineHost.exe");
-                }
-                s_engine = AppDomain.CreateDomain("pipeline", null, new AppDomainSetup { ApplicationBase = dir });
-                s_engine.ExecuteAssembly(exe);
-            }
-            s_engine.SetData("job", job);
-            s_engine.DoCallBack(RunJob);
-        }
-
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InEngine(CrossAppDomainDelegate job) => EngineHost.Run("pipeline", job);
 
         // ---- inside the engine domain ----
         private static MainProcess s_mp;
-        private static readonly string s_dir = Path.Combine(Path.GetTempPath(), "mpp-" + Guid.NewGuid().ToString("N"));
+        private static string Dir => EngineHost.Dir;
 
         private static MainProcess Engine()
         {
             if (s_mp == null)
             {
-                Directory.CreateDirectory(s_dir);
                 MainProcess mp = MainProcess.getInstance();
                 Assert.Equal(0, mp.initializePreferenceMgr());
                 Assert.Equal(0, mp.initializeProcess());
@@ -75,7 +42,7 @@ namespace Dortanex.PhotoPro.Tests
 
         private static ImageFileInfo Image(string name, ImageFormat format, Color color, int width = 160, int height = 120)
         {
-            string path = Path.Combine(s_dir, name);
+            string path = Path.Combine(Dir, name);
             using (Bitmap bmp = new Bitmap(width, height))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -159,7 +126,7 @@ namespace Dortanex.PhotoPro.Tests
                 Assert.Equal(0, r.status);
                 foreach (string name in new[] { "dev.jpg", "dev.tif" })
                 {
-                    string path = Path.Combine(s_dir, name);
+                    string path = Path.Combine(Dir, name);
                     Assert.Equal(0, Engine().saveImageFile(fi, path, SKImage.FromBitmap(r.image), new Ifd(), adj));
                     using (Bitmap saved = new Bitmap(path))
                     {

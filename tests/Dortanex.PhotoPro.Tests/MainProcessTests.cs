@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
@@ -18,45 +16,11 @@ namespace Dortanex.PhotoPro.Tests
     /// <summary>
     /// The jobs of MainProcess (the engine) through MainProcess.getInstance(), started as the window program
     /// starts it (initializePreferenceMgr, initializeProcess), on JPEG/TIFF files made with System.Drawing and
-    /// an X3F laid out as FileIOX3ffileInfo reads it. The engine finds its native libraries and the GPU-info
-    /// helper relative to the entry assembly (folder + "/../../", "/../../../Resources"), so the jobs run in an
-    /// AppDomain whose entry assembly is an empty program in the test output folder.
+    /// an X3F laid out as FileIOX3ffileInfo reads it. The jobs run in an EngineHost domain.
     /// </summary>
     public class MainProcessTests
     {
-        private static AppDomain s_engine;
-
-        private static void InEngine(CrossAppDomainDelegate job)
-        {
-            if (s_engine == null)
-            {
-                string app = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(app, "MainProcessHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("MainProcessHost"), AssemblyBuilderAccess.Save, app);
-                    TypeBuilder tb = ab.DefineDynamicModule("MainProcessHost", "MainProcessHost.exe").DefineType("MainProcessHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("MainProcessHost.exe");
-                }
-                s_engine = AppDomain.CreateDomain("mainprocess", null, new AppDomainSetup { ApplicationBase = app });
-                string dir = Path.Combine(Path.GetTempPath(), "mainprocess-" + Guid.NewGuid().ToString("N"));
-                s_engine.SetData("dir", dir);
-                AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
-                s_engine.ExecuteAssembly(exe);
-            }
-            s_engine.SetData("job", job);
-            s_engine.DoCallBack(RunJob);
-        }
-
-        // assertion exceptions do not cross AppDomains: their text does
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InEngine(CrossAppDomainDelegate job) => EngineHost.Run("mainprocess", job);
 
         // ---- inside the engine domain ----
         private static MainProcess s_mp;
@@ -76,12 +40,11 @@ namespace Dortanex.PhotoPro.Tests
             }
         }
 
-        private static readonly string s_dir = (string)AppDomain.CurrentDomain.GetData("dir");
+        private static string Dir => EngineHost.Dir;
 
         private static string MakeImage(string name, ImageFormat format, int width = 64, int height = 48)
         {
-            Directory.CreateDirectory(s_dir);
-            string path = Path.Combine(s_dir, Guid.NewGuid().ToString("N") + name);
+            string path = Path.Combine(Dir, Guid.NewGuid().ToString("N") + name);
             using (Bitmap bmp = new Bitmap(width, height))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -129,7 +92,7 @@ namespace Dortanex.PhotoPro.Tests
             wr.Write(Encoding.ASCII.GetBytes("SECd")); wr.Write(0x00020000u); wr.Write(3u);
             for (int i = 0; i < 6; i += 2) { wr.Write(dir[i]); wr.Write(dir[i + 1]); wr.Write(Encoding.ASCII.GetBytes(i < 4 ? "IMA2" : "CAMF")); }
             wr.Write(dirPos);
-            string file = Path.Combine(s_dir, Guid.NewGuid().ToString("N") + ".x3f");
+            string file = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".x3f");
             File.WriteAllBytes(file, ms.ToArray());
 
             ImageFileInfo info = new ImageFileInfo();
@@ -169,7 +132,7 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal((int)EmMainReturn.ERROR_OTHER_ERROR, Engine.getFileInfo(MakeImage(".jpg", ImageFormat.Jpeg), null, false));
             // a "._" file beside a picture is the system's hidden companion file: skipped before FileIO reads it
             string hidden = MakeImage("c.jpg", ImageFormat.Jpeg);
-            string companion = Path.Combine(s_dir, "._c.jpg");
+            string companion = Path.Combine(Dir, "._c.jpg");
             File.Move(hidden, companion);
             Assert.Equal((int)EmMainReturn.ERROR_SKIP_FILE_INVALID_FILE_FORMAT, Engine.getFileInfo(companion, new ImageFileInfoItem(), false));
         });
@@ -199,7 +162,7 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal(320, preview.Width);
             Assert.Equal(0, Engine.getInCameraJPEGImage(fi, ref inCamera));
             Assert.Equal(240, inCamera.Height);
-            string main = Path.Combine(s_dir, "main.jpg");
+            string main = Path.Combine(Dir, "main.jpg");
             Assert.Equal(0, Engine.extractMainImage(fi, main));
             using (Bitmap extracted = new Bitmap(main)) Assert.Equal(new Size(320, 240), extracted.Size);
 
@@ -220,11 +183,11 @@ namespace Dortanex.PhotoPro.Tests
             foreach (string outName in new[] { "out.jpg", "out8.tif" })
             {
                 Ifd param = new Ifd();
-                Assert.Equal(0, Engine.saveImageFile(fi, Path.Combine(s_dir, outName), SKImage.FromEncodedData(path), param, adj));
+                Assert.Equal(0, Engine.saveImageFile(fi, Path.Combine(Dir, outName), SKImage.FromEncodedData(path), param, adj));
                 ushort orientation = 0;   // the tag of SetIfdFromAdjustParameter for a JPEG source
                 Assert.Equal(EmReturn.OK, param.getTagValue(EmTagID.Orientation, ref orientation));
                 Assert.Equal((ushort)ERotate.Dortanex_RL_90, orientation);
-                using (Bitmap saved = new Bitmap(Path.Combine(s_dir, outName))) Assert.Equal(new Size(240, 160), saved.Size);
+                using (Bitmap saved = new Bitmap(Path.Combine(Dir, outName))) Assert.Equal(new Size(240, 160), saved.Size);
             }
 
             // no image: the engine's developed 48-bit BMP in <tmp>/input.tmp goes out as a 16-bit TIFF
@@ -240,7 +203,7 @@ namespace Dortanex.PhotoPro.Tests
             IfdEntry bitsEntry = new IfdEntry { tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT, fieldType = EmFieldType.SHORT, count = 1 };
             bitsEntry.Value.Add((ushort)16);
             tiff16.addEntry(bitsEntry);
-            string out16 = Path.Combine(s_dir, "out16.tif");
+            string out16 = Path.Combine(Dir, "out16.tif");
             Assert.Equal(0, Engine.saveImageFile(fi, out16, null, tiff16, adj));
             ushort bits = 0;
             Assert.Equal(EmReturn.OK, ReadInfo(out16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
@@ -272,8 +235,7 @@ namespace Dortanex.PhotoPro.Tests
         [Fact]
         public void CustomSetting_ExportImportRoundTrip() => InEngine(() =>
         {
-            Directory.CreateDirectory(s_dir);
-            string xml = Path.Combine(s_dir, "custom.xml");
+            string xml = Path.Combine(Dir, "custom.xml");
             Engine.customAdjust.addColor("MyColor", new CustomAdjustColorEntry());
             Assert.Equal(0, Engine.export(xml));
             Engine.customAdjust.removeColor("MyColor");

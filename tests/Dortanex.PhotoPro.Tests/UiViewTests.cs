@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Windows.Forms;
 using Dortanex.PhotoPro.Main.MainProcess;
 using Dortanex.PhotoPro.Ui.View;
@@ -16,42 +14,12 @@ namespace Dortanex.PhotoPro.Tests
     /// <summary>
     /// CtmListView (003) with the TilesRenderer, the custom vertical scroll bar and the FileSystemAdaptor; the items are
     /// JPEG files the test makes, read by the engine (MainProcess). The control is drawn to a bitmap off screen (X display: xvfb-run).
-    /// Tiles are 260 x 174 (TilesRenderer, thumbnail 120) laid out 8 pixels apart from (8, 8). The engine loads its native
-    /// libraries relative to the entry assembly, so the jobs that read files run in an AppDomain whose entry assembly is an
-    /// empty program in the test output folder.
+    /// Tiles are 260 x 174 (TilesRenderer, thumbnail 120) laid out 8 pixels apart from (8, 8). The jobs that read files
+    /// run in an EngineHost domain.
     /// </summary>
     public class UiViewTests
     {
-        private static AppDomain s_host;
-
-        private static void InHost(CrossAppDomainDelegate job)
-        {
-            if (s_host == null)
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "UiViewHost.exe");
-                if (!File.Exists(exe))
-                {
-                    AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("UiViewHost"), AssemblyBuilderAccess.Save, dir);
-                    TypeBuilder tb = ab.DefineDynamicModule("UiViewHost", "UiViewHost.exe").DefineType("UiViewHost", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
-                    MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                    main.GetILGenerator().Emit(OpCodes.Ret);
-                    tb.CreateType();
-                    ab.SetEntryPoint(main);
-                    ab.Save("UiViewHost.exe");
-                }
-                s_host = AppDomain.CreateDomain("uiview", null, new AppDomainSetup { ApplicationBase = dir });
-                s_host.ExecuteAssembly(exe);
-            }
-            s_host.SetData("job", job);
-            s_host.DoCallBack(RunJob);
-        }
-
-        // assertion exceptions do not cross AppDomains: their text does
-        private static void RunJob()
-        {
-            try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))(); }
-            catch (Exception e) { throw new InvalidOperationException(e.ToString()); }
-        }
+        private static void InHost(CrossAppDomainDelegate job) => EngineHost.Run("uiview", job);
 
         // ---- inside the host domain ----
         private class TestListView : CtmListView
