@@ -54,7 +54,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 				// found.
 				foreach (Process tmp in pr)
 				{
-					if (tmp.ProcessName == "FileConverter" || isMonoFileConverter(tmp))
+					if (isMonoFileConverter(tmp))
 					{
 						isExist = true;
 					}
@@ -183,8 +183,13 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 		/// </summary>
 		private static bool isMonoFileConverter(Process process)
 		{
+			// a process listed a moment ago may have exited since: its name and modules then throw
 			try
 			{
+				if (process.ProcessName == "FileConverter")
+				{
+					return true;
+				}
 				foreach (ProcessModule module in process.Modules)
 				{
 					if (module.ModuleName == "FileConverter.exe")

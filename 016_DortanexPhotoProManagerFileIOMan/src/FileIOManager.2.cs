@@ -31,11 +31,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         ERROR_FILE_EXIST_NO_THUMB = -16,        // サムネイルがない
         RETURN_WARN_REREAD_REQUIRED = 1,        // 成功（ファイル情報を読み直した）
         EM_RET_SUCCESS_NO_USED_CM = 2,          // 成功（CMを使用しない）
+        RETURN_EXPT = -17,              // SPP非対応の旧バージョン（SPPAセクションの作り直しはしない）
 
         // 呼び出し側で使われている別名
         RETURN_OK = OK, RETURN_NORMAL = OK, SUCCESS = OK, Success = OK, Ok = OK, NORMAL = OK, EM_OK = OK,
         EmReturnOK = OK, EM_RTN_OK = OK, EmReturn_Normal = OK, EM_RET_SUCCESS = OK,
-        RETURN_ERR = NG, RETURN_EXPT = NG, EM_RETURN_ERROR_SYSTEM = NG, EmReturnANY = NG,
+        RETURN_ERR = NG, EM_RETURN_ERROR_SYSTEM = NG, EmReturnANY = NG,
         EmReturnNoSPPAError = UNDEINED_TAG,     // readSppがSPPAセクションのないX3Fで返す
         RETURN_ERROR_PARAM_INVALID = PARAM_ERROR, NG_PARAMETER_ERROR = PARAM_ERROR,
         NG_ILLEGAL_ARGUMENT = TAG_TYPE_UNMATCH,
@@ -202,20 +203,20 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         DNG_Process6_Cinema = 9,   // FPと共通
 
         // 読み込み側が設定しない種類（呼び出し側で判定だけされる）
-        RAW = 100, TIF4 = 102, FILE_TYPE_TIFF32 = 103, TIF_MOSAIC = 104, TIF14_MOSAIC = 105,
+        Raw = 100, TIF4 = 102, FILE_TYPE_TIFF32 = 103, TIF_MOSAIC = 104, TIF14_MOSAIC = 105,
         FILE_TYPE_BAYERBF = 106, FILE_TYPE_BAYERBF_FF = 107, TypeBayer = 108, TypeOnlyTrimmingRaws = 109, EM_FILE_SPV = 111,
         SDR = 112, SDI = 113, SX3F = 114, TX3F = 115, HII = 116, FILETYPE_RAWX = 117,
         EMFILETYPE_DNG_MERRIL = 118, EMFILETYPE_JPEG_RAW = 119, EMFILETYPE_VIRTUAL_COPY_RAW = 120, E_FILETYPE_LINEARRAW = 121, RW2 = 122, SR2 = 123,
         ARW = 124, NEF = 125, FileTypeSIRF = 126, DNGJPG = 127, DNGJPGNoCompress = 128, DNGJPGAppleProRAW = 129,
-        CinemaDNGFolder = 130, TYPE_DIRECTORY = 132, TYPE_THUMBNAIL_RAW_EMBEDED = 133, RAW_LoadFile = 134, First_Mail_6_0_Over = 135,
+        CinemaDNGFolder = 130, TYPE_DIRECTORY = 132, TYPE_THUMBNAIL_RAW_EMBEDED = 133, First_Mail_6_0_Over = 135,
         Second_Mail_6_0_over = 136, Third_Mail = 137, M_New_First_Spa = 138, M_New_First_BW = 139, E_JPEGRAW = 140, E_JPEGRAWP = 141,
         E_JPEG8OUT = 142, E_PNGOUT = 143, E_TIFFRAW = 144, E_TIFFOUT = 145, E_Apple = 146, E_SIGMARAW = 147,
         JEDIT = 148, PSEUDO_DNG_FILE_DIG_FILTER = 149, PSEUDO_DNG_FILE_REVENG = 150, EmFileType_RAW12X3F_THUMB_NG = 151, EmFileType_RAW14X3F_THUMB_NG = 152,
 
         // 呼び出し側で使われている別名
-        X3F = FOVb, FILE_TYPE_X3F = FOVb, emX3F = FOVb, EmFileTypeX3F = FOVb, EMFILETYPE_X3F = FOVb, EM_FILE_TYPE_X3F = FOVb, FileTypeX3F = FOVb, fjt_X3F = FOVb,
+        X3F = FOVb, FILE_TYPE_X3F = FOVb, EMFILETYPE_X3F = FOVb, EM_FILE_TYPE_X3F = FOVb, FileTypeX3F = FOVb, fjt_X3F = FOVb, RAW_LoadFile = FOVb, emRAW = FOVb, RAW = FOVb,
         X3I = FOVi, E_FILETYPE_X3I = FOVi, fjt_X3I = FOVi,
-        MergedX3F = FOVi, TYPE_X3F_MERGED = FOVi, Float = FOVi, X3FJpeg = FOVi, TYPE_X3F_PLUS_JPEG = FOVi, X3F_FolderImport = FOVi, FileTypeDNG_X3F = FOVi,   // x3fDataListを持つ
+        MergedX3F = FOVi, TYPE_X3F_MERGED = FOVi, Float = FOVi, X3FJpeg = FOVi, TYPE_X3F_PLUS_JPEG = FOVi, X3F_FolderImport = FOVi, FileTypeDNG_X3F = FOVi, EmFileTypeX3F = FOVi, emX3F = FOVi,   // x3fDataListを持つ
         JPG = JPEG, TYPE_JPEG = JPEG, TYPE_JFIF = JPEG, E_FILETYPE_JPG = JPEG, EM_FILE_TYPE_JPEG = JPEG,
         TIFF16 = TIFF, TYPE_TIFF = TIFF, E_FILETYPE_TIFF = TIFF, fjt_TIFF = TIFF,
         TYPE_DNG = DNG, fjt_DNG = DNG, FileTypeDNG = DNG, EMFILETYPE_DNG = DNG,
@@ -223,7 +224,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         SPJ = FOVb, SDNG = DNG_Process6_Still,   // V4 X3F / カメラDNG の調整値の書き戻し先
         FileTypeARW = ARW, FileTypeSR2 = SR2,
         FileType_DortanexCDNG_CS = DNG_Process6_Cinema, DORTANEX_IMAGE = DNG_Process6_Still, DORTANEX_IMAGE_DIR = DNG_Process6_Cinema, DORTANEX_IMAGE_DP0 = DNG_Process6_Frame,
-        Raw = RAW, emRAW = RAW, TYPE_RAW = RAW, E_FILETYPE_RAW = RAW, EMFILETYPE_RAW = RAW, M_RAW = RAW,
+        TYPE_RAW = Raw, E_FILETYPE_RAW = Raw, EMFILETYPE_RAW = Raw, M_RAW = Raw,
         TYPE_UNKNOWN = NON,
     }   //EmFileType
 

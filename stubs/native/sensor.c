@@ -155,6 +155,7 @@ EXPORT RET requestProcess(ADJUSTMENT_PARAMETERS *adj, stRECT loupe, uint32_t des
                           GETSURF getSurface, RETSURF returnSurface, PROGRESS cb, void *data, uint16_t outputBufSize, uint8_t *output)
 {
     (void)getSurface; (void)returnSurface;
+    if (!output) return progress(cb, data, 100) ? CANCEL_SUCCESS : OK;   /* preliminary develop: the host keeps the cache, no image is handed back */
     return render(adj, loupe, designation, input, cb, data, outputBufSize, output);
 }
 

@@ -52,6 +52,11 @@ namespace Dortanex.PhotoPro.Tests
                 }
                 bmp.Save(path, format);
             }
+            return Info(path);
+        }
+
+        private static ImageFileInfo Info(string path)
+        {
             ImageFileInfoItem item = new ImageFileInfoItem();
             Assert.Equal(0, Engine().getFileInfo(path, item, false));
             return item.imageFileInfo;
@@ -182,7 +187,8 @@ namespace Dortanex.PhotoPro.Tests
         {
             InEngine(() =>
             {
-                ImageFileInfo fi = Image("b.jpg", ImageFormat.Jpeg, Color.Gray);
+                string x3f = MainProcessTests.MakeX3f();
+                ImageFileInfo fi = Info(x3f);
                 ClassAdjustmentParameters batch = new ClassAdjustmentParameters();
                 batch.srExposureColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 7, slDen = 10 };
                 batch.srContrastColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 3, slDen = 10 };
@@ -191,26 +197,29 @@ namespace Dortanex.PhotoPro.Tests
                 Assert.Equal(7, merged.srExposureColor.slNum);
                 Assert.Equal(0, merged.srContrastColor.slNum);   // not requested: the file's own value
                 Assert.Equal(0, Engine().setX3FAdjustmentParametersBatch(fi, merged, fields));
+                ClassAdjustmentParameters back = new ClassAdjustmentParameters();   // read back from the file's SPPA section
+                Assert.Equal(0, Engine().getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(Info(x3f)), ref back));
+                Assert.Equal(7, back.srExposureColor.slNum);
+                Assert.Equal(10, back.srExposureColor.slDen);
                 Assert.Equal(-1, Engine().setX3FAdjustmentParametersBatch(null, merged, fields));
             });
         }
 
         [Fact]
-        public void Preliminary_RunsInTheBackgroundStopsAndDeletesItsCacheEntry()
+        public void Preliminary_DevelopsAnX3fIntoTheTempCacheAndDeletesTheEntry()
         {
             InEngine(() =>
             {
                 MainProcess mp = Engine();
-                ImageFileInfo fi = Image("p.jpg", ImageFormat.Jpeg, Color.Gray);
+                string x3f = MainProcessTests.MakeX3f(raw: 41);   // a raw data format that is developed ahead
+                string cached = mp.m_tmpPath + "/" + x3f.GetHashCode();
                 mp.m_isOpen = false;   // no image is being opened (a develop sets it)
-                mp.preliminary(new List<string> { fi.FileName }, 5, true, 1);
-                Thread.Sleep(1500);
+                mp.preliminary(new List<string> { x3f }, 5, true, 1);
+                for (int i = 0; i < 100 && !(File.Exists(cached) && !mp.m_isPreliminary); i++) Thread.Sleep(100);
+                Assert.True(File.Exists(cached) && new FileInfo(cached).Length > 0);
                 mp.preliminaryStop(true, true, false);
                 Assert.False(mp.m_isPreliminary);
-                string cached = mp.m_tmpPath + "/" + fi.FileName.GetHashCode();
-                Directory.CreateDirectory(mp.m_tmpPath);
-                File.WriteAllText(cached, "");
-                mp.preliminaryDeleteFile(fi.FileName);
+                mp.preliminaryDeleteFile(x3f);
                 Assert.False(File.Exists(cached));
             });
         }

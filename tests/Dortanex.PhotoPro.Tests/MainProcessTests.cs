@@ -59,10 +59,10 @@ namespace Dortanex.PhotoPro.Tests
 
         /// <summary>
         /// A V4 X3F of process version 3.1 (served by the F23 engine): header, an IMA2 section with the
-        /// in-camera JPEG (format 18), a raw IMA2 section, CAMF, the SECd directory; then an SPPA section
+        /// in-camera JPEG (format 18), a raw IMA2 section of data format raw, CAMF, the SECd directory; then an SPPA section
         /// written by the project's FileIOSPP.
         /// </summary>
-        private static string MakeX3f(int w = 320, int h = 240)
+        internal static string MakeX3f(int w = 320, int h = 240, uint raw = 30)
         {
             // the in-camera JPEG carries an Exif APP1 whose IFD0 holds Make, as a camera writes it
             byte[] plain = File.ReadAllBytes(MakeImage(".jpg", ImageFormat.Jpeg, w, h)), make = Encoding.ASCII.GetBytes("DORTANEX\0");
@@ -78,7 +78,7 @@ namespace Dortanex.PhotoPro.Tests
             wr.Write((ushort)3); wr.Write((ushort)1); wr.Write((ushort)0); wr.Write((ushort)0);
             wr.Write(new byte[16]); wr.Write(0u); wr.Write((uint)h); wr.Write((uint)w); wr.Write(0u); wr.Write(0u); wr.Write(0u);
             var dir = new List<uint>();
-            foreach (var section in new[] { Tuple.Create(18u, jpeg), Tuple.Create(30u, new byte[64]) })
+            foreach (var section in new[] { Tuple.Create(18u, jpeg), Tuple.Create(raw, new byte[64]) })
             {
                 dir.Add((uint)ms.Position);
                 wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(section.Item1);
