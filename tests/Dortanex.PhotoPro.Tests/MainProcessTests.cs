@@ -59,8 +59,9 @@ namespace Dortanex.PhotoPro.Tests
 
         /// <summary>
         /// A V4 X3F of process version 3.1 (served by the F23 engine): header, an IMA2 section with the
-        /// in-camera JPEG (format 18), a raw IMA2 section of data format raw, CAMF, the SECd directory; then an SPPA section
-        /// written by the project's FileIOSPP.
+        /// in-camera JPEG (format 18), CAMF (directory entry 1, before the raw data, as FileIOSPP and FileIOSaveX3fFile
+        /// expect), a raw IMA2 section of data format raw, the SECd directory; then an SPPA section written by the
+        /// project's FileIOSPP right after the raw section.
         /// </summary>
         internal static string MakeX3f(int w = 320, int h = 240, uint raw = 30)
         {
@@ -78,19 +79,21 @@ namespace Dortanex.PhotoPro.Tests
             wr.Write((ushort)3); wr.Write((ushort)1); wr.Write((ushort)0); wr.Write((ushort)0);
             wr.Write(new byte[16]); wr.Write(0u); wr.Write((uint)h); wr.Write((uint)w); wr.Write(0u); wr.Write(0u); wr.Write(0u);
             var dir = new List<uint>();
-            foreach (var section in new[] { Tuple.Create(18u, jpeg), Tuple.Create(raw, new byte[64]) })
+            foreach (var section in new[] { Tuple.Create(18u, jpeg), null, Tuple.Create(raw, new byte[64]) })
             {
                 dir.Add((uint)ms.Position);
-                wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(section.Item1);
-                wr.Write((uint)w); wr.Write((uint)h); wr.Write((uint)section.Item2.Length); wr.Write(section.Item2);
+                if (section == null) { wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(new byte[20]); }
+                else
+                {
+                    wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(section.Item1);
+                    wr.Write((uint)w); wr.Write((uint)h); wr.Write((uint)section.Item2.Length); wr.Write(section.Item2);
+                }
                 while (ms.Position % 4 != 0) wr.Write((byte)0);
                 dir.Add((uint)ms.Position - dir[dir.Count - 1]);
             }
-            dir.Add((uint)ms.Position); dir.Add(28);
-            wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(new byte[20]);
             uint dirPos = (uint)ms.Position;
             wr.Write(Encoding.ASCII.GetBytes("SECd")); wr.Write(0x00020000u); wr.Write(3u);
-            for (int i = 0; i < 6; i += 2) { wr.Write(dir[i]); wr.Write(dir[i + 1]); wr.Write(Encoding.ASCII.GetBytes(i < 4 ? "IMA2" : "CAMF")); }
+            for (int i = 0; i < 6; i += 2) { wr.Write(dir[i]); wr.Write(dir[i + 1]); wr.Write(Encoding.ASCII.GetBytes(i == 2 ? "CAMF" : "IMA2")); }
             wr.Write(dirPos);
             string file = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".x3f");
             File.WriteAllBytes(file, ms.ToArray());
@@ -214,12 +217,15 @@ namespace Dortanex.PhotoPro.Tests
         public void AdjustmentParameters_FromTheX3fAndBackIntoItsSppaSection() => InEngine(() =>
         {
             string x3f = MakeX3f();
+            for (int i = 0; i < 2; i++)   // the second thumbnail rewrites the sections before it
+                Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3f), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(MakeImage(".jpg", ImageFormat.Jpeg, 320, 240))));
             ImageFileInfo fi = ReadInfo(x3f);
             ClassAdjustmentParameters adj = AdjustmentOf(fi);
             Assert.Equal(0x0003000100000000ul, (ulong)adj.eProcessVersion);   // from the file's header
             Engine.fillAdjustParamFromFileInfo(fi, 0, ref adj);
 
             Assert.Equal(0, Engine.setX3FAdjustmentParameters(fi, adj));
+            Assert.Equal(EmReturn.OK, new FileIOManager().readFileInfo(x3f, new ImageFileInfo()));
             Engine.saveX3FAdjustmentParametersMain(fi, adj);
             fi = ReadInfo(x3f);
             Assert.Equal(EmReturn.OK, Engine.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, EProcessMode.PROCESS_MODE_0));
