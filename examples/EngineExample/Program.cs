@@ -133,7 +133,7 @@ namespace EngineExample
             RunDevelopJobs(mp, fi, stem);
 
             // FileConverter.exe (started or found by startFileConverter; it needs a display, e.g. xvfb-run):
-            // mode 0 turns the temp 24-bit image into a JPEG and a 48-bit one into a TIFF, mode 1 writes a BMP
+            // mode 0 turns the temp 24-bit image into a JPEG and a 48-bit one into a TIFF, mode 1 writes the saved TIFF as a BMP
             if (mp.getPreviewImage(fi, ref preview) == 0 && preview != null)
             {
                 Ifd tags = new Ifd();
@@ -142,7 +142,7 @@ namespace EngineExample
                 tags.addEntry(wb);
                 Convert(mp, fi, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv.jpg", tags, 0);
                 Convert(mp, fi, Bmp48(preview), Const.TMP_INPUT_NAME, stem + "_conv.tif", tags, 0);
-                Convert(mp, fi, null, file, stem + "_conv.bmp", tags, 1);
+                Convert(mp, new ImageFileInfo { FileName = stem + "_out8.tif" }, null, null, stem + "_conv.bmp", tags, 1);
                 Convert(mp, new ImageFileInfo { FileName = stem + "_missing.jpg" }, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv2.jpg", tags, 0);
             }
         }
