@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using System.IO;
 using SkiaSharp;
 using Dortanex.PhotoPro.Main.MainProcess;
+using Dortanex.PhotoPro.Manager.FileIOManager;
 
 namespace Dortanex.PhotoPro.Ui.View
 {
@@ -25,8 +25,7 @@ namespace Dortanex.PhotoPro.Ui.View
                 return null;
             }
             using (thumbnail)
-            using (SKData data = thumbnail.Encode(SKEncodedImageFormat.Png, 100))
-            using (Image image = Image.FromStream(new MemoryStream(data.ToArray())))
+            using (Image image = FileIOUtility.ToBitmap(thumbnail))
             {
                 Rectangle bounds = Utility.GetSizedImageBounds(image, new Rectangle(Point.Empty, size), 0, 0);
                 return new Bitmap(image, bounds.Size);

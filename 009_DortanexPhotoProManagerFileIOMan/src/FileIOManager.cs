@@ -753,8 +753,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case EmFileType.JPEG:
                     FileIOSaveJpgFile jpgWriteImage = new FileIOSaveJpgFile();
                     // FileIOSaveJpgFileはSystem.Drawingの画像を受け取る
-                    using (SKData png = image.Encode(SKEncodedImageFormat.Png, 100))
-                    using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(png.AsStream()))
+                    using (System.Drawing.Bitmap bitmap = FileIOUtility.ToBitmap(image))
                     {
                         emReturn = jpgWriteImage.saveJpgFile(hdlDortanexHuffmanDll, fileInfo, outFileName, bitmap, param);
                     }

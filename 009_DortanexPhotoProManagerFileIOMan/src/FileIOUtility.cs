@@ -2111,6 +2111,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         }
 
 
+        /// <summary>SKImage を System.Drawing の Bitmap にする（エンコードして渡す）</summary>
+        public static System.Drawing.Bitmap ToBitmap(SKImage src)
+        {
+            using (SKData data = src.Encode(SKEncodedImageFormat.Png, 100))
+            {
+                return new System.Drawing.Bitmap(new MemoryStream(data.ToArray()));
+            }
+        }
+
         /// <summary>
         /// SKBitmapからRGB<->BGR変換
         /// </summary>

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Main.MainProcess;
@@ -64,48 +62,6 @@ namespace Dortanex.PhotoPro.Tests
             return entries;
         }
 
-        /// <summary>A V4 X3F of a DORTANEX camera (Exif Make in its JPEG) as FileIOX3ffileInfo reads it, with the
-        /// SPPA sections the program adds on the first save.</summary>
-        private static string X3fWithSppa(string dir)
-        {
-            byte[] jpeg = SKImage.FromBitmap(new SKBitmap(96, 64)).Encode(SKEncodedImageFormat.Jpeg, 90).ToArray();
-            byte[] make = Encoding.ASCII.GetBytes("DORTANEX\0");
-            var exif = new MemoryStream();
-            var e = new BinaryWriter(exif);
-            e.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1, 0, (byte)(8 + 26 + make.Length) });
-            e.Write(Encoding.ASCII.GetBytes("Exif\0\0II")); e.Write((ushort)42); e.Write(8u);
-            e.Write((ushort)1); e.Write((ushort)0x010F); e.Write((ushort)2); e.Write((uint)make.Length); e.Write(26u); e.Write(0u); e.Write(make);
-            e.Write(jpeg, 2, jpeg.Length - 2);
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write(Encoding.ASCII.GetBytes("FOVb")); w.Write(0x00040000u); w.Write(1u); w.Write(new byte[24]);
-            w.Write(0u); w.Write(64u); w.Write(96u); w.Write(0u); w.Write(0u); w.Write(0u);
-            var dirs = new List<uint[]>();
-            foreach (var im in new[] { Tuple.Create(18u, exif.ToArray()), Tuple.Create(30u, new byte[64]) })
-            {
-                uint off = (uint)ms.Position;
-                w.Write(Encoding.ASCII.GetBytes("SECi")); w.Write(0x00020000u); w.Write(2u); w.Write(im.Item1);
-                w.Write(96u); w.Write(64u); w.Write((uint)im.Item2.Length); w.Write(im.Item2);
-                while (ms.Position % 4 != 0) w.Write((byte)0);
-                dirs.Add(new[] { off, (uint)ms.Position - off, 0x32414D49u });   // IMA2
-            }
-            dirs.Add(new[] { (uint)ms.Position, 28u, 0x464D4143u });                // CAMF
-            w.Write(Encoding.ASCII.GetBytes("SECc")); w.Write(0x00020000u); w.Write(new byte[20]);
-            uint dirPos = (uint)ms.Position;
-            w.Write(Encoding.ASCII.GetBytes("SECd")); w.Write(0x00020000u); w.Write((uint)dirs.Count);
-            foreach (var d in dirs) { w.Write(d[0]); w.Write(d[1]); w.Write(d[2]); }
-            w.Write(dirPos);
-            string file = Path.Combine(dir, "t.x3f");
-            File.WriteAllBytes(file, ms.ToArray());
-            var info = new ImageFileInfo();
-            new FileIOManager().readFileInfo(file, info);
-            var rw = new FileIOReadWrite();
-            Assert.Equal(EmReturn.OK, rw.openUpdate(file));
-            Assert.Equal(EmReturn.OK, new FileIOSPP().writeSppSection1st(rw, info));
-            rw.close();
-            return file;
-        }
-
         [Fact]
         public void SaveImageFile_WritesTheAdjustmentTagsOfARawSourceInJpegAndTiffAnd16BitTiff() => InHost(() =>
         {
@@ -150,24 +106,6 @@ namespace Dortanex.PhotoPro.Tests
             ushort[] bits = new ushort[3];
             Assert.Equal(EmReturn.OK, info.IfdInfo.getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
             Assert.Equal(new ushort[] { 16, 16, 16 }, bits);
-        });
-
-        [Fact]
-        public void AdjustmentParameters_SavedIntoAnX3fAreReadBackFromItsSppaSection() => InHost(() =>
-        {
-            string file = X3fWithSppa(NewDir());
-            var manager = new FileIOManager();
-            var info = new ImageFileInfo();
-            Assert.Equal(EmReturn.OK, manager.readFileInfo(file, info));
-            var p = new ClassAdjustmentParameters { srExposureColor = R(7, 10), srContrastColor = R(-2, 10) };
-            Assert.Equal(0, Mp.setX3FAdjustmentParameters(info, p));
-
-            info = new ImageFileInfo();
-            Assert.Equal(EmReturn.OK, manager.readFileInfo(file, info));
-            var st = new StructAdjustmentParametersFloat();
-            SetAdjustmentParametersFileIO.AdjustmentParametersFileIOToStructFloatData(new AdjustmentParametersIF(info), ref st);
-            Assert.Equal(0.7f, st.srExposureColor, 3);
-            Assert.Equal(-0.2f, st.srContrastColor, 3);
         });
 
         [Fact]

@@ -223,9 +223,16 @@ namespace Dortanex.PhotoPro.Tests
             ClassAdjustmentParameters adj = AdjustmentOf(fi);
             Assert.Equal(0x0003000100000000ul, (ulong)adj.eProcessVersion);   // from the file's header
             Engine.fillAdjustParamFromFileInfo(fi, 0, ref adj);
+            adj.srExposureColor = new ClassAdjustmentParameters.SRATIONAL { slNum = 7, slDen = 10 };
+            adj.srContrastColor = new ClassAdjustmentParameters.SRATIONAL { slNum = -2, slDen = 10 };
 
             Assert.Equal(0, Engine.setX3FAdjustmentParameters(fi, adj));
-            Assert.Equal(EmReturn.OK, new FileIOManager().readFileInfo(x3f, new ImageFileInfo()));
+            ImageFileInfo written = new ImageFileInfo();
+            Assert.Equal(EmReturn.OK, new FileIOManager().readFileInfo(x3f, written));
+            var st = new StructAdjustmentParametersFloat();   // the values, read back from the SPPA section
+            SetAdjustmentParametersFileIO.AdjustmentParametersFileIOToStructFloatData(new AdjustmentParametersIF(written), ref st);
+            Assert.Equal(0.7f, st.srExposureColor, 3);
+            Assert.Equal(-0.2f, st.srContrastColor, 3);
             Engine.saveX3FAdjustmentParametersMain(fi, adj);
             fi = ReadInfo(x3f);
             Assert.Equal(EmReturn.OK, Engine.setSppaLastSection(fi, E_SPPA_SELECT_GROUP.E_SPPA_GROUP_2, EProcessMode.PROCESS_MODE_0));

@@ -95,7 +95,7 @@ namespace FileConverter
 
                             SkiaSharp.SKImage skImg = null;
                             m_FileIOManager.writeFile_Tiff16(e.ImageFileInfo, e.OutputFileName, imageByte, e.IFD, ref skImg);
-                            img = toImage(skImg);
+                            img = FileIOUtility.ToBitmap(skImg);
 
                             imageByte = null;
                             buff = null;
@@ -300,21 +300,13 @@ namespace FileConverter
             }
         }
 
-        // FileIOManager takes SKImage: the System.Drawing image is handed over encoded, and back.
+        // FileIOManager takes SKImage: the System.Drawing image is handed over encoded (back: FileIOUtility.ToBitmap).
         private static SkiaSharp.SKImage toSKImage(Image img)
         {
             using (MemoryStream ms = new MemoryStream())
             {
                 img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 return SkiaSharp.SKImage.FromEncodedData(ms.ToArray());
-            }
-        }
-
-        private static Image toImage(SkiaSharp.SKImage skImg)
-        {
-            using (SkiaSharp.SKData data = skImg.Encode())
-            {
-                return new Bitmap(new MemoryStream(data.ToArray()));
             }
         }
 
