@@ -257,7 +257,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             ret = ifd1th.setTagValue(EmTagID.TAG_1TH_IMAGELENGTH, (ushort)image2.Height);
             ret = ifd1th.setTagValue(EmTagID.TAG_ROWSPERSTRIP, (ushort)image2.Height);
             // The thumbnail is converted to unpadded 3-byte pixels, so its length is exactly width
-            // * height * 3 and can be used as the strip byte count.
+            // * height * 3 and can be used as the strip byte count. RGBX2BGRNotPadding writes B,G,R,
+            // so the image is swapped first to give R,G,B.
+            FileIOUtility.RGBX2BGR(ref image2);
             byte[] thumbBuf = FileIOUtility.RGBX2BGRNotPadding(image2);
             image2.Dispose();
             image2 = null;
@@ -343,7 +345,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             DortanexPhotoProUtility.InitLog("mainImage write pos:" + fileWrite.getPresentPosition().ToString(), true);
             // image---------------著しく重い--------------------->byte[]配列に変換
-            (IntPtr imagePtr, int Stride, int Width, int Height) = FileIOUtility.RGBX2RGB(image);
+            // The SKBitmap overload writes R,G,B (the SKImage one writes B,G,R).
+            (IntPtr imagePtr, int Stride, int Width, int Height) = FileIOUtility.RGBX2RGB(SKBitmap.FromImage(image));
             // 同じビット数のBitmap取得は困難であるため、Stride毎に処理
             int LineWidth = Width * 3;
             byte[] LineBytes = new byte[LineWidth];
@@ -608,9 +611,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     RGBPosition = widthNo * 3 + lineCount;
                     BGRAPosition = widthNo * 4 + lineIndex;
-                    tempBuf[RGBPosition] = bmpBuf[BGRAPosition + 0];
+                    tempBuf[RGBPosition] = bmpBuf[BGRAPosition + 2];
                     tempBuf[RGBPosition + 1] = bmpBuf[BGRAPosition + 1];
-                    tempBuf[RGBPosition + 2] = bmpBuf[BGRAPosition + 2];
+                    tempBuf[RGBPosition + 2] = bmpBuf[BGRAPosition + 0];
                 }
             }
             bmpBuf = null;

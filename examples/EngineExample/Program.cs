@@ -141,6 +141,7 @@ namespace EngineExample
                 wb.Value.Add((ushort)1);
                 tags.addEntry(wb);
                 Convert(mp, fi, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv.jpg", tags, 0);
+                tags.addEntry(new IfdEntry { tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT, fieldType = EmFieldType.SHORT, count = 1, Value = { (ushort)16 } });   // 16-bit TIFF, as a save hands on its own parameters
                 Convert(mp, fi, Bmp48(preview), Const.TMP_INPUT_NAME, stem + "_conv.tif", tags, 0);
                 Convert(mp, new ImageFileInfo { FileName = stem + "_out8.tif" }, null, null, stem + "_conv.bmp", tags, 1);
                 Convert(mp, new ImageFileInfo { FileName = stem + "_missing.jpg" }, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv2.jpg", tags, 0);
@@ -159,7 +160,8 @@ namespace EngineExample
             Print("startFileConverter mode " + mode, r.iServerResult, File.Exists(output) ? Path.GetFileName(output) + " " + new FileInfo(output).Length + " bytes" : r.sErrorMessage);
         }
 
-        /// <summary>The image as the developing library leaves it in input.tmp: a 48-bit (or 24-bit) BMP, rows bottom up.</summary>
+        /// <summary>The image as the developing library leaves it in input.tmp: a 24-bit BMP (rows bottom up, B,G,R),
+        /// or the 48-bit form the 16-bit TIFF writer reads (the 54-byte header, rows top down, R,G,B 16-bit little-endian).</summary>
         private static byte[] Bmp48(SKImage image, int bits = 48)
         {
             SKBitmap bmp = SKBitmap.FromImage(image);
@@ -173,16 +175,16 @@ namespace EngineExample
             {
                 for (int x = 0; x < w; x++)
                 {
-                    SKColor c = bmp.GetPixel(x, h - 1 - y);
+                    SKColor c = bmp.GetPixel(x, n == 3 ? h - 1 - y : y);
                     int o = 54 + y * row + x * n;
                     if (n == 3)
                     {
                         b[o] = c.Blue; b[o + 1] = c.Green; b[o + 2] = c.Red;
                         continue;
                     }
-                    BitConverter.GetBytes((ushort)(c.Blue * 257)).CopyTo(b, o);
+                    BitConverter.GetBytes((ushort)(c.Red * 257)).CopyTo(b, o);
                     BitConverter.GetBytes((ushort)(c.Green * 257)).CopyTo(b, o + 2);
-                    BitConverter.GetBytes((ushort)(c.Red * 257)).CopyTo(b, o + 4);
+                    BitConverter.GetBytes((ushort)(c.Blue * 257)).CopyTo(b, o + 4);
                 }
             }
             return b;

@@ -109,7 +109,8 @@ EXPORT RET requestEstimate(ADJUSTMENT_PARAMETERS adj, stRECT loupe, uint32_t des
     return OK;
 }
 
-/* writes a bottom-up BMP (24 bit, 48 bit for the 16-bit saves) into out */
+/* writes a bottom-up B,G,R 24-bit BMP into out; for the 16-bit saves the 48-bit form the TIFF writer reads:
+ * the 54-byte header, then rows top down, each pixel R,G,B 16-bit little-endian */
 static RET render(const ADJUSTMENT_PARAMETERS *p, stRECT loupe, uint32_t designation, const uint8_t *in,
                   PROGRESS cb, void *data, uint16_t outputBufSize, uint8_t *out)
 {
@@ -134,14 +135,14 @@ static RET render(const ADJUSTMENT_PARAMETERS *p, stRECT loupe, uint32_t designa
     u = (uint32_t)(row * h); memcpy(out + 34, &u, 4);
     progress(cb, data, 0);
     for (y = 0; y < h; y++) {
-        uint8_t *d = out + 54 + row * (h - 1 - y);
+        uint8_t *d = out + 54 + row * (bpp == 6 ? y : h - 1 - y);
         memset(d, 0, row);
         for (x = 0; x < w; x++) {
             const uint8_t *sp = hasBmp ? bmp_pixel(in, &b, (int)((long)x * b.w / w), (int)((long)y * b.h / h)) : 0;
             for (c = 0; c < 3; c++) {
                 double v = (sp ? PX(sp, c, &b) : 128) * gain;
                 int iv = v > 255 ? 255 : (int)v;
-                if (bpp == 6) { d[x * 6 + c * 2] = (uint8_t)iv; d[x * 6 + c * 2 + 1] = (uint8_t)iv; }
+                if (bpp == 6) { d[x * 6 + (2 - c) * 2] = (uint8_t)iv; d[x * 6 + (2 - c) * 2 + 1] = (uint8_t)iv; }
                 else d[x * 3 + c] = (uint8_t)iv;
             }
         }

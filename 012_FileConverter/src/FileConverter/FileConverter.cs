@@ -143,7 +143,6 @@ namespace FileConverter
             else if (e.Mode == 1)
             {
                 Bitmap bmp = null;
-                System.Drawing.Imaging.BitmapData bitmapData = null;
                 Bitmap tmpBitmap = null;
                 try
                 {
@@ -160,8 +159,7 @@ namespace FileConverter
                         // BM[3143][1047570]対応．
                         // Bmp 出力時、読み込み時のBitmap フォーマットで出力されてしまう．
                         // Bmp での出力時には、常に24bit にしてやることで回避．
-                        bitmapData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                        tmpBitmap = new Bitmap(bitmapData.Width, bitmapData.Height, bitmapData.Stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, bitmapData.Scan0);
+                        tmpBitmap = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
                         tmpBitmap.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
                     }
@@ -182,11 +180,6 @@ namespace FileConverter
                     }
                     if (bmp != null)
                     {
-                        if (bitmapData != null)
-                        {
-                            bmp.UnlockBits(bitmapData);
-                            bitmapData = null;
-                        }
                         bmp.Dispose();
                         bmp = null;
                     }
