@@ -41,6 +41,7 @@ static class P {
     Ifd param = new Ifd(); // the requested tags, as the engine adds them
     param.addEntry(new IfdEntry { Value = { a[4] }, count = a[4].Length, valueSize = a[4].Length > 4 ? a[4].Length : 0, fieldType = EmFieldType.ASCII, tagId = (uint)EmTagID.TAG_MAKERCOLORSPACE });
     param.addEntry(new IfdEntry { Value = { (ushort)1 }, count = 1, fieldType = EmFieldType.SHORT, tagId = (uint)EmTagID.TAG_WHITEBALANCE });
+    param.addEntry(new IfdEntry { Value = { (ushort)16 }, count = 1, fieldType = EmFieldType.SHORT, tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT });
     mp.startFileConverter(info, Const.TMP_INPUT_NAME, a[3], param, int.Parse(a[1]));
     ClassFileInfo.clsServerResult r = ((ClassFileInfo)Activator.GetObject(typeof(ClassFileInfo), ""ipc://FileConverter_Process/message"")).serverResult;
     Console.WriteLine(""result="" + r.iServerResult + ""|"" + r.sErrorMessage);
@@ -198,11 +199,12 @@ static class P {
             return bitmap;
         }
 
-        // a bottom-up BMP of 16 bits a channel, as the engine dumps it for a 16-bit TIFF
+        // 16 bits a channel as the engine dumps it for a 16-bit TIFF: the BMP headers, then rows top down, R,G,B
         private static byte[] bmp48(int width, int height)
         {
             byte[] bmp = EngineHost.Bmp(width, height, 48);
-            for (int i = 54; i < bmp.Length; i++) bmp[i] = (byte)(i * 7);
+            int row = (width * 6 + 3) & ~3;
+            for (int y = 0; y < height; y++) for (int x = 0; x < width; x++) { int o = 54 + y * row + x * 6; bmp[o + 1] = (byte)(x / 2); bmp[o + 3] = (byte)y; bmp[o + 5] = 128; }
             return bmp;
         }
 
@@ -222,6 +224,7 @@ static class P {
             Assert.Contains("result=0|\n", printed);
             Assert.Contains("colorspace=65535 whitebalance=1\n", printed); // Exif ColorSpace "uncalibrated" for the AdobeRGB asked for
             Assert.False(File.Exists(m_converter.TempInput));
+            if (bits == 48) FileIOTests.AssertPixel(output, 100, 20, 50, 20);
         }
 
         [Fact]
@@ -235,6 +238,7 @@ static class P {
                 Assert.Equal(new Size(64, 48), written.Size);
                 Assert.Equal(PixelFormat.Format24bppRgb, written.PixelFormat);
             }
+            FileIOTests.AssertPixel(output, 40, 10, 160, 50);
         }
 
         [Fact]

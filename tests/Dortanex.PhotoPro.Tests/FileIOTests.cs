@@ -39,6 +39,17 @@ namespace Dortanex.PhotoPro.Tests
             return ifd;
         }
 
+        /// <summary>A pixel of a written image (a TIFF's frame 1: its thumbnail) near (r, g, 128): a swapped or flipped one misses.</summary>
+        internal static void AssertPixel(string file, int x, int y, int r, int g, int frame = 0)
+        {
+            using (var bitmap = new System.Drawing.Bitmap(file))
+            {
+                bitmap.SelectActiveFrame(System.Drawing.Imaging.FrameDimension.Page, frame);
+                System.Drawing.Color c = bitmap.GetPixel(x, y);
+                Assert.True(Math.Abs(c.R - r) <= 8 && Math.Abs(c.G - g) <= 8 && Math.Abs(c.B - 128) <= 8, file + " frame " + frame + ": " + c);
+            }
+        }
+
         private static IfdEntry Entry(uint tag, EmFieldType type, params object[] values)
         {
             var e = new IfdEntry { tagId = tag, fieldType = type, count = values.Length };
@@ -168,10 +179,13 @@ namespace Dortanex.PhotoPro.Tests
             ushort bits = 0;
             Assert.Equal(EmReturn.OK, Read(tif8).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
             Assert.Equal(8, bits);
+            AssertPixel(tif8, 10, 20, 10, 20);
+            AssertPixel(tif8, 80, 20, 100, 25, 1);   // the thumbnail: 160x120 of the 200x150
 
-            // 16 bit: the engine hands a 48-bit BMP (14 + 40 byte headers, rows padded to 4 bytes)
+            // 16 bit: the engine hands a 48-bit BMP (14 + 40 byte headers, rows padded to 4 bytes) top down, R,G,B
             int w = 320, h = 240, row = (w * 6 + 3) / 4 * 4;
             var bmp = new byte[54 + row * h];
+            for (int y = 0; y < h; y++) for (int x = 0; x < w; x++) { int o = 54 + y * row + x * 6; bmp[o + 1] = (byte)(x / 2); bmp[o + 3] = (byte)y; bmp[o + 5] = 128; }
             BitConverter.GetBytes(54).CopyTo(bmp, 10); BitConverter.GetBytes(40).CopyTo(bmp, 14);
             BitConverter.GetBytes(w).CopyTo(bmp, 18); BitConverter.GetBytes(h).CopyTo(bmp, 22); BitConverter.GetBytes((short)48).CopyTo(bmp, 28);
             string tif16 = NewFile(".tif");
@@ -180,6 +194,8 @@ namespace Dortanex.PhotoPro.Tests
                 Request(Entry((uint)EmTagID.TAG_PRM_TIFF_BIT, EmFieldType.SHORT, (ushort)16)), ref thumb));
             Assert.Equal(EmReturn.OK, Read(tif16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
             Assert.Equal(16, bits);
+            AssertPixel(tif16, 100, 20, 50, 20);
+            AssertPixel(tif16, 50, 10, 50, 20, 1);
             Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeFile_Tiff16(new ImageFileInfo(), NewFile(".jpg"), bmp, Request(), ref thumb));
         });
 
