@@ -444,8 +444,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             FileIOSaveJpgFile ifdOpe = new FileIOSaveJpgFile();
 
-            // The source is a bottom-up or top-down BMP-style buffer. Only the low 16 bits of
-            // biWidth are read, so widths above 65535 are not supported.
+            // The source is the BMP headers (54 bytes), then rows top down, each pixel R,G,B 16-bit
+            // little-endian. Only the low 16 bits of biWidth are read, so widths above 65535 are not supported.
             ushort imageWidth = System.BitConverter.ToUInt16(imageByte, OFFSET_WIDTH);
             int imageHeight = System.BitConverter.ToInt32(imageByte, OFFSET_HEIGHT);
             ushort imageHeightUint = 0;
