@@ -66,7 +66,7 @@ EXPORT RET HuffmanDecodeLens(const void *raw, uint32_t dataSize, void *result)
     return OK;
 }
 
-/* quality: 1..12 as a level, otherwise a percentage */
+/* quality: 0..12 as a level, 13..100 a percentage; a negative one (not set) keeps libjpeg's default */
 static RET write_jpeg(const char *path, int quality, const uint8_t *image, int width, int height, int stride)
 {
     struct jpeg_compress_struct c;
@@ -81,7 +81,7 @@ static RET write_jpeg(const char *path, int quality, const uint8_t *image, int w
     jpeg_stdio_dest(&c, f);
     c.image_width = width; c.image_height = height; c.input_components = 3; c.in_color_space = JCS_RGB;
     jpeg_set_defaults(&c);
-    jpeg_set_quality(&c, quality <= 12 ? quality * 100 / 12 : quality > 100 ? 100 : quality, TRUE);
+    if (quality >= 0) jpeg_set_quality(&c, quality <= 12 ? quality * 100 / 12 : quality > 100 ? 100 : quality, TRUE);
     jpeg_start_compress(&c, TRUE);
     uint8_t *row = malloc((size_t)width * 3);
     while (c.next_scanline < c.image_height) {
