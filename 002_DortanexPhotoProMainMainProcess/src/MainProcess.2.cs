@@ -75,8 +75,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     clsAdjustmentParameters.eProcessVersion = (EProcessVersion)eemProcessVer;
 
                     // dllData holds the step sizes used by the FLOATtoSRATIONAL conversions and by
-                    // the UI conversion at 221. If it is null, the conversions dereference it and
-                    // the exception path returns -1.
+                    // the UI conversion at 221. If it is null, the branch of that UI conversion is
+                    // skipped and the call returns -1 below.
                     dllData = SelectDllCapabilityData.selectDllCapabilityData(clsDllCapabilityDataList, uiX3fVersion, sCamFileType, eemProcessVer, sCamFwVersion, IfParam.cFileInfo.getImageLimitStatus());
                     uint uiImageData = Convert.ToUInt32(clsAdjustmentParameters.eImageData);
                     // UpdateTree for window 0 becomes GetAdjustPram, so the UpdateTree branch
@@ -241,7 +241,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         }
 
                     }
-                    else
+                    else if (dllData != null)
                     {
                         if ((EmFileType.RAW_LoadFile == IfParam.cFileInfo.FileType) ||
                             (EmFileType.X3F_FolderImport == IfParam.cFileInfo.FileType) ||

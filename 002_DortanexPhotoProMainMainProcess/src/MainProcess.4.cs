@@ -82,9 +82,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
                                 DortanexPhotoProUtility.InitLog("JPEG or 8bit TIFF save start", true);
                                 image = SkiaSharp.SKImage.FromEncodedData(m_tmpPath + System.IO.Path.DirectorySeparatorChar +
                                     Const.TMP_INPUT_NAME); 
-                                // DNGJPGAppleProRAW is not listed here, although it gets
-                                // maker-note tags above. It therefore gets no rotation or
-                                // thumbnail step in any of the three branches.
+                                // DNGJPGAppleProRAW is not listed here; it is another name of
+                                // DNG, as DNGJPG is, so a DNG gets this step too.
                                 if (fileInfo.FileType == EmFileType.X3F ||
                                     fileInfo.FileType == EmFileType.X3I ||
                                     fileInfo.FileType == EmFileType.DNGJPG ||

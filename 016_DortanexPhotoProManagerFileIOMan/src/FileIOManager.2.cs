@@ -207,7 +207,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         FILE_TYPE_BAYERBF = 106, FILE_TYPE_BAYERBF_FF = 107, TypeBayer = 108, TypeOnlyTrimmingRaws = 109, EM_FILE_SPV = 111,
         SDR = 112, SDI = 113, SX3F = 114, TX3F = 115, HII = 116, FILETYPE_RAWX = 117,
         EMFILETYPE_DNG_MERRIL = 118, EMFILETYPE_JPEG_RAW = 119, EMFILETYPE_VIRTUAL_COPY_RAW = 120, E_FILETYPE_LINEARRAW = 121, RW2 = 122, SR2 = 123,
-        ARW = 124, NEF = 125, FileTypeSIRF = 126, DNGJPG = 127, DNGJPGNoCompress = 128, DNGJPGAppleProRAW = 129,
+        ARW = 124, NEF = 125, FileTypeSIRF = 126,
         CinemaDNGFolder = 130, TYPE_DIRECTORY = 132, TYPE_THUMBNAIL_RAW_EMBEDED = 133, First_Mail_6_0_Over = 135,
         Second_Mail_6_0_over = 136, Third_Mail = 137, M_New_First_Spa = 138, M_New_First_BW = 139, E_JPEGRAW = 140, E_JPEGRAWP = 141,
         E_JPEG8OUT = 142, E_PNGOUT = 143, E_TIFFRAW = 144, E_TIFFOUT = 145, E_Apple = 146, E_SIGMARAW = 147,
@@ -219,7 +219,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         MergedX3F = FOVi, TYPE_X3F_MERGED = FOVi, Float = FOVi, X3FJpeg = FOVi, TYPE_X3F_PLUS_JPEG = FOVi, X3F_FolderImport = FOVi, FileTypeDNG_X3F = FOVi, EmFileTypeX3F = FOVi, emX3F = FOVi,   // x3fDataListを持つ
         JPG = JPEG, TYPE_JPEG = JPEG, TYPE_JFIF = JPEG, E_FILETYPE_JPG = JPEG, EM_FILE_TYPE_JPEG = JPEG,
         TIFF16 = TIFF, TYPE_TIFF = TIFF, E_FILETYPE_TIFF = TIFF, fjt_TIFF = TIFF,
-        TYPE_DNG = DNG, fjt_DNG = DNG, FileTypeDNG = DNG, EMFILETYPE_DNG = DNG,
+        TYPE_DNG = DNG, fjt_DNG = DNG, FileTypeDNG = DNG, EMFILETYPE_DNG = DNG, DNGJPG = DNG, DNGJPGNoCompress = DNG, DNGJPGAppleProRAW = DNG,
         DNG_Process6 = DNG_Process6_Still, DNG_Process6_Partial = DNG_Process6_Frame,
         SPJ = FOVb, SDNG = DNG_Process6_Still,   // V4 X3F / カメラDNG の調整値の書き戻し先
         FileTypeARW = ARW, FileTypeSR2 = SR2,

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using SkiaSharp;
 using Dortanex.PhotoPro.Common;
@@ -86,6 +88,55 @@ namespace Dortanex.PhotoPro.Tests
             Assert.True(done.WaitOne(30000));
             GC.KeepAlive(progress);
             return r;
+        }
+
+        /// <summary>
+        /// A camera DNG as the DNG reader takes it, 320x240: IFD0 (Make, Software, a JPEG thumbnail and DefaultCropSize,
+        /// read by a plain DNG's thumbnail and raw readers), SubIFDs [0] a 16-bit raw IFD and [1] the JPEG preview, an
+        /// Exif IFD whose maker note holds tag 0x0119 (process version 6.0.0.0; another tag when version is false).
+        /// </summary>
+        internal static string MakeDng(string path, bool version = true)
+        {
+            SKBitmap bmp = new SKBitmap(320, 240);
+            bmp.Erase(SKColors.Blue);
+            byte[] jpg = SKImage.FromBitmap(bmp).Encode(SKEncodedImageFormat.Jpeg, 90).ToArray();
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(0x002A4949); w.Write(0);
+                uint img = Pos(w), raw = (uint)(img + jpg.Length), note = raw + 320 * 240 * 2;
+                w.Write(jpg); w.Write(new byte[320 * 240 * 2]); w.Write(Encoding.ASCII.GetBytes("DORTANEX\0\0"));
+                Ifd(w, (version ? 0x119 : 0x118, 3, 4, Shorts(6, 0, 0, 0)));
+                uint exif = Ifd(w, (0x927C, 7, (int)(Pos(w) - note), note));
+                uint sub0 = Ifd(w, (0xFE, 4, 1, 0), (0x100, 4, 1, 320), (0x101, 4, 1, 240), (0x102, 3, 1, 16), (0x103, 3, 1, 1), (0x106, 3, 1, 32803),
+                    (0x111, 4, 1, raw), (0x115, 3, 1, 1), (0x116, 4, 1, 240), (0x117, 4, 1, 320 * 240 * 2), (0xC620, 4, 2, Shorts(320, 0, 240, 0)));
+                uint sub1 = Ifd(w, (0xFE, 4, 1, 1), (0x100, 4, 1, 320), (0x101, 4, 1, 240), (0x102, 3, 1, 8), (0x103, 3, 1, 7), (0x106, 3, 1, 6),
+                    (0x111, 4, 1, img), (0x115, 3, 1, 3), (0x117, 4, 1, jpg.Length));
+                uint ifd0 = Ifd(w, (0x100, 4, 1, 320), (0x101, 4, 1, 240), (0x102, 3, 1, 8), (0x10F, 2, 9, Encoding.ASCII.GetBytes("DORTANEX\0")), (0x112, 3, 1, 1),
+                    (0x111, 4, 1, img), (0x115, 3, 1, 3), (0x117, 4, 1, jpg.Length), (0x131, 2, 18, Encoding.ASCII.GetBytes("DORTANEX PhotoPro\0")),
+                    (0x14A, 4, 2, BitConverter.GetBytes(sub0).Concat(BitConverter.GetBytes(sub1)).ToArray()), (0x8769, 4, 1, exif));
+                w.Seek(4, SeekOrigin.Begin); w.Write(ifd0);
+            }
+            return path;
+        }
+
+        private static uint Pos(BinaryWriter w) => (uint)w.BaseStream.Position;
+        private static byte[] Shorts(params int[] v) => v.SelectMany(x => BitConverter.GetBytes((ushort)x)).ToArray();
+
+        /// <summary>An IFD at the writer's place: entries (tag, type, count, value: a number, or bytes placed after the IFD when more than 4).</summary>
+        private static uint Ifd(BinaryWriter w, params (int tag, int type, int count, object v)[] entries)
+        {
+            uint at = Pos(w), data = at + 6 + 12 * (uint)entries.Length;
+            MemoryStream extra = new MemoryStream();
+            w.Write((ushort)entries.Length);
+            foreach (var (tag, type, count, v) in entries)
+            {
+                byte[] b = v as byte[] ?? BitConverter.GetBytes(Convert.ToUInt32(v));
+                w.Write((ushort)tag); w.Write((ushort)type); w.Write(count);
+                if (b.Length > 4) { w.Write(data + (uint)extra.Length); extra.Write(b, 0, b.Length); }
+                else w.Write(b.Concat(new byte[4]).Take(4).ToArray());
+            }
+            w.Write(0); extra.WriteTo(w.BaseStream);
+            return at;
         }
 
         [Fact]
@@ -179,6 +230,28 @@ namespace Dortanex.PhotoPro.Tests
                 Assert.Equal(0, Engine().getPickerAdjustmentParameters(fi, r.input, ref picked, E_SELF_ADJ.DEF_SELF_ADJ_WB, 5, 5, progress, IntPtr.Zero));
                 Assert.True(picked.usColorAdjustRed < picked.usColorAdjustBlue, picked.usColorAdjustRed + " " + picked.usColorAdjustBlue);
                 Engine().finalizeEditImage(fi, true, 1);
+            });
+        }
+
+        [Fact]
+        public void Dng_TheMakerNoteProcessVersionChoosesTheEngineThatDevelopsAndSaves()
+        {
+            InEngine(() =>
+            {
+                ImageFileInfo fi = Info(MakeDng(Path.Combine(Dir, "p.dng")));
+                ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+                Assert.Equal(0, Engine().getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(fi), ref adj));
+                Assert.Equal(0x0006000000000000UL, (ulong)adj.eProcessVersion);
+                Result r = Develop(fi, Params(fi, 320, 240));
+                Assert.Equal(0, r.status);
+                string jpg = Path.Combine(Dir, "p.jpg");
+                Assert.Equal(0, Engine().saveImageFile(fi, jpg, SKImage.FromBitmap(r.image), new Ifd(), adj));
+                using (Bitmap saved = new Bitmap(jpg)) Assert.Equal(new Size(320, 240), saved.Size);
+                Engine().finalizeEditImage(fi, true, 1);
+                Engine().returnInitialSurface();
+                // without the process version no engine fits: the call's own -1
+                ClassAdjustmentParameters none = new ClassAdjustmentParameters();
+                Assert.Equal(-1, Engine().getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(Info(MakeDng(Path.Combine(Dir, "n.dng"), false))), ref none));
             });
         }
 
