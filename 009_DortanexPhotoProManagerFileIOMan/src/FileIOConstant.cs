@@ -58,12 +58,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         V11F_FORMAT_EXTENDED = (uint)EmTagKind.TAG_KIND_V4EXTHED,
     }
 
-    /// <summary>X3F/X3I 画像データの型</summary>
+    /// <summary>X3F/X3I 画像データの型（FileIOManagerのサムネイルデータフォーマットと同じ値: カメラ内JPEG、カラー、モノクロ）</summary>
     public enum EmImageData
     {
-        X3FV2FFCBJpeg = 18,
-        X3FV4Linear = 25,
-        X3FV4Jpeg = 26,
+        X3FV2FFCBJpeg = FileIOManager.THUM_DATA_FORMAT_IN_CAMERA,
+        X3FV4Linear = FileIOManager.THUM_DATA_FORMAT_COLOR,
+        X3FV4Jpeg = FileIOManager.THUM_DATA_FORMAT_MONO,
     }
 
     /// <summary>X3F/X3I ヘッダのファイルバージョン</summary>

@@ -160,9 +160,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 					int iFormat = 0;
 					fileRead.readValue(ref iFormat);
 
-					// Monochrome output with format 26 takes a separate path, in which a new
-					// section is put in front of the existing first image.
-					if ((iFormat == 26) && (color == EmColor.MONOCHROME))
+					// Colour output over a monochrome thumbnail (format 26) takes a separate path, in
+					// which a new section is put in front of the existing first image.
+					if ((iFormat == 26) && (color == EmColor.COLOR))
 					{
 						// copyHeaderBlock
 						emReturn = copyHeaderBlock(fileInfo, fileRead, fileWrite, entry.Offset, color);
@@ -302,7 +302,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 						// A monochrome file that has only one image section gets a second, empty
 						// entry with the same type. It is placed right after the first, so
-						// outMonoThumbnai has a slot to fill.
+						// outThumbnai has a slot to fill.
 						if ((color == EmColor.MONOCHROME) && (countIma2 == 1))
 						{
 							if ((format == (int)EmImageData.X3FV4Linear) || (format == (int)EmImageData.X3FV2FFCBJpeg))
@@ -339,8 +339,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 							goto end;
 						}
 
-						// Only monochrome output writes a further image section after the preview.
-						if (color == EmColor.MONOCHROME)
+						// Only colour output carries the second image section (the monochrome
+						// thumbnail) over after the preview.
+						if (color == EmColor.COLOR)
 						{
 							emReturn = outMonoThumbnai(directorySection, fileRead, fileWrite);
 							if (emReturn != EmReturn.OK)
@@ -742,7 +743,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				{
 					iIMA2Count++;
 
-					if (color == EmColor.MONOCHROME)
+					if (color == EmColor.COLOR)
 					{
 						if (iIMA2Count == 1)
 						{
@@ -879,7 +880,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 		{
 			EmReturn emReturn = EmReturn.OK;
 
-			if (color == EmColor.MONOCHROME)
+			if (color == EmColor.COLOR)
 			{
 				// copy header
 				fileRead.seek(offset);

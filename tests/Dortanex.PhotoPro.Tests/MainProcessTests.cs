@@ -60,10 +60,10 @@ namespace Dortanex.PhotoPro.Tests
         /// <summary>
         /// A V4 X3F of process version 3.1 (served by the F23 engine): header, an IMA2 section with the
         /// in-camera JPEG (format 18), CAMF (directory entry 1, before the raw data, as FileIOSPP and FileIOSaveX3fFile
-        /// expect), a raw IMA2 section of data format raw, the SECd directory; then an SPPA section written by the
-        /// project's FileIOSPP right after the raw section.
+        /// expect; of the given type), a raw IMA2 section of data format raw, the SECd directory; then an SPPA section
+        /// written by the project's FileIOSPP right after the raw section.
         /// </summary>
-        internal static string MakeX3f(int w = 320, int h = 240, uint raw = 30)
+        internal static string MakeX3f(int w = 320, int h = 240, uint raw = 30, uint camf = 0)
         {
             // the in-camera JPEG carries an Exif APP1 whose IFD0 holds Make, as a camera writes it
             byte[] plain = File.ReadAllBytes(MakeImage(".jpg", ImageFormat.Jpeg, w, h)), make = Encoding.ASCII.GetBytes("DORTANEX\0");
@@ -82,7 +82,7 @@ namespace Dortanex.PhotoPro.Tests
             foreach (var section in new[] { Tuple.Create(18u, jpeg), null, Tuple.Create(raw, new byte[64]) })
             {
                 dir.Add((uint)ms.Position);
-                if (section == null) { wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(new byte[20]); }
+                if (section == null) { wr.Write(Encoding.ASCII.GetBytes("SECc")); wr.Write(0x00020000u); wr.Write(camf); wr.Write(new byte[camf == 4 ? 48 : 16]); }
                 else
                 {
                     wr.Write(Encoding.ASCII.GetBytes("SECi")); wr.Write(0x00020000u); wr.Write(2u); wr.Write(section.Item1);
@@ -104,6 +104,31 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal(EmReturn.OK, rw.openUpdate(file));
             Assert.Equal(EmReturn.OK, new FileIOSPP().writeSppSection1st(rw, info));
             rw.close();
+            return file;
+        }
+
+        /// <summary>
+        /// An X3I as FileIOHeader / FileIOX3ifileInfo read it: the "FOVi" header (process version 3.1, the compose mask
+        /// in the mark bits, frame count and sort table, no extended header entries), FRAM entries each a whole X3F
+        /// (MakeX3f, type-4 CAMF) and the SECf directory.
+        /// </summary>
+        internal static string MakeX3i(int frames = 2)
+        {
+            var ms = new MemoryStream();
+            var wr = new BinaryWriter(ms);
+            wr.Write(Encoding.ASCII.GetBytes("FOVi")); wr.Write(0x00040000u); wr.Write(1u);
+            wr.Write((ushort)3); wr.Write((ushort)1); wr.Write(0u); wr.Write(new byte[16]);
+            wr.Write(((1u << frames) - 1) << 2); wr.Write(240u); wr.Write(320u); wr.Write(0u);
+            wr.Write((byte)frames); for (byte i = 0; i < 15; i++) wr.Write(i);
+            wr.Write(0u); wr.Write(0u);
+            var dir = new List<uint>();
+            for (int i = 0; i < frames; i++) { byte[] x3f = File.ReadAllBytes(MakeX3f(camf: 4)); dir.Add((uint)ms.Position); dir.Add((uint)x3f.Length); wr.Write(x3f); }
+            uint dirPos = (uint)ms.Position;
+            wr.Write(Encoding.ASCII.GetBytes("SECf")); wr.Write(0x00020000u); wr.Write((uint)frames);
+            for (int i = 0; i < dir.Count; i += 2) { wr.Write(dir[i]); wr.Write(dir[i + 1]); wr.Write(Encoding.ASCII.GetBytes("FRAM")); }
+            wr.Write(dirPos);
+            string file = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".x3i");
+            File.WriteAllBytes(file, ms.ToArray());
             return file;
         }
 
@@ -154,6 +179,32 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3f), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(jpg)));
             Assert.Equal(0, Engine.getThumbnailImage(x3f, ref thumb, ReadInfo(x3f)));
             Assert.Equal(new SKSizeI(160, 120), new SKSizeI(thumb.Width, thumb.Height));
+        });
+
+        [Fact]
+        public void Thumbnail_WrittenIntoAnX3iTwiceAndTheFramesStillDevelop() => InEngine(() =>
+        {
+            string x3i = MakeX3i();
+            SKImage thumb = null;
+            Assert.Equal(-1, Engine.getThumbnailImage(x3i, ref thumb, ReadInfo(x3i)));   // none yet
+            for (int i = 0; i < 2; i++)   // the second write replaces the first one's thumbnail
+                Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3i), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(MakeImage(".jpg", ImageFormat.Jpeg, 320, 240))));
+            ImageFileInfo fi = ReadInfo(x3i);
+            Assert.Equal(EmFileType.X3I, fi.FileType);
+            Assert.Equal(2, fi.x3fDataList.Count);
+            Assert.Equal(0, Engine.getThumbnailImage(x3i, ref thumb, fi));
+            Assert.Equal(new SKSizeI(160, 120), new SKSizeI(thumb.Width, thumb.Height));
+            ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
+            Engine.fillAdjustParamFromFileInfo(fi, 0, ref adj);
+            adj.usWindowID = 1; adj.usWidth = 320; adj.usHeight = 240;
+            adj.uiDevelopingDesignation = (uint)EAdjustmentParametersDevelopingDesignation.EDIT_IMAGE_REFLECTING;
+            int status = -1; SKBitmap bmp = null;
+            var done = new System.Threading.ManualResetEvent(false);
+            funcPtrPercentage progress = (percent, data) => Engine.iApp2DllNormalID;
+            Engine.getEditImage(E_RPEventID.RP_EVE_LOAD, adj, fi, progress, IntPtr.Zero, (inImage, lens, b, rc, cam, st, param) => { status = st; bmp = b; done.Set(); }, IntPtr.Zero, IntPtr.Zero, new stRECT(), null);
+            Assert.True(done.WaitOne(30000));
+            Assert.Equal(0, status);
+            Assert.Equal(new SKSizeI(320, 240), new SKSizeI(bmp.Width, bmp.Height));
         });
 
         [Fact]
