@@ -694,6 +694,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             DortanexPhotoProUtility.garbageCollect();
             DortanexPhotoProUtility.InitLog("after close", true);
 
+            // 画像加工保存時ファイルタイプの戻し処理
+            if (InfileInfo.FileType == EmFileType.FOVi)
+            {
+                InfileInfo.x3fDataList[InfileInfo.x3fDataList.Count / 2].FileType = EmFileType.FOVb;
+            }
             return ret;
         }
 
