@@ -55,7 +55,7 @@ namespace EngineExample
             Print("getFileInfo", mp.getFileInfo(file, item, false));
             ImageFileInfo fi = item.imageFileInfo;
             Print("FileType", fi.FileType);
-            bool x3f = fi.FileType == EmFileType.X3F;
+            bool x3f = fi.FileType == EmFileType.X3F, x3i = fi.FileType == EmFileType.X3I;
 
             // 3. preview, in-camera JPEG, main image
             SKImage preview = null, inCamera = null;
@@ -63,13 +63,13 @@ namespace EngineExample
             Print("getInCameraJPEGImage", mp.getInCameraJPEGImage(fi, ref inCamera), inCamera);
             Print("extractMainImage", mp.extractMainImage(fi, stem + "_main.jpg"));
 
-            // 2. thumbnail: an X3F gets one written from its preview first
-            if (x3f && preview != null)
+            // 2. thumbnail: an X3F or X3I gets one written from its preview first
+            if ((x3f || x3i) && preview != null)
             {
                 Print("setThumbnailImage", mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, preview));
             }
             SKImage thumb = null;
-            if (x3f)
+            if (x3f || x3i)
             {
                 mp.getFileInfo(file, item, false);
                 fi = item.imageFileInfo;
