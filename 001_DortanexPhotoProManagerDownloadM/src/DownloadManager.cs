@@ -191,9 +191,12 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
                 if (m_downloadClient == null)
                 {
                     m_downloadClient = new WebClient();
-                    m_downloadClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
                 }
+                m_downloadClient.DownloadFileCompleted -= new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
+                m_downloadClient.DownloadFileCompleted -= new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
+                m_downloadClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
 
+                m_cancel = false;
                 m_downloadClient.DownloadFileAsync(downloadUri, m_updInfoLTxtTempPath);
             }
             catch (WebException)
@@ -666,9 +669,11 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
                     m_downloadClient.DownloadFileCompleted -= new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
                     
                     // LpdUPdZipのコールバック登録
+                    m_downloadClient.DownloadFileCompleted -= new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
                     m_downloadClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
                 }
                 
+                m_cancel = false;
                 m_downloadClient.DownloadFileAsync(downloadUri, m_lpdUpdZipFileTempPath);
             }
             catch (WebException)
