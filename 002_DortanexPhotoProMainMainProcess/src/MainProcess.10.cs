@@ -125,6 +125,16 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         /// </summary>
         private void preliminaryDataAdd(String fileName, bool select, List<string> adds)
         {
+            lock (preliminaryDataQueue1.SyncRoot)
+            lock (preliminaryDataQueue1_2.SyncRoot)
+            lock (preliminaryDataQueue1_3.SyncRoot)
+            lock (preliminaryDataQueue2.SyncRoot)
+            lock (preliminaryDataQueue2_2.SyncRoot)
+            lock (preliminaryDataQueue2_3.SyncRoot)
+            lock (preliminaryDataQueue3.SyncRoot)
+            lock (preliminaryDataQueue3_2.SyncRoot)
+            lock (preliminaryDataQueue3_3.SyncRoot)
+            {
             // On a folder change every level ages one generation. _2 must be emptied into _3
             // before base moves into _2; otherwise the current entries would pass straight through
             // to _3. The first call only records the folder, because preliminaryDirAdd is empty
@@ -191,6 +201,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             preliminaryDirAdd = Path.GetDirectoryName(fileName);
 
             return;
+            }
         }
         /// <summary>
         /// Removes a cache entry and its siblings named "&lt;entry&gt;_*". The sibling list is read
