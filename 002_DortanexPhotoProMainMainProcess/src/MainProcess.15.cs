@@ -668,7 +668,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         {
                             // These unmanaged slots receive the surface address and the packed
                             // surface size from getSurface.
-                            IntPtr getUseSurfhHandleForPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Int32)));
+                            IntPtr getUseSurfhHandleForPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                             IntPtr getUseSurfhSize = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
 
                             if (clsAdjustmentParameters.uiDevelopingDesignation == 7u ||
