@@ -496,6 +496,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     if (iRet != 0)
                     {
                         DortanexPhotoProUtility.Log("getEditImage return error, returnStatus:" + iRet,false);
+                        freeRequestImage();
                         return iRet;
                     }
                 }
