@@ -356,7 +356,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 //画像が表示されていて、かつジャンル対象の場合は、ボタンを有効
                 if(FuncBtnOkEnabledTrue != null)
                 {
-                    CancelManager.funcCancelCallBack?.Invoke(E_AppCtrlID.E_RETRY_SAVE);
+                    SaveBtnOkEnabledTrue();
                 }
                 return;
             }
