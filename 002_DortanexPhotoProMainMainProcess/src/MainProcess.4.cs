@@ -214,6 +214,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
 												}
 											}
 									}
+									else {
+										retVal = -1;
+									}
 							}
                     else {
                         if (m_fileIoManager.writeFile(fileInfo, outFileName, image, param) != EmReturn.OK) {
@@ -501,6 +504,12 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
         }
 
 		/// <summary>
+		/// 保存処理の結果（0：成功、-1：失敗）
+		/// </summary>
+		[ThreadStatic]
+		private static int s_iSaveMainResult;
+
+		/// <summary>
 		/// 画像調整パラメータのファイルへの書き込みメソッド
 		/// </summary>
 		/// <param name="fileInfo"></param>
@@ -510,9 +519,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
 			int retVal = 0;
 
 		
-			// The result of the write is not checked, so this method always returns 0. Failures
-			// surface only as exceptions thrown from saveX3FAdjustmentParametersMain.
+			// Failures in the main routine reach the caller as its result or as exceptions.
 			saveX3FAdjustmentParametersMain(fileInfo, clsAdjustmentParameters);
+			retVal = s_iSaveMainResult;
 
 			return retVal;
 		}
@@ -595,6 +604,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
 				if(retVal != 0) {
 					logOut(sErrCode);
 				}
+				s_iSaveMainResult = retVal;
 			}
 
 		}
