@@ -73,18 +73,36 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     }
                     else if (focalLenVal.IndexOf('/') >= 0)  //if "1230/100"
                     {
-                        // Convert.ToUInt32 throws on text that is not a number, such as a unit
-                        // suffix or a part with no digits. Nothing here catches that.
+                        // Text that is not a number, such as a unit suffix or a part with no
+                        // digits, falls back to 0/1.
                         string[] focalLenArray = focalLenVal.Split('/');
-                        clAdjustParam.urFocalLength.ulNum = Convert.ToUInt32(focalLenArray[0]);
-                        clAdjustParam.urFocalLength.ulDen = Convert.ToUInt32(focalLenArray[1]);
+                        uint focalNum = 0, focalDen = 0;
+                        if (uint.TryParse(focalLenArray[0], out focalNum) && uint.TryParse(focalLenArray[1], out focalDen))
+                        {
+                            clAdjustParam.urFocalLength.ulNum = focalNum;
+                            clAdjustParam.urFocalLength.ulDen = focalDen;
+                        }
+                        else
+                        {
+                            clAdjustParam.urFocalLength.ulNum = 0;
+                            clAdjustParam.urFocalLength.ulDen = 1;
+                        }
                     }
                     else  //if 123
                     {
                         clAdjustParam.urFocalLength.ulDen = 10;
                         // A whole-number string is also kept in tenths, so "123" becomes 1230/10.
                         // That keeps the denominator the same as in the decimal branch.
-                        clAdjustParam.urFocalLength.ulNum = Convert.ToUInt32(focalLenVal) * 10;
+                        uint focalWhole = 0;
+                        if (uint.TryParse(focalLenVal, out focalWhole))
+                        {
+                            clAdjustParam.urFocalLength.ulNum = focalWhole * 10;
+                        }
+                        else
+                        {
+                            clAdjustParam.urFocalLength.ulNum = 0;
+                            clAdjustParam.urFocalLength.ulDen = 1;
+                        }
 
                     }
                 }
