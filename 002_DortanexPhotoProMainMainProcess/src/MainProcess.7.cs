@@ -622,8 +622,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                     }
                                     // This is reached for the general Bayer branch and for the
                                     // table branches that gave a non-zero corner. The corners are
-                                    // passed with BatchParam by ref.
-                                    simpleTrimming(ref BatchParam, ref usLeft, ref usTop, ref usRight, ref usBottom);
+                                    // passed with FileParam by ref.
+                                    simpleTrimming(ref FileParam, ref usLeft, ref usTop, ref usRight, ref usBottom);
                                 }
                                 else
                                 {
@@ -639,7 +639,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                         // The corners come from the file's own row and column
                                         // counts and the crop table for its file type, so the same
                                         // ratio yields different pixel positions per file.
-                                        simpleTrimming(ref BatchParam, ref usLeft, ref usTop, ref usRight, ref usBottom);
+                                        simpleTrimming(ref FileParam, ref usLeft, ref usTop, ref usRight, ref usBottom);
                                     }
                                 }
                             }
