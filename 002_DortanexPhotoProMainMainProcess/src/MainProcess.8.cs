@@ -146,8 +146,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         fileInfo.getTagValue(tagID, ref usData);
 
                         // For DNG, RW2 and CinemaDNG the value read with the bits-per-sample tag
-                        // is returned unchanged as the size.
-                        pixByteSize = usData;
+                        // is converted from bits to whole bytes, rounding up, for the size.
+                        pixByteSize = (usData + 7) / 8;
                     }
                     else if (IntPtr.Zero != cpInputImage)
                     {
