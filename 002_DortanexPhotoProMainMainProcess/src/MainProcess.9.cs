@@ -128,7 +128,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 }
             }
 
-            IntPtr sizeSurface = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+            IntPtr sizeSurface = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
             IntPtr uipIndex = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
             if (IntPtr.Zero != m_reviewWindowInfoManagement.reviewWindowInfoItemArray[iDstWindowNo1 - 1].cpInputImage)
             {
@@ -180,6 +180,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                     if (IntPtr.Zero == m_InputSurface)
                     {
+                        Marshal.StructureToPtr(65536u, uipIndex, false);
                         iResult = getSurfaceForImage(fileInfo, sizeSurface, uipIndex);
                         if ((int)ReturnCode.OK != iResult)
                         {
@@ -293,7 +294,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 string LensDBPath = getLensDBPath();
                 uint uiMaxSize = (uint)Marshal.PtrToStructure(uipIndex, typeof(uint));
                 rawImageInfo.rawImage = m_InputSurface;
-                IntPtr refRawImageInfo = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+                IntPtr refRawImageInfo = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                 IntPtr outRawImageInfoMaxSize = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
                 // getSurface gets 131072 as the in/out max size; the value it writes back is
                 // passed to returnSurface.
@@ -437,6 +438,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         if (iResult != (int)ReturnCode.OK)
                         {
                             DortanexPhotoProUtility.garbageCollect();
+                            return iResult;
                         }
                         else
                         {
@@ -639,7 +641,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             SKSizeI sizeInput = FileIOUtility.GetImageSize(fileInfo);
 
             // 資源確保（全体）
-            IntPtr refRawImage = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+            IntPtr refRawImage = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
             IntPtr outRawImageMaxSize = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
             // getSurface gets 131072 as the in/out max size; the value it writes back is passed to
             // returnSurface.
@@ -668,6 +670,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
             iRawImageMaxSize = (uint)Marshal.PtrToStructure(outRawImageMaxSize, typeof(uint));
             IntPtr ipRawImage = (IntPtr)Marshal.PtrToStructure(refRawImage, typeof(IntPtr));
+            Marshal.FreeHGlobal(refRawImage);
+            Marshal.FreeHGlobal(outRawImageMaxSize);
 
             // DNG画像
             RawImageInfo rawImageInfo = new RawImageInfo();
@@ -677,6 +681,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             if (iFileStatus != EmReturn.OK)
             {
                 DortanexPhotoProUtility.Log("-- Error return occurred when RawImage of Dng read. rtn:" + iFileStatus.ToString());
+                m_clsImageProcessingManager.returnSurface(ipRawImage, iRawImageMaxSize);
                 return (int)ReturnCode.FILE_ERROR;
             }
 
