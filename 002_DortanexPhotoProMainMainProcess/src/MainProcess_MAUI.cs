@@ -332,7 +332,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 					}
 					else
 					{
-						IntPtr pResult = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+						IntPtr pResult = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
 						IntPtr pNumberOfSurface = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
 						returnStatus = m_clsImageProcessingManager.getSurface(m_clsImageProcessingManager.stNumberOfSurface.sizeSurface5, pResult, pNumberOfSurface);
 						DortanexPhotoProUtility.Log("returnStatus [" + returnStatus.ToString() + "]");
@@ -379,7 +379,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 								// For example, an exposure bias of 1 gives a gain of 2.15 to the
 								// power of -1, about 0.465. The gain value is then (int)(15 ×
 								// -0.535), which truncates to -8.
-								double expBias = rowData[0] / rowData[1];
+								double expBias = (rowData[1] != 0) ? (double)rowData[0] / rowData[1] : 0.0;
 								double gain = Math.Pow(2.15, -expBias);
 								int gainValue = 0;
 								gainValue = (int)(15 * (gain - 1));
