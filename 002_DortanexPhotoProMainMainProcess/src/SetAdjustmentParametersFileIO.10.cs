@@ -369,7 +369,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         int iPoint = strValue.IndexOf('.');
 
                         // A separator at index 0 counts as absent. The '.' is tried first, then
-                        // ',', then '/', and only the first one found is removed.
+                        // ',', then '/', and only the first one found is used.
                         if (iPoint <= 0)
                         {
                             iPoint = strValue.IndexOf(',');
@@ -383,21 +383,33 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         {
                             int iTmpValue = 0;
 
-                            strValue = strValue.Remove(iPoint, 1);
-                            // If parsing fails, TryParse leaves 0 here. The zero numerator then
-                            // makes the method return 0/1.
-                            int.TryParse(strValue, out iTmpValue);
+                            if (strValue[iPoint] == '/')
+                            {
+                                // A fraction such as "1/250" is read as numerator and denominator.
+                                int iTmpDen = 0;
+                                int.TryParse(strValue.Substring(0, iPoint), out iTmpValue);
+                                int.TryParse(strValue.Substring(iPoint + 1), out iTmpDen);
+                                uiValue[0] = (uint)iTmpValue;
+                                uiValue[1] = (uint)iTmpDen;
+                            }
+                            else
+                            {
+                                strValue = strValue.Remove(iPoint, 1);
+                                // If parsing fails, TryParse leaves 0 here. The zero numerator then
+                                // makes the method return 0/1.
+                                int.TryParse(strValue, out iTmpValue);
 
-                            uiValue[0] = (uint)iTmpValue;
-                            // The denominator is 10 raised to the number of characters after the
-                            // removed separator. For example, "0.5" becomes "05", which parses to
-                            // 5 over 10^(2-1)=10 and reduces to 1/2.
-                            uiValue[1] = (uint)Math.Pow(10.0, strValue.Length - iPoint);
+                                uiValue[0] = (uint)iTmpValue;
+                                // The denominator is 10 raised to the number of characters after the
+                                // removed separator. For example, "0.5" becomes "05", which parses to
+                                // 5 over 10^(2-1)=10 and reduces to 1/2.
+                                uiValue[1] = (uint)Math.Pow(10.0, strValue.Length - iPoint);
+                            }
 
                             // XYUWの場合は、XY/UWというRATIONAL表記になるので、amountを上記のようにして、約分しておく
-                            UInt32 uiCommonDivisor = gcd(uiValue[0], uiValue[1]);
+                            UInt32 uiCommonDivisor = (uiValue[1] == 0) ? 0 : gcd(uiValue[0], uiValue[1]);
 
-                            // The denominator is always a power of ten, at least 1, so gcd never
+                            // A zero denominator skips gcd and leaves a divisor of 0, so gcd never
                             // takes the modulo by zero here.
                             if (0 < uiCommonDivisor)
                             {
