@@ -423,8 +423,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // The stored flash tag may hold several bit values, but it is reduced to a single
             // on/off value.
             imageFileInfo.getTagValue((EmTagID)0x00029209, ref flash);
-            // Zero becomes 0.0 and every non-zero value becomes 1.0.
-            if (flash == 0)
+            // The fired bit decides the value: cleared becomes 0.0 and set becomes 1.0.
+            if ((flash & 0x0001) == 0)
             {
                 stAdjustment.usFlash = 0.0f;
             }
