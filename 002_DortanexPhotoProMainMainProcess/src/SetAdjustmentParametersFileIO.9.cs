@@ -268,9 +268,10 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             }
             catch
             {
-                // Any exception ends the method early, and the result of the last completed write
-                // is returned. Writes already made stay in imageFileInfo and ifd.
-                return ret;
+                // Any exception ends the method early, and a system error is returned. Writes
+                // already made stay in imageFileInfo and ifd.
+                DortanexPhotoProUtility.Log("AdjustmentParametersStructDataToClassDataSpecificDngMono failed", false);
+                return EmReturn.EM_RETURN_ERROR_SYSTEM;
             }
             return ret;
         }
