@@ -1716,7 +1716,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             if (productName[0] == (int)ECameraModel.CAMERA_MODEL_SDQ_Compact)
             {
                 DortanexPhotoProUtility.getCropPosFromAspectRateTable(
-                    FileIOUtility.getCropZoomNomalSizeDataTables(fileInfo.FileType),
+                    Const.BAYER_BF_IMAGE_NOMAL_DATAS,
                     (int)fileInfo.FileHeader.imageRows,
                     (int)fileInfo.FileHeader.imageColumns,
                     aspectRatio,
