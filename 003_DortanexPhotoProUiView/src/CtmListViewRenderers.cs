@@ -434,6 +434,7 @@ namespace Dortanex.PhotoPro.Ui.View
                                 {
                                     // 항목1.Locked/항목2.ファイル名 조정
                                     fontSize = 8;
+                                    tmpFont.Dispose();
                                     tmpFont = new Font(tmp_fontStr, fontSize);                              
                                     
                                 }
@@ -450,6 +451,7 @@ namespace Dortanex.PhotoPro.Ui.View
 
                             float verIconSize = 6.25f;
                             // The file name row uses Verdana 6.25 pt.
+                            tmpFont.Dispose();
                             tmpFont = new Font(tmp_fontStr, verIconSize);
 
                             namePosX = bounds.Left + 4;
@@ -471,6 +473,8 @@ namespace Dortanex.PhotoPro.Ui.View
                                 rctColmun = new Rectangle(namePosX + 30, namePosY, mTileWidth + 32, iTextHeigt);
                                 TextRenderer.DrawText(g, Path.GetFileNameWithoutExtension(item.Text), tmpFont, rctColmun, textColor, TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter);
                             }
+
+                            tmpFont.Dispose();
 
                             // サムネイル下部　アイコン
                             lastRowHeight = 2;
