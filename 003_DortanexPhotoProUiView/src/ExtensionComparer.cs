@@ -85,13 +85,25 @@ namespace Dortanex.PhotoPro.Ui.View
                 }
             }
 
-            // If x is in none of these groups, result stays 0.
             if (extensionX.Equals(".avi"))
             {
                 result = 1;
             }
 
+            // If x is in none of these groups, it takes the reverse of y's ranking against x.
+            if (result == 0 && !IsRanked(extensionX) && IsRanked(extensionY))
+            {
+                return -Compare(y, x);
+            }
+
             return result * order;
+        }
+
+        private static bool IsRanked(string extension)
+        {
+            return extension.Equals(".x3f") || extension.Equals(".x3i") || extension.Equals(".jpg")
+                || extension.Equals(".jpeg") || extension.Equals(".tif") || extension.Equals(".tiff")
+                || extension.Equals(".avi");
         }
 
         public enum ORDER
