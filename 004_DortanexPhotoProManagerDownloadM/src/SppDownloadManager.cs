@@ -102,6 +102,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
             m_updInfoLTxtTempPath = m_userDirectoryPath + TMP_DIRECTORY + UPDINFO_L_TXT_FILE;
 
 			m_notifyDownloadEnd = notifyDownloadEnd;
+			m_cancel = false;
 
             try
 			{
@@ -111,6 +112,12 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
 				{
 					m_downloadClient = new System.Net.WebClient();
 					m_downloadClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
+				}
+				else
+				{
+					m_downloadClient.DownloadFileCompleted	-= new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
+					m_downloadClient.DownloadFileCompleted	-= new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
+					m_downloadClient.DownloadFileCompleted	+= new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
 				}
 				m_downloadClient.DownloadFileAsync(uri, m_updInfoLTxtTempPath);
 			}
@@ -260,7 +267,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
 				try
 				{
 					string[] spproVersionparts		=	NSString.FromHandle(NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleShortVersionString").Handle).Split('.');
-					if(Enumerable.Count<string>(spproVersionparts)>3)
+					if(Enumerable.Count<string>(spproVersionparts)>2)
 					{
 						int	x1		=	int.Parse( spproVersionparts[0] );
 						int	y1		=	int.Parse( spproVersionparts[1] );
@@ -489,6 +496,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
 
 
 			m_notifyDownloadEnd	= notifyDownloadEnd;
+			m_cancel = false;
 
 			try
 			{
@@ -502,6 +510,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
 				else
 				{
 					m_downloadClient.DownloadFileCompleted	-= new AsyncCompletedEventHandler(fileDownloadCallbackUpdInfoLTxt);
+					m_downloadClient.DownloadFileCompleted	-= new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
 					m_downloadClient.DownloadFileCompleted	+= new AsyncCompletedEventHandler(fileDownloadCallbackLpdUpdZip);
 				}
 				m_downloadClient.DownloadFileAsync(uri, m_lpdUpdZipFileTempPath);
