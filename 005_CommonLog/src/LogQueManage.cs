@@ -9,14 +9,18 @@ namespace Common.Log
     public static class LogQueManage
     {
         static BlockingCollection<LogMessageData> Que;
+        static readonly object QueLock = new object();
         static BlockingCollection<LogMessageData> GetQue()
         {
-            if (Que == null)
+            lock (QueLock)
             {
-                // Add blocks callers once 10000 entries are waiting.
-                Que = new BlockingCollection<LogMessageData>(new ConcurrentQueue<LogMessageData>(), 10000);
+                if (Que == null)
+                {
+                    // Add blocks callers once 10000 entries are waiting.
+                    Que = new BlockingCollection<LogMessageData>(new ConcurrentQueue<LogMessageData>(), 10000);
+                }
+                return Que;
             }
-            return Que;
         }
 
         public static Int32 GetCommandNum()
