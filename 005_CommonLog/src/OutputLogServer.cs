@@ -36,7 +36,14 @@ namespace Common.Log
                             isStop = true;
                             break;
                         case LogCommandId.OutputLog:
-                            WriteLog(settings, logMessageCreater, data, logFileName);
+                            try
+                            {
+                                WriteLog(settings, logMessageCreater, data, logFileName);
+                            }
+                            catch (Exception)
+                            {
+                                // The line is dropped so the worker keeps draining the queue.
+                            }
                             break;
                         case LogCommandId.Setting:
                             settings = data.Settings;
