@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
+using System.Threading;
 
 using Dortanex.PhotoPro;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
@@ -18,9 +19,10 @@ namespace Dortanex.PhotoPro.Manager.VersionCheckManager
     {
         /// <summary>
         /// Static, so the loaded libraries are shared by every instance and are loaded at most once
-        /// per process.
+        /// while any instance exists.
         /// </summary>
         static String[] sSensorDllList = null;
+        static int sInstanceCount = 0;
         static ClassImageProcessingManager clsImageProcessingManager;
         static ClassDllCapabilityData clsDllCapabilityData;
         static List<UnManagedDll> hdlDortanexDllist = null;
@@ -29,6 +31,7 @@ namespace Dortanex.PhotoPro.Manager.VersionCheckManager
         //최신버전 체크하기!
         public ClassVersionCheckManager()
         {
+            Interlocked.Increment(ref sInstanceCount);
             if (hdlDortanexDllist == null)
             {
                 hdlDortanexDllist = new List<UnManagedDll>();
@@ -46,12 +49,17 @@ namespace Dortanex.PhotoPro.Manager.VersionCheckManager
         /// </summary>
         ~ClassVersionCheckManager()
         {
+            if (Interlocked.Decrement(ref sInstanceCount) > 0)
+            {
+                return;
+            }
             // 모두 지우고 Dll List Dispose 날림
             foreach (UnManagedDll tmpifaceDllMod in hdlDortanexDllist)
             {
                 clsImageProcessingManager.dllFinalize(tmpifaceDllMod);
                 tmpifaceDllMod.Dispose();
             }
+            hdlDortanexDllist.Clear();
 
 		}
 
