@@ -40,12 +40,13 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         public static Int32 dllExecuteAddSurface(UnManagedDll hdlDortanexDll, UInt32 ulIndex)
         {
             int rtInt = 0;
+            IntPtr pSurfaceIndex = IntPtr.Zero;
 
             try
             {
                 // The native AddSurface expects a pointer to the index rather than its value, so
                 // the index is copied into a 4-byte unmanaged buffer.
-                IntPtr pSurfaceIndex = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
+                pSurfaceIndex = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
                 Marshal.StructureToPtr(ulIndex, pSurfaceIndex, false);
 
                 // The buffer is filled before the export is looked up, so it is allocated even
@@ -83,6 +84,10 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
             catch (SystemException e)
             {
                 throw e;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pSurfaceIndex);
             }
         }
 
