@@ -53,9 +53,12 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                 // TIFF16/JPEGTIFF8 major-version match. This yields the entry whose major part
                 // equals 0xFFFE.
                 dllCapData = selectDllCapabilityDataSub(clsDllCapabilityDataList, 0, "", ClassImageProcessingConst.ulProcessVersionTIFF16, "1.02");
-                // If either lookup finds no entry it returns null, and the Copy or field reads
-                // below then throw NullReferenceException.
+                // If either lookup finds no entry, null is returned.
                 ipData = selectDllCapabilityDataSub(clsDllCapabilityDataList, uiX3FileVersion, sCammodel, ulProcessVersion, sFirmVersion);
+                if (dllCapData == null || ipData == null)
+                {
+                    return null;
+                }
                 dllCapData.Copy(ref dllCapDataBackup);
                 // Only the library handle, process version, size, rotation and process mode are
                 // taken from the camera-specific entry; all other fields come from the TIFF16
@@ -66,6 +69,7 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                 dllCapDataBackup.usHeight = ipData.usHeight;
                 dllCapDataBackup.usRotate = ipData.usRotate;
                 dllCapDataBackup.usProcessMode = ipData.usProcessMode;
+                dllCapData = dllCapDataBackup;
             }
 
             return dllCapData;
