@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
@@ -20,9 +21,11 @@ namespace Dortanex.BridaTor.Manager.VersionCheckManager
 
         // native dll handle
         private static List<UnManagedDll> hdlDortanexDllist;
+        private static int nInstanceCount = 0;
 
         public ClassVersionCheckManager()
         {
+            Interlocked.Increment(ref nInstanceCount);
             if (hdlDortanexDllist == null)
             {
                 hdlDortanexDllist = new List<UnManagedDll>();
@@ -35,16 +38,21 @@ namespace Dortanex.BridaTor.Manager.VersionCheckManager
         }
 
         /// <summary>
-        /// Handles are freed only here, after dllFinalize on each one, so they live until this
-        /// instance is finalized.
+        /// Handles are freed only here, after dllFinalize on each one, so they live until the
+        /// last instance is finalized.
         /// </summary>
         ~ClassVersionCheckManager()
         {
+            if (Interlocked.Decrement(ref nInstanceCount) != 0 || hdlDortanexDllist == null)
+            {
+                return;
+            }
             foreach (UnManagedDll hdlDortanexDll in hdlDortanexDllist)
             {
                 clsImageProcessingManager.dllFinalize(hdlDortanexDll);
                 hdlDortanexDll.Dispose();
             }
+            hdlDortanexDllist.Clear();
         }
 
         public int makeDllCapabilityDataList(List<ClassDllCapabilityData> clsDllCapabilityDataList)
