@@ -29,6 +29,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             emRetValue = this.findMoviListOffset(fileRead, ref offset, ref length);
             if (emRetValue != EmReturn.OK)
             {
+                fileRead.close();
                 return emRetValue;
             }
 
@@ -36,6 +37,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             emRetValue = fileRead.readBytes(offset, ref tempBuffer);
             if (emRetValue != EmReturn.OK)
             {
+                fileRead.close();
                 return emRetValue;
             }
 
@@ -131,7 +133,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             while (true)
             {
-                fileRead.readBytes(ref sBuf); // LISTを読む
+                EmReturn emRead = fileRead.readBytes(ref sBuf); // LISTを読む
+                if (emRead != EmReturn.OK)
+                {
+                    return emRead;
+                }
 
                 if (sBuf[0] != 'L' || sBuf[1] != 'I' || sBuf[2] != 'S' || sBuf[3] != 'T')
                 {
@@ -148,7 +154,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     return EmReturn.NOT_IMAGE;
                 }
                 fileRead.readValue(ref unitSize);
-                fileRead.readBytes(ref tBuf); // movi を読む
+                emRead = fileRead.readBytes(ref tBuf); // movi を読む
+                if (emRead != EmReturn.OK)
+                {
+                    return emRead;
+                }
                 if (tBuf[0] == 'm' && tBuf[1] == 'o' && tBuf[2] == 'v' && tBuf[3] == 'i')
                 {
                     // チェック完了
@@ -200,6 +210,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             Stream stream = new MemoryStream(tempBuffer);
             SKImage image = SKImage.FromEncodedData(stream);
+            if (image == null)
+            {
+                stream.Close();
+                return EmReturn.NOT_IMAGE;
+            }
             uiWidth = (uint)image.Width;
             uiHeight = (uint)image.Height;
             image.Dispose();
