@@ -181,6 +181,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             if (this.isValueSizeOver(entry, false) == false)
             {
                 byte[] writeData = BitConverter.GetBytes((float)entry.Value[0]);
+                fileWrite.swap(writeData);
                 return fileWrite.writeBytes(writeData);
             }
             else
@@ -393,6 +394,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 switch (entry.fieldType)
                 {
                     case EmFieldType.ASCII:
+                    case EmFieldType.UNICODE:
                         ret = writeIfdDataACSIIToFile(fileWrite, entry, isWriteOriginalASCIIByteFlag);
                         break;
                     case EmFieldType.BYTE:
