@@ -2387,7 +2387,6 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     newIfd.Value.Add( val );
                 }
-                newIfd.Value.Add( str );
                 newIfd.count = oldIfd.count;
                 newIfd.valueSize = oldIfd.valueSize;
                 newIfd.fieldType = oldIfd.fieldType;
