@@ -415,8 +415,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 }
                 else
                 {
-                    BitConverter.GetBytes(BitConverter.ToUInt32(OldOffsetSub, 0) + lAddedByteSize).CopyTo(OldOffsetSub, 0);
-                    fileUpdate.writeBytes(OldOffsetSub);                        // Write the saved area
+                    BitConverter.GetBytes(BitConverter.ToUInt32(OldOffset, 0) + lAddedByteSize).CopyTo(OldOffset, 0);
+                    fileUpdate.writeBytes(OldOffset);                           // Write the saved area
                 }
                 fileUpdate.writeValue(headerPosition);                      // Write position of header
             }
