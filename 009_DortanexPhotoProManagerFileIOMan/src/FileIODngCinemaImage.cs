@@ -279,7 +279,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 throw new ArgumentException("pixel data is shorter than the image size", nameof(rgbValues));
             }
 
-            var skBitmap = new SKBitmap((int)imageWidth, (int)imageHeight, false);
+            var skBitmap = new SKBitmap((int)imageWidth, (int)imageHeight, SKColorType.Rgba8888, SKAlphaType.Premul);
 
             var imagePointer = skBitmap.GetPixels();
             byte* imageBufferPointer = (byte*)imagePointer.ToPointer();
