@@ -376,11 +376,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         {
             uint attributeValue = 0;
 
-            getAttributeOnXMPTag(newXmlDocument, "rdf:Description", "spp:Markbit", out attributeValue);
-            cinemaImageFileInfo.setTagValue(EmTagID.TAG_MARKBITS, attributeValue);
+            if (getAttributeOnXMPTag(newXmlDocument, "rdf:Description", "spp:Markbit", out attributeValue) == EmReturn.OK)
+            {
+                cinemaImageFileInfo.setTagValue(EmTagID.TAG_MARKBITS, attributeValue);
+            }
 
-            getAttributeOnXMPTag(newXmlDocument, "rdf:Description", "tiff:Orientation", out attributeValue);
-            cinemaImageFileInfo.setTagValue(EmTagID.TAG_ORIENTATION, (ushort)attributeValue);
+            if (getAttributeOnXMPTag(newXmlDocument, "rdf:Description", "tiff:Orientation", out attributeValue) == EmReturn.OK)
+            {
+                cinemaImageFileInfo.setTagValue(EmTagID.TAG_ORIENTATION, (ushort)attributeValue);
+            }
 
         }
         private EmReturn getAttributeOnXMPTag(XmlDocument xmlDocument, string xmParentTagName, string xmlAttributePropertyName, out uint value)
@@ -543,7 +547,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             catch (Exception ex1)
             {
                 DortanexPhotoProUtility.Log("Exception error : " + ex1.ToString(), false);
-                return EmReturn.OK;
+                return EmReturn.NG;
             }
 
             return rtn;
