@@ -129,10 +129,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
          .Select(ex => ex.Value).ToList();
 
             //IFD（ヘッダー＋タグ格納数＋マスクタグ格納データ）サイズ
-            uint ifdDataSize = headerSizeInIFD;
-            // Each IFD entry takes 12 bytes. Only the entry bytes are counted, plus
-            // headerSizeInIFD, which both callers pass as 0.
-            ifdDataSize += (uint)(12 * readIfdEntryList.Count());
+            uint ifdDataSize = ifdDataStartOffset + headerSizeInIFD;
+            // Each IFD entry takes 12 bytes. The 2-byte entry count, the entry bytes and the 4-byte
+            // next-IFD pointer are counted from the start offset, plus headerSizeInIFD, which both
+            // callers pass as 0.
+            ifdDataSize += (uint)(2 + 12 * readIfdEntryList.Count() + 4);
 
             //読込んだIFD情報に加算
             List<IfdEntry> overValueTagList = readIfdEntryList
@@ -140,13 +141,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             IfdEntry searchIfdEntry = null;
 
-            // The loop keeps the last matching entry in list order, not necessarily the one with
-            // the largest offset.
+            // The loop keeps the entry whose data ends furthest in the file.
             foreach (IfdEntry targetTagEntry in overValueTagList)
             {
-                if (targetTagEntry.valueOffset > ifdDataSize)
+                if (targetTagEntry.valueOffset + (uint)targetTagEntry.valueSize > ifdDataSize)
                 {
                     searchIfdEntry = targetTagEntry;
+                    ifdDataSize = targetTagEntry.valueOffset + (uint)targetTagEntry.valueSize;
                 }
             }
 
@@ -160,8 +161,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // The result is converted to a length from the start. With the numbers above and a
             // start of 8, it is 5200 - 8 = 5192. With 20 entries and no out-of-line data, it is
-            // 240 - 8 = 232. A start past the computed end wraps the uint, and the range check in
-            // readIFDData rejects that value.
+            // 254 - 8 = 246. The computed end is never before the start, and the range check in
+            // readIFDData rejects a range past the file end.
             return ifdDataSize - ifdDataStartOffset;
         }
 
