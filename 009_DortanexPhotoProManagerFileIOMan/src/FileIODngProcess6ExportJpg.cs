@@ -235,7 +235,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             if (appLengthTemp > UInt16.MaxValue)
             {
                 DortanexPhotoProUtility.Log("app1Length value over than ushort : " + appLengthTemp.ToString(), true);
-                return ret;
+                return EmReturn.NG;
             }
             app1Length = (ushort)appLengthTemp;
 
@@ -921,6 +921,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     var ret_readdata = FileIOUtility.RGBX2RGB(bitmapPreview); // 読込データ
                     ret = (EmReturn)DynamicProgramLoadEncodeJpeg.dllExecuteWriteJPEGImage(hdlDortanexHuffmanDll, tempFile, 4, ret_readdata.Item1, ret_readdata.Item3, ret_readdata.Item4, ret_readdata.Item2);
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(tempFile);
+                    if (ret != EmReturn.OK)
+                    {
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(ret_readdata.Item1);
+                        return ret;
+                    }
 
                     //ここから書き込んだTIFFファイルの読み込み
                     System.IO.FileStream fs = new System.IO.FileStream(tempDir, System.IO.FileMode.Open);
@@ -1162,7 +1167,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             ifdStartOffsetXMPMetadata = (uint)fileWrite.getPresentPosition();
 
-            byte[] markerXMP = Encoding.UTF8.GetBytes("http://ns.adobe.com/xap/1.0/");
+            byte[] markerXMP = Encoding.UTF8.GetBytes("http://ns.adobe.com/xap/1.0/\0");
 
             XDocument xdoc = XDocument.Parse(
             @"<?xpacket begin=""?"" id=""W5M0MpCehiHzreSzNTczkc9d""?>
