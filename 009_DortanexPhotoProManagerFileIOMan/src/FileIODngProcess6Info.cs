@@ -29,9 +29,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     FileIOManager fileIOMgr = new FileIOManager();
                     ImageFileInfo SavedImageInfo = null;
-                    // If the re-read fails, emRet still holds OK, so the method reports success
-                    // without writing anything.
-                    if (EmReturn.OK != fileIOMgr.reReadFileInfoIfSkip( imageFileInfo, out SavedImageInfo, false)) {
+                    // If the re-read fails, its result is returned and nothing is written.
+                    emRet = fileIOMgr.reReadFileInfoIfSkip( imageFileInfo, out SavedImageInfo, false);
+                    if (EmReturn.OK != emRet) {
                         return emRet;
                     }
                     // A null result means there was nothing to refresh, and the existing info is
