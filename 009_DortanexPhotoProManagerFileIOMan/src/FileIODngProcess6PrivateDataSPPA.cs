@@ -186,9 +186,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     rtn = updatePrivateDataField(fileUpdate, ifdEntryFile, ifdEntry);
                     if (rtn != EmReturn.OK)
                     {
-                        // A write failure ends the loop early yet still returns OK, and the
+                        // A write failure ends the loop early and returns its code, and the
                         // in-memory values of this entry are not updated.
-                        return EmReturn.OK;
+                        return rtn;
                     }
 
                     // value update
