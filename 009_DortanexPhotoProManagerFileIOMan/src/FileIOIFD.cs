@@ -403,6 +403,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				uiIfdEntryBufIdx = 0;
 				for (int i = 0; i < 12 * us; i += 12)
 				{
+					if (this.DecideSkipByIDList(IfdEntryBuf[uiIfdEntryBufIdx], bSkip, bNotOverWriteRAW))
+					{
+						uiIfdEntryBufIdx++;
+						continue;
+					}
+
 					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret)
 					{
@@ -1493,6 +1499,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     if (1 < uiCount)
                     {
                        ulong adjustValulong = Convert.ToUInt64(adjustValue); 
+                        tmpBytes = BitConverter.GetBytes(adjustValulong);
                         valueOffset = BitConverter.GetBytes((int)lDataOffset);
                         fileUpdate.writeBytes(lDataOffset + lOffsetFromSPPAHeader, tmpBytes);
                         lDataOffset = fileUpdate.getPresentPosition() - lOffsetFromSPPAHeader;
@@ -1590,6 +1597,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         {
                             fileUpdate.writeBytes(adjustValue.valueOffset, tmpBytes);
                         }
+                        else
+                        {
+                            valueOffset = tmpBytes;
+                            tmpBytes = null;
+                        }
                     }
                     else
                     {
@@ -1605,22 +1617,26 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case EmFieldType.SRATIONAL:
                     if (usType == EmFieldType.RATIONAL)
                     {
-                        UInt32[] tmpUint32 = new UInt32[2];
-                        tmpUint32[0] = (UInt32)adjustValue.Value[0];
-                        tmpUint32[1] = (UInt32)adjustValue.Value[1];
+                        UInt32[] tmpUint32 = new UInt32[2*uiCount];
+                        for(int i = 0; i < 2*uiCount; ++i)
+                        {
+                            tmpUint32[i] = (UInt32)adjustValue.Value[i];
+                        }
                         tmpBytes = new byte[8*uiCount];
-                        for(int i = 0; i < 2; ++i)
+                        for(int i = 0; i < 2*uiCount; ++i)
                         {
                             BitConverter.GetBytes(tmpUint32[i]).CopyTo(tmpBytes, i*4);
                         }
                     }
                     else
                     {
-                        Int32[] tmpInt32 = new Int32[2];
-                        tmpInt32[0] = (Int32)adjustValue.Value[0];
-                        tmpInt32[1] = (Int32)adjustValue.Value[1];
+                        Int32[] tmpInt32 = new Int32[2*uiCount];
+                        for(int i = 0; i < 2*uiCount; ++i)
+                        {
+                            tmpInt32[i] = (Int32)adjustValue.Value[i];
+                        }
                         tmpBytes = new byte[8*uiCount];
-                        for(int i = 0; i < 2; ++i)
+                        for(int i = 0; i < 2*uiCount; ++i)
                         {
                             BitConverter.GetBytes(tmpInt32[i]).CopyTo(tmpBytes, i*4);
                         }
