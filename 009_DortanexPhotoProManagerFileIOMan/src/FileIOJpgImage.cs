@@ -167,6 +167,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             //###################################################################
             //3回リトライさせる処理入れました。
+            bool resized = false;
             for (int i = 0; i < 3; i++)
             {
                 try
@@ -183,6 +184,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             return EmReturn.NG;
                         }
                         FileIOUtility.resizeImage(drawImg, resizeWidth, resizeHeight, ref image);
+                        resized = true;
                         fileStream.Close();
                         break;
                     }
@@ -212,6 +214,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             //###################################################################
             DortanexPhotoProUtility.garbageCollect();
+            if (!resized)
+            {
+                return EmReturn.NG;
+            }
             return EmReturn.OK;
         }
         /// <summary>
