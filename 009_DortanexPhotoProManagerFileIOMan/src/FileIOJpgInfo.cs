@@ -124,6 +124,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 return ret;
             }
+            try
+            {
 
             // Written values follow the file's own Exif byte order. swap converts the host-order
             // bytes from BitConverter into that order.
@@ -170,9 +172,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 }
             }
 
-            // On an early error return above, close is not reached.
-            fileRw.close();
-            DortanexPhotoProUtility.Log("after close", false);
+            }
+            finally
+            {
+                // close is reached on every return path above, including early error returns.
+                fileRw.close();
+                DortanexPhotoProUtility.Log("after close", false);
+            }
 
             return ret;
 
