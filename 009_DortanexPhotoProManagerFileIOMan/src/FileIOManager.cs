@@ -212,7 +212,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 
             // The return value is ignored. For types other than FOVb and FOVi this only yields
-            // NOT_IMAGE. For FOVi it indexes x3fDataList[0], which throws if the list is empty.
+            // NOT_IMAGE. For FOVi it yields NG if the list is empty.
             readRawImageDataFormat(fileInfo);
             //上で読み込んだIFD情報から、固有情報を決める
             setImageSpecificInfo(ref fileInfo);
@@ -556,7 +556,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case EmFileType.FOVi:
                     FileIOX3fRawImage x3fovi = new FileIOX3fRawImage();
                     // For X3I the format of the first frame stands for the whole file and is
-                    // copied up to fileInfo.DataFormat. This throws if x3fDataList is empty.
+                    // copied up to fileInfo.DataFormat. This returns NG if x3fDataList is empty.
+                    if (fileInfo.x3fDataList.Count() == 0)
+                    {
+                        return EmReturn.NG;
+                    }
                     emReturn = x3fovi.readX3fRawImageDataformat(fileInfo.x3fDataList[0]);
 
                     if (emReturn != EmReturn.OK)
@@ -888,6 +892,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 FileIODngProcess6ExportJpg dngP6 = new FileIODngProcess6ExportJpg();
                 emReturn = dngP6.saveExportJpgFile(hdlDortanexHuffmanDll, fileInfo, outputFilePath);
+            }
+            else
+            {
+                emReturn = EmReturn.NOT_IMAGE;
             }
             return emReturn;
         }
