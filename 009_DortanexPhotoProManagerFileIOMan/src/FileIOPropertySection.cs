@@ -218,7 +218,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     return ret;
                 }
-                else if (tmpBuf[0] == 0)
+                else if (tmpBuf[0] == 0 && tmpBuf[1] == 0)
                 {
                     return ret;
                 }
