@@ -107,7 +107,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     isWrite = false;
                 }
 
-                if (fs != null && !isWrite)
+                if (fs != null && isWrite)
                 {
                     if (byteValues.Length == 0) return EmReturn.OK;
                     fs.Write(byteValues, 0, byteValues.Length);
@@ -156,7 +156,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 if (fs != null && isRead)
                 {
-                    fs.Read(byteValues, iIndex, iCount);
+                    int iRead = 0;
+                    while (iRead < iCount)
+                    {
+                        int n = fs.Read(byteValues, iIndex + iRead, iCount - iRead);
+                        if (n <= 0) return EmReturn.FILE_ERROR;
+                        iRead += n;
+                    }
                 }
                 else
                 {
