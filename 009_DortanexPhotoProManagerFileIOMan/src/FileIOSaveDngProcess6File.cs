@@ -492,6 +492,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     return rtn;
                 }
 
+                EmReturn rtn2 = writeGainMapImage(orgImageFileInfo, orgFile, tmpToC, newImageFileInfo);
+                if (EmReturn.OK != rtn2)
+                {
+                    DortanexPhotoProUtility.Log("error return from writeGainMapImage() : rtn =" + rtn2.ToString());
+                }
+
                 orgFile.close();
                 tmpToC.close();
                 if (DortanexPhotoProUtility.changeTempToBase(workFile, orgImageFileInfo.FileName) == false)
@@ -558,10 +564,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             uint presentPost = (uint)fileWrite.getPresentPosition();
 
-            // The file always starts with a little-endian TIFF header, that is "II" followed by
-            // 42, with the first IFD at offset 8. It overwrites the 8 bytes copied from the source
-            // before the 0th IFD.
-            byte[] tiffHeader = new byte[8] { (byte)'I', (byte)'I', 0x2A, 0x00, 0x08, 0x00, 0x00, 0x00 };
+            // The file always starts with a TIFF header in the writer's byte order, that is "II" or
+            // "MM" followed by 42, with the first IFD at offset 8. It overwrites the 8 bytes copied
+            // from the source before the 0th IFD.
+            byte[] tiffHeader = (fileWrite.byteOrder == EmByteOrder.BIG_ENDIAN)
+                ? new byte[8] { (byte)'M', (byte)'M', 0x00, 0x2A, 0x00, 0x00, 0x00, 0x08 }
+                : new byte[8] { (byte)'I', (byte)'I', 0x2A, 0x00, 0x08, 0x00, 0x00, 0x00 };
 
             rtn = fileWrite.seek(0);
             if (EmReturn.OK != rtn)
@@ -935,10 +943,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             uint presentPost = (uint)fileWrite.getPresentPosition();
 
-            Ifd ifd0th = copyIFDFromTagKindCommon(imageFileInfo, EmTagKind.TAG_KIND_0TH);
+            Ifd ifd0th = copyIFDFromTagKindCommon(newImageFileInfo, EmTagKind.TAG_KIND_0TH);
 
             // The 0th IFD's profile array is rewritten with the new offsets in source order.
-            rtn = updateIFDOffsetCommonArray(fileWrite, ifd0th, EmTagID.TAG_EXTRACAMERAPROFILE, EmIFDTagUpdateOverOffsetMode.TAG_VALUE_OFFSET, eachIFDWriteOffset);
+            rtn = updateIFDOffsetCommonArray(fileWrite, ifd0th, EmTagID.TAG_EXTRACAMERAPROFILE, EmIFDTagUpdateOverOffsetMode.TAG_VALUE_OFFSET, eachIFDWriteOffset.Take(Oth0Cnt).ToArray());
             if (EmReturn.OK != rtn)
             {
                 return rtn;
@@ -1554,7 +1562,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 fileWrite.uintToBytes(writeValues, ref Buffer);
 
-                if (EmReturn.OK != fileWrite.writeBytes(Buffer))
+                rtn = fileWrite.writeBytes(Buffer);
+                if (EmReturn.OK != rtn)
                 {
                     Buffer = null;
                     return rtn;
@@ -1609,7 +1618,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     fileWrite.uintToBytes(value, ref Buffer);
 
-                    if (EmReturn.OK != fileWrite.writeBytes(Buffer))
+                    rtn = fileWrite.writeBytes(Buffer);
+                    if (EmReturn.OK != rtn)
                     {
                         Buffer = null;
                         return rtn;
@@ -2459,11 +2469,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     if ((workThumbPixel * THUMBNAIL_IMAGE_RATIO_LONG) > (workPixel * THUMBNAIL_IMAGE_RATIO_SHORT))
                     {
-                        newPixelWidth = ((workThumbPixel * THUMBNAIL_IMAGE_RATIO_LONG) / THUMBNAIL_IMAGE_RATIO_SHORT);
+                        newPixelHeight = ((workThumbPixel * THUMBNAIL_IMAGE_RATIO_LONG) / THUMBNAIL_IMAGE_RATIO_SHORT);
                     }
                     else
                     {
-                        newPixelHeight = ((workPixel * THUMBNAIL_IMAGE_RATIO_SHORT) / THUMBNAIL_IMAGE_RATIO_LONG);
+                        newPixelWidth = ((workPixel * THUMBNAIL_IMAGE_RATIO_SHORT) / THUMBNAIL_IMAGE_RATIO_LONG);
                     }
                 }
 
