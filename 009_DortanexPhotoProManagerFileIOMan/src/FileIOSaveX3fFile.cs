@@ -572,7 +572,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             etcDataEnd = off1thtDataEnd;
 
-            byte[] thumb2thbuf = SKBitmap.FromImage(smallImage).Encode(SKEncodedImageFormat.Jpeg, 100).ToArray();
+            // The second JPEG is the usWidth x usHeight image that the second IFD declares.
+            SKImage thumb2thImage = FileIOUtility.ImageResize(smallImage, usWidth, usHeight);
+            byte[] thumb2thbuf = SKBitmap.FromImage(thumb2thImage).Encode(SKEncodedImageFormat.Jpeg, 100).ToArray();
+            thumb2thImage.Dispose();
 
             uint thumb2thlen = 0;
             if (thumb2thbuf.Length % 4 > 0)
@@ -598,14 +601,16 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             DortanexPhotoProUtility.Log("*** Save JPEG *** thumbnailLen:" + thumb2thlen.ToString());
 
             ifd1th.setTagValue(EmTagID.TAG_STRIPOFFSETS, off0thIFD);
-            // Both calls set TAG_STRIPOFFSETS, so only the last value stays in the tag: the first
-            // JPEG's length.
-            ifd1th.setTagValue(EmTagID.TAG_STRIPOFFSETS, thumb1thbuf.Length);
+            // The strip offset is where the first JPEG starts and the strip byte count is its
+            // length.
+            ifd1th.setTagValue(EmTagID.TAG_STRIPBYTECOUNTS, (uint)thumb1thbuf.Length);
 
             // Total size is lead-in plus JPEG, padded second JPEG, and both IFD blocks with their
             // out-of-line data.
             byte[] byteArray = new byte[off0thIFD + thumb1thbuf.Length + thumb2thlen + (off1thtDataEnd - nextIFD) + (off0thDataEnd - off0thIFDEnd)];
 
+            // Offsets count from 8 bytes before the buffer: the first JPEG starts the section data,
+            // where the readers decode it, at strip offset off0thIFD.
             int byteArrayPosition = 0;
 
             thumb1thbuf.CopyTo(byteArray, byteArrayPosition);
@@ -615,17 +620,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             byte[] byteArrayIfd1th = new byte[ifd1th.Count * 12 + 2 + 4];
             chgIFDtoArray(ifd1th, ref byteArrayIfd1th);
             // The last 4 bytes of an IFD are the next-IFD pointer. The first IFD points at
-            // off0thIFDEnd.
-            BitConverter.GetBytes(off0thIFDEnd).CopyTo(byteArrayIfd1th, byteArrayIfd1th.Length - 4);
+            // nextIFD and the second ends the chain with 0.
+            BitConverter.GetBytes(nextIFD).CopyTo(byteArrayIfd1th, byteArrayIfd1th.Length - 4);
             byteArrayIfd1th.CopyTo(byteArray, byteArrayPosition);
-            byteArrayPosition += byteArrayIfd1th.Length;
+            byteArrayPosition = (int)(nextIFD - off0thIFD);
             byteArrayIfd1th = null;
 
             byte[] byteArrayIfd2th = new byte[ifd2th.Count * 12 + 2 + 4];
             chgIFDtoArray(ifd2th, ref byteArrayIfd2th);
-            BitConverter.GetBytes(nextIFD).CopyTo(byteArrayIfd2th, byteArrayIfd2th.Length - 4);
+            BitConverter.GetBytes((uint)0).CopyTo(byteArrayIfd2th, byteArrayIfd2th.Length - 4);
             byteArrayIfd2th.CopyTo(byteArray, byteArrayPosition);
-            byteArrayPosition += byteArrayIfd2th.Length;
+            byteArrayPosition = (int)(offThumbnailwStart - off0thIFD);
             byteArrayIfd2th = null;
 
             thumb2thbuf.CopyTo(byteArray, byteArrayPosition);
