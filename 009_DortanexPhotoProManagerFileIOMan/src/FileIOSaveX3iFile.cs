@@ -310,7 +310,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 								// add entry
 								DirectorySectionEntry newEntry = new DirectorySectionEntry();
 								newEntry.Offset = entry.Offset + entry.Length;
-								newEntry.Length = 28;
+								newEntry.Length = 0;
 								newEntry.Type = entry.Type;
 								directorySection.entry.Add(newEntry);
 								directorySection.EntriesNumber++;
@@ -500,7 +500,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 			DortanexPhotoProUtility.Log("*** Save JPEG **** after chgValueOffset off1thtDataEnd:" + off1thtDataEnd.ToString());
 
 			// get 0th image buffer
-			byte[] jpegBuf = SKBitmap.FromImage(tnImage).Encode(SKEncodedImageFormat.Jpeg, 100).ToArray();
+			// The 1st-IFD image is jpeg1thWidth x jpeg1thHeight, as that IFD declares.
+			SKImage jpeg1thImage = FileIOUtility.ImageResize(tnImage, jpeg1thWidth, jpeg1thHeight);
+			byte[] jpegBuf = SKBitmap.FromImage(jpeg1thImage).Encode(SKEncodedImageFormat.Jpeg, 100).ToArray();
+			jpeg1thImage.Dispose();
 
 			uint tmpSize = 0;
 			// Rounds the length up to a multiple of FOUR_ALIGNMENT. With an alignment of 4, a
@@ -525,10 +528,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 			DortanexPhotoProUtility.Log("*** Save JPEG *** thumbnailLen:" + tmpSize.ToString());
 
 			ifd0th.setTagValue(EmTagID.TAG_STRIPOFFSETS, ifd0thOffset);
-			ifd0th.setTagValue(EmTagID.TAG_STRIPBYTECOUNTS, buf0th.Length);
+			ifd0th.setTagValue(EmTagID.TAG_STRIPBYTECOUNTS, (uint)buf0th.Length);
 
 			// copy file
 			byte[] outBuffer = new byte[ifd0thOffset + buf0th.Length + tmpSize + (off1thtDataEnd - off1thtDataStart) + (off0thDataStart - off0thDataEnd)];
+			// Offsets count from 8 bytes before the buffer: the first JPEG starts the section data,
+			// where the readers decode it, at strip offset ifd0thOffset.
 			int count = 0;
 
 			buf0th.CopyTo(outBuffer, count);
@@ -537,18 +542,18 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 			buf0th = null;
 			byte[] ifdBuff0th = new byte[ifd0th.Count * 12 + 2 + 4];
 			this.chgIFDtoArray(ifd0th, ref ifdBuff0th);
-			// The last 4 bytes of each IFD are its next-IFD link, overwritten here with the
-			// precomputed offset.
-			BitConverter.GetBytes(off0thDataEnd).CopyTo(ifdBuff0th, ifdBuff0th.Length - 4);
+			// The last 4 bytes of each IFD are its next-IFD link: the 0th IFD points at the 1st,
+			// and the 1st ends the chain with 0.
+			BitConverter.GetBytes(off1thtDataStart).CopyTo(ifdBuff0th, ifdBuff0th.Length - 4);
 			ifdBuff0th.CopyTo(outBuffer, count);
-			count += ifdBuff0th.Length;
+			count = (int)(off1thtDataStart - ifd0thOffset);
 
 			ifdBuff0th = null;
 			byte[] ifdBuff1th = new byte[ifd1th.Count * 12 + 2 + 4];
 			this.chgIFDtoArray(ifd1th, ref ifdBuff1th);
-			BitConverter.GetBytes(off1thtDataStart).CopyTo(ifdBuff1th, ifdBuff1th.Length - 4);
+			BitConverter.GetBytes((uint)0).CopyTo(ifdBuff1th, ifdBuff1th.Length - 4);
 			ifdBuff1th.CopyTo(outBuffer, count);
-			count += ifdBuff1th.Length;
+			count = (int)(offThumbnailwStart - ifd0thOffset);
 
 			ifdBuff1th = null;
 
