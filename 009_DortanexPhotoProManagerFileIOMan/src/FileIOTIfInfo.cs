@@ -48,16 +48,18 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, temp);
                 if (ret != EmReturn.OK)
                 {
+                    file.close();
                     return ret;
                 }
 
                 entry = fileInfo.fineIfdEntry(EmTagID.TAG_ORIENTATION);
                 byte[] byte_value = new byte[4];
-                byte_value = BitConverter.GetBytes((UInt32)temp);
+                byte_value = BitConverter.GetBytes(temp);
                 file.swap(byte_value);
                 ret = file.writeBytes(entry.valueOffset, byte_value);
                 if (ret != EmReturn.OK)
                 {
+                    file.close();
                     return ret;
                 }
             }
@@ -69,6 +71,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_MARKBITS, temp);
                 if (ret != EmReturn.OK)
                 {
+                    file.close();
                     return ret;
                 }
 
@@ -79,6 +82,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = file.writeBytes((UInt32)entry.valueOffset, byte_value);
                 if (ret != EmReturn.OK)
                 {
+                    file.close();
                     return ret;
                 }
             }
