@@ -112,7 +112,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                                     i = iLow + w;
 
                                     // データの終わりに達したら終了
-                                    if (ImageFileInfo.TOKEN_BMP_HEADER_SIZE + h * width + w * 6 == fileData.Length)
+                                    if (i * 6 + 6 > fileData.Length)
                                     {
                                         bDataEnd = true;
                                         break;
@@ -456,7 +456,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // 参照渡しされたデータの参照解除のためにデータは即座にnullにする
             fileInfo = null;
 
-            return EmReturn.OK;
+            return (loopTimes < 3) ? EmReturn.OK : EmReturn.NG;
         }
 
         /// <summary>
