@@ -519,7 +519,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
             //モノクロ実験的に設定
             EmColor color = EmColor.NON; // image.isMonochrome()...
             if (color == EmColor.NON){
-                color = this.getColor(fileRead, fileInfo.FileHeader.version);
+                color = this.getColor(fileRead, fileInfo.FileHeader.version, fileInfo.HeadOffset);
             }
 
             // IMA3取得
@@ -722,7 +722,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
             //モノクロ実験的に設定
             EmColor color = EmColor.NON; // image.isMonochrome()...
             if (color == EmColor.NON){
-                color = this.getColor(fileRead, fileInfo.FileHeader.version);
+                color = this.getColor(fileRead, fileInfo.FileHeader.version, fileInfo.HeadOffset);
             }
 
             bool correction = false;    // IMA3から取得したRAWに対して補正処理が必要か	// Addition for SD15
@@ -1058,8 +1058,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                             }
                             else{
                                 targetEntry = getImageEntry(directory, 1);
-                                // IMA 1 is not read into b_bfr. For RAW format the JPEG that the
-                                // tags point to is used instead.
+                                // IMA 1 is read into b_bfr only when it is not RAW. For RAW format
+                                // the JPEG that the tags point to is used instead.
                                 unalloc = true;
                             }
                             break;
@@ -1090,7 +1090,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                     }
                     // fileRead is closed after this read, so a retry re-reads the version from a
                     // closed reader. The retry then relies on the error return from that read.
-                    if (!unalloc){
+                    if (!unalloc || format != 0x12){
                         offset = targetEntry.Offset + 28;
                         length = targetEntry.Length;
                         if (!isRangeInFile(fileInfo.FileName, (long)targetEntry.Offset + 28, length)){
@@ -1232,6 +1232,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                 }
                 catch (Exception e){
                     DortanexPhotoProUtility.Log("--Exception occurred " + (i + 1).ToString() + "times attempt. sleep 2sec and retry. msg:" + e.Message, false);
+                    res = EmReturn.NG;
                     // The log text says 2 seconds, but the actual wait is 500 ms.
                     Thread.Sleep(500);
                     continue;
@@ -1274,7 +1275,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                 try{
                     uint version = 0;
                     // The version field is read relative to the embedded header at HeadOffset.
-                    // getColor still seeks to absolute offsets 24 or 36.
+                    // getColor reads offsets 24 or 36 relative to HeadOffset as well.
                     res = fileRead.readValue(4 + fileInfo.HeadOffset, ref version);// 付け足し
                     if (res != EmReturn.OK){
                         return res;
@@ -1294,7 +1295,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                     EmColor emColor = color;
 
                     if (emColor == EmColor.NON){
-                        emColor = this.getColor(fileRead, version);
+                        emColor = this.getColor(fileRead, version, fileInfo.HeadOffset);
                     }
 
                     switch (emColor){
@@ -1333,7 +1334,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
 
                     int width = 0;
                     int height = 0;
-                    if (!unalloc){
+                    if (!unalloc || format != 0x12){
                         offset = fileInfo.HeadOffset + targetEntry.Offset + 28;
                         length = targetEntry.Length;
                         if (!isRangeInFile(fileInfo.FileName, (long)fileInfo.HeadOffset + targetEntry.Offset + 28, length)){
@@ -1466,6 +1467,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
                 }
                 catch (Exception e){
                     DortanexPhotoProUtility.Log("--Exception occurred " + (i + 1).ToString() + "times attempt. sleep 2sec and retry. msg:" + e.Message, false);
+                    res = EmReturn.NG;
                     DortanexPhotoProUtility.garbageCollect();
                     Thread.Sleep(500);
                     continue;
@@ -1673,15 +1675,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager{
         /// </summary>
         /// <param name="FileIO"></param>
         /// <param name="version"></param>
-        private EmColor getColor(FileIOReadWrite fileRead, uint version){
+        private EmColor getColor(FileIOReadWrite fileRead, uint version, uint headOffset = 0){
             // The header field holding the colour flags moves from offset 24 to offset 36 starting
-            // with version 0x00040000. Bit 0x0002 set means monochrome; every other value is
-            // treated as colour.
+            // with version 0x00040000, counted from headOffset. Bit 0x0002 set means monochrome;
+            // every other value is treated as colour.
             if (0x00040000 <= version){
-                fileRead.seek(36);
+                fileRead.seek(headOffset + 36);
             }
             else{
-                fileRead.seek(24);
+                fileRead.seek(headOffset + 24);
             }
 
             uint val = 0;
