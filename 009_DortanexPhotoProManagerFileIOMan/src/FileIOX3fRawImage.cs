@@ -56,11 +56,19 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 // X3F30（圧縮FullRaw）
                 case 30:
-                    huffman30(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, rawImageInfo,surfHuffman, ref iUnCompSize);
+                    if ((ret = huffman30(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, rawImageInfo,surfHuffman, ref iUnCompSize)) != EmReturn.OK)
+                    {
+                        fileRead.close();
+                        return ret;
+                    }
                     break;
                 // X3F06（非圧縮FullRaw）
                 case 6:
-                    huffman06(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, imgSize - 28, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    if ((ret = huffman06(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, imgSize - 28, rawImageInfo, surfHuffman, ref iUnCompSize)) != EmReturn.OK)
+                    {
+                        fileRead.close();
+                        return ret;
+                    }
                     break;
                 // X3F31（圧縮QuarterRaw）
                 case 31:
@@ -75,7 +83,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case 41:
                 case 42:
 
-                    huffman31(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    if ((ret = huffman31(hdlDortanexHuffmanDll, fileInfo, fileRead, imgOffset, rawImageInfo, surfHuffman, ref iUnCompSize)) != EmReturn.OK)
+                    {
+                        fileRead.close();
+                        return ret;
+                    }
                     //Fpfull + Fpquarter size
                     string pictureQualityMode = null;
                     if (fileInfo.IfdInfo.getTagValue(EmTagID.TAG_PICTUREQUALITYMODE, ref pictureQualityMode) == EmReturn.OK)
@@ -1398,7 +1410,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 ushort PrevHuff = HuffTable[i];
                 HuffCode[i] = (ushort)(PrevHuff & 0x0F);
-                HuffBits[i] = (ushort)((PrevHuff & 0xFFF0) >> 12);
+                HuffBits[i] = (ushort)((PrevHuff & 0xFFF0) >> 4);
             }
 
             IntPtr pHuffmanCode = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(UInt16)) * HuffBits.Length);
@@ -1426,11 +1438,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             finally
             {
-                Marshal.FreeHGlobal(pHuffmanCode);
-                Marshal.FreeHGlobal(pHuffmanBit);
-                Marshal.FreeHGlobal(pHuffmanMap);
-                Marshal.FreeHGlobal(pLineDPCM);
-                Marshal.FreeHGlobal(pResult);
+                Marshal.FreeCoTaskMem(pHuffmanCode);
+                Marshal.FreeCoTaskMem(pHuffmanBit);
+                Marshal.FreeCoTaskMem(pHuffmanMap);
+                Marshal.FreeCoTaskMem(pLineDPCM);
+                Marshal.FreeCoTaskMem(pResult);
             }
             return ret;
         }
