@@ -206,10 +206,16 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     IfdEntry fileInfoEntry = fileInfo.fineIfdEntry(EmTagID.TAG_MARKBITS);
 
                     byte[] b = BitConverter.GetBytes(workMarkBits);
-                    // The value is reordered to the file's byte order before it is written over
+                    // The value is reordered to the Exif block's byte order before it is written over
                     // the entry's value in the Exif IFD, at byteOrderOffset plus the entry's
                     // valueOffset.
-                    fileWrite.swap(b);
+                    byte[] exifOrder = new byte[2];
+                    ret = fileWrite.readBytes(fileInfo.byteOrderOffset, ref exifOrder);
+                    if (ret != EmReturn.OK)
+                        return ret;
+                    bool exifLittle = (exifOrder[0] == 0x49) && (exifOrder[1] == 0x49);
+                    if (exifLittle != BitConverter.IsLittleEndian)
+                        Array.Reverse(b);
                     ret = fileWrite.writeBytes(fileInfo.byteOrderOffset + fileInfoEntry.valueOffset, b);
                 }
 
