@@ -153,6 +153,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     {
                         entry = null;
                         entry = getImageEntry(directory, 1);
+                        imageOffset = entry.Offset;
                     }
                 }
             }
@@ -428,6 +429,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     {
                         entry = null;
                         entry = getImageEntry(directory, 1);
+                        imageOffset = entry.Offset;
                     }
                 }
             }
@@ -1559,6 +1561,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         return rtn;
                     }
 
+                    img = null;
                     if (version == 0x00020002 && widthI > 221)
                     {
                         img = SKImage.FromEncodedData(stream);
@@ -1573,7 +1576,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     try
                     {
-                        img = SKImage.FromEncodedData(stream);
+                        if (img == null)
+                        {
+                            img = SKImage.FromEncodedData(stream);
+                        }
                     }
                     catch (ArgumentException aex)
                     {
