@@ -46,16 +46,19 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             switch (rawImageInfo.dataFormat)
             {
                 case 30:
-                    this.huffman30(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    emRet = this.huffman30(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    if (EmReturn.OK != emRet) { fileRead.close(); return emRet; }
                     break;
                 case 6:
-                    this.huffman06(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawSize - 28, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    emRet = this.huffman06(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawSize - 28, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    if (EmReturn.OK != emRet) { fileRead.close(); return emRet; }
                     break;
                 case 31:
                 case 32:
                 case 35:
                 case 36:
-                    this.huffman31(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    emRet = this.huffman31(hdlDortanexHuffmanDll, fileInfo, fileRead, rawOffset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                    if (EmReturn.OK != emRet) { fileRead.close(); return emRet; }
                     {
                         String pictureQualityMode = null;
 
@@ -1439,13 +1442,14 @@ fileRead.openRead(strLensFilePath);
                 TmpData[i] = *(pTmpData2 + i);
             }
             // 'C', 'M', 'b', 'M'
-            for (Int32 iLoop = 0; iLoop < 65535; iLoop++)
+            for (Int32 iLoop = 0; iLoop + 20 <= TmpData.Length; iLoop++)
             {
                 if (TmpData[iLoop] == 67 && TmpData[iLoop + 1] == 77 && TmpData[iLoop + 2] == 98 && TmpData[iLoop + 3] == 77)
                 {
                     int itemNo = BitConverter.ToInt32(TmpData, iLoop + 4 + 4);
                     int camFileLocation = BitConverter.ToInt32(TmpData, iLoop + 4 + 4 + 4);
                     int nextLoc = BitConverter.ToInt32(TmpData, iLoop + 4 + 4 + 4 + 4); // next location
+                    if (camFileLocation < 0 || nextLoc < camFileLocation || iLoop + (long)nextLoc + 12 > TmpData.Length) continue;
                     String words = BitConverter.ToString(TmpData, iLoop+ camFileLocation, (nextLoc - camFileLocation));
                     int rawLength = words.Length;
                     if (str1.Length <= rawLength)
@@ -1453,6 +1457,7 @@ fileRead.openRead(strLensFilePath);
                         if (string.Compare(str1, words.Substring(0, str1.Length)) == 0)
                         {
                             int valueIndex = BitConverter.ToInt32(TmpData, iLoop + nextLoc + 4 + 4);
+                            if (valueIndex < 0 || iLoop + (long)valueIndex + 4 > TmpData.Length) break;
                             retValue = BitConverter.ToSingle(TmpData, iLoop + valueIndex); // 핵심 코드
                             break;
                         }
