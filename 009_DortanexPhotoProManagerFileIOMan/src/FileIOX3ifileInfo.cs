@@ -98,6 +98,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
 
             DirectorySectionEntry DirectorySectionEntry = null;
+            bool found = false;
             for (int i = 0; i < fileInfo.Directory.EntriesNumber; i++)
             {
                 DirectorySectionEntry = fileInfo.Directory.entry[i];
@@ -106,8 +107,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     byteOrderOffset = DirectorySectionEntry.Offset + 28;  //IMA2,IMAGの先頭からの28バイト後
                     byteOrderOffset = byteOrderOffset + 2 + 2 + 2 + 6;
+                    found = true;
                     break;
                 }
+            }
+
+            if (!found)
+            {
+                return EmReturn.NOT_EXIST;
             }
 
             byte[] buf = new byte[4];
@@ -332,6 +339,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     for (totalRemain=0; totalRemain + defaultWriteBufferSize < length; totalRemain += defaultWriteBufferSize)
                     {
                         emRet = fileRead.readBytes(offset, ref writeBuffer);
+                        if (emRet != EmReturn.OK)
+                        {
+                            return emRet;
+                        }
                         fileStream.Write(writeBuffer, 0, (int)defaultWriteBufferSize);
                         //clear buffer
                         writeBuffer = Enumerable.Repeat((byte)0, writeBuffer.Length).ToArray();
@@ -343,6 +354,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     writeBuffer = null;
                     writeBuffer = new byte[remain];
                     emRet = fileRead.readBytes(offset, ref writeBuffer);
+                    if (emRet != EmReturn.OK)
+                    {
+                        return emRet;
+                    }
                     fileStream.Write(writeBuffer, 0, (int)remain);
 
                     //clear buffer
@@ -380,6 +395,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     for (totalRemain=0; totalRemain + defaultWriteBufferSize < length; totalRemain += defaultWriteBufferSize)
                     {
                         emRet = fileRead.readBytes(offset, ref writeBuffer);
+                        if (emRet != EmReturn.OK)
+                        {
+                            return emRet;
+                        }
                         fileStream.Write(writeBuffer, 0, (int)defaultWriteBufferSize);
                         //clear buffer
                         writeBuffer = Enumerable.Repeat((byte)0, writeBuffer.Length).ToArray();
@@ -391,6 +410,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     writeBuffer = null;
                     writeBuffer = new byte[remain];
                     emRet = fileRead.readBytes(offset, ref writeBuffer);
+                    if (emRet != EmReturn.OK)
+                    {
+                        return emRet;
+                    }
                     fileStream.Write(writeBuffer, 0, (int)remain);
 
                     //clear buffer
