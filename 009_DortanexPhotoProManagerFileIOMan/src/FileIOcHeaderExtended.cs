@@ -723,6 +723,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             long ifdOffset = 0;
             long valOffset = 0;
             eRt = getSectionEntryFieldPosition(fileUpdate, uiSPPAOffset, eTagKind, ref ifdOffset, ref valOffset);
+            if (eRt != EmReturn.OK)
+                return eRt;
 
             fileUpdate.seek(ifdOffset);
             UInt16 tagID = 0;
@@ -802,7 +804,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 IfdEntry ifdEntry = tagInfo.list[(uint)TagID.ID_COMMENTER];
                 byte[] writeVal = Enumerable.Repeat((byte)0x00, FileIO_V2V3.STR_CAMERA_BODY).ToArray();
                 byte[] valConv = System.Text.Encoding.ASCII.GetBytes((string)ifdEntry.Value[0]);
-                System.Buffer.BlockCopy(valConv, 0, writeVal, 0, valConv.Length);
+                System.Buffer.BlockCopy(valConv, 0, writeVal, 0, Math.Min(valConv.Length, writeVal.Length));
                 fileUpdate.writeBytes((long)HEADER_STRING_1_OFFSET, writeVal);
             }
 
@@ -813,7 +815,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     IfdEntry ifdEntry = tagInfo.list[(uint)TagID.ID_COMMENTER + 1];
                     byte[] writeVal = Enumerable.Repeat((byte)0x00, FileIO_V2V3.STR_CAMERA_BODY).ToArray();
                     byte[] valConv = System.Text.Encoding.ASCII.GetBytes((string)ifdEntry.Value[0]);
-                    System.Buffer.BlockCopy(valConv, 0, writeVal, 0, valConv.Length);
+                    System.Buffer.BlockCopy(valConv, 0, writeVal, 0, Math.Min(valConv.Length, writeVal.Length));
                     fileUpdate.writeBytes((long)HEADER_STRING_2_OFFSET, writeVal);
                 }
             }
