@@ -153,14 +153,18 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             if (currentIfdEntry.fieldType != EmFieldType.SHORT)
             {
-                // LONG entries are accepted here as well. The conversion below still applies to
-                // them, so a stored value above 65535 makes Convert.ToUInt16 throw
-                // OverflowException.
+                // LONG entries are accepted here as well. Their first value is truncated to
+                // 16 bits and returned.
                 if (currentIfdEntry.fieldType == EmFieldType.LONG)
                 {
                     //現状対応方法が無いのでLONGとSHORTは同一の処理を行う
+                    if (currentIfdEntry.Value.Count == 0)
+                    {
+                        return EmReturn.TAG_TYPE_UNMATCH;
+                    }
                     uint uint32Value = Convert.ToUInt32(currentIfdEntry.Value[0]);
                     value = (ushort)uint32Value;
+                    return EmReturn.OK;
                 }
                 else
                 {
