@@ -555,6 +555,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 if (returnStatus != 0)
                 {
                     DortanexPhotoProUtility.Log("getEditImage return error, returnStatus:" + returnStatus);
+                    freeRequestImage();
                     return returnStatus;
                 }
             }
@@ -698,7 +699,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         /// Ignores the percentage and always reports the normal ID, so the engine never cancels
         /// this request.
         /// </summary>
-        private static int progressBarCallBack(int iPercentage, IntPtr objData)
+        private int progressBarCallBack(int iPercentage, IntPtr objData)
         {
             int returnStatus = m_mainProcess.iApp2DllNormalID;
             return returnStatus;
