@@ -287,6 +287,12 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         #region SaveAdjustMentParamAfterUsedGui
 
         /// <summary>
+        /// 保存処理の結果（0：成功、-1：失敗）
+        /// </summary>
+        [ThreadStatic]
+        private static int s_iSaveMainResult;
+
+        /// <summary>
         /// バッチ保存でｘ3pに保存
         /// </summary>
         /// <param name="fileInfo">ファイルタイプ、書き込むファイルのパスを含む</param>
@@ -295,9 +301,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         public int saveX3FAdjustmentParametersBatch(ImageFileInfo fileInfo, ClassAdjustmentParameters clsAdjustmentParameters)
         {
             int iRetVal = 0;
-            // This returns 0 whatever happens in the main routine; failures reach the caller only
-            // as exceptions.
+            // Failures in the main routine reach the caller as its result or as exceptions.
             saveX3FAdjustmentParametersMain(fileInfo, clsAdjustmentParameters);
+            iRetVal = s_iSaveMainResult;
 
             return iRetVal;
         }
@@ -393,6 +399,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 {
                     logOut(methodName);
                 }
+                s_iSaveMainResult = iRetVal;
             }
         }
         #endregion
