@@ -147,9 +147,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         // instead of using one fixed tag.
                         EmTagID emTagID = m_mainProcess.getTagIDRawBitPerSample(fileInfo);
                         fileInfo.getTagValue(emTagID, ref rawBitsPerSample);
-                        // The tag value is stored here exactly as read from the file, with no
-                        // conversion.
-                        pixcelSize = (int)rawBitsPerSample;
+                        // The tag value is in bits, so it is converted to whole bytes, rounding up.
+                        pixcelSize = ((int)rawBitsPerSample + 7) / 8; // bit -> byte
                     }
                     else if (IntPtr.Zero != cpInputImage)
                     {
