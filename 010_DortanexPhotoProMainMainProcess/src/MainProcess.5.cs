@@ -145,7 +145,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             #endregion
 
             #region 前回事前現像無し画像読込 2
-            IntPtr ipSurface3 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Int32)));
+            IntPtr ipSurface3 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
             IntPtr uipIndex3 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
             if (this.m_reviewWindowInfoManagement.reviewWindowInfoItemArray[anotherDisplayA - 1].cpInputImage != IntPtr.Zero)
             {
@@ -315,7 +315,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                 // OCV対応用
                 // OCV対応用 Startポインタ用の領域確保
-                IntPtr ipSurface4 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Int32)));
+                IntPtr ipSurface4 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                 IntPtr uipIndex4 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
                 // バッファサイズを設定
                 UInt32 imagebufSiz = 131072;
@@ -715,7 +715,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         private int getDNGImputImage(ImageFileInfo fileInfo, int iLastActiveWindowNo, ref IntPtr cpInputImage)
         {
             Size originalSize = FileIOUtility.GetImageSize(fileInfo);
-            IntPtr ipSurface = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Int32)));
+            IntPtr ipSurface = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
             IntPtr uipIndex = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
             UInt32 bufSiz = 131072;
             Marshal.StructureToPtr(bufSiz, uipIndex, false);
