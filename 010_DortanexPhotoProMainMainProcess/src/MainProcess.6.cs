@@ -57,6 +57,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 				{
 					fileInfo = param.fileInfo;
 					rcInputMainImagePixel = param.rcInputImagePixel;
+					cpInputImage = param.cpInputImage;
 					clsAdjustmentParameters = param.clsAdjustmentParameters;
 
 					//207018_1 ExposureCheck Start
