@@ -394,7 +394,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         }
                         else
                         {
-                            pSurfaceAddress = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+                            pSurfaceAddress = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
                             pWhichSize = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
                             returnValue = m_clsImageProcessingManager.getSurface(
                                 m_clsImageProcessingManager.stNumberOfSurface.sizeSurface5,
@@ -450,11 +450,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             EmReturn tagRet = fileInfoX3F.IfdInfo.getTagValue(EmTagID.MakerNote_ACESMETADATA5_CameraSettings_ExposureCompensation, ref tagValue);
                             if (tagRet == EmReturn.SUCCESS)
                             {
-                                // This is an integer division, so the fraction is truncated before
-                                // Math.Pow. For example, a tag of 7/3 gives 2, not 2.33. A zero
-                                // denominator throws DivideByZeroException, which the general
-                                // catch handles.
-                                double tagValExp = tagValue[0] / tagValue[1];
+                                // The division is done in floating point, so the fraction is kept
+                                // before Math.Pow. For example, a tag of 7/3 gives 2.33.
+                                double tagValExp = (double)tagValue[0] / tagValue[1];
                                 double expPow = Math.Pow(2.15, -tagValExp);
                                 int val = 0;
                                 // The multiplier is 15 * (2.15^-e - 1). For e = 1, 2.15^-1 is
@@ -708,12 +706,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 // and the end-of-request cleanup.
                 if (lockTaken)
                 {
-                    if (memoryReleaseFlag)
+                    if (memoryReleaseFlag | isResetJpegLossLevel)
                     {
-                        if (isResetJpegLossLevel)
-                        {
-                            m_clsImageProcessingManager.returnSurface(pComputeInput, 0);
-                        }
+                        m_clsImageProcessingManager.returnSurface(pComputeInput, 0);
                     }
                     m_funcImageFileName = string.Empty;
                     Monitor.Exit(m_syncObject);
