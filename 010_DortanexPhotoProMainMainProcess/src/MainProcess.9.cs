@@ -272,11 +272,27 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             iHeight *= -1;
                         }
 
+                        // RGB 4byte packing adjustment (6 bytes per pixel)
+                        int stride48 = iWidth * 6;
+                        if (stride48 % 4 > 0)
+                        {
+                            stride48 += 4 - stride48 % 4;
+                        }
+
                         bmp = new Bitmap(iWidth, iHeight,
-                                         2 * iWidth,
-                                         System.Drawing.Imaging.PixelFormat.Format48bppRgb,
-                                         hpin.AddrOfPinnedObject()
+                                         System.Drawing.Imaging.PixelFormat.Format48bppRgb
                                         );
+
+                        BitmapData bmpData48 = bmp.LockBits(new Rectangle(0, 0, iWidth, iHeight),
+                                                            System.Drawing.Imaging.ImageLockMode.WriteOnly,
+                                                            System.Drawing.Imaging.PixelFormat.Format48bppRgb
+                                                           );
+                        for (int i = 0; i < iHeight; i++)
+                        {
+                            Marshal.Copy(lBuffer, 54 + i * stride48, IntPtr.Add(bmpData48.Scan0, i * bmpData48.Stride), iWidth * 6);
+                        }
+                        bmp.UnlockBits(bmpData48);
+                        bmpData48 = null;
 
                         hpin.Free();
                     }
