@@ -276,10 +276,10 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 stAdjustment.srBandingNoiseMonochrome = 0.5F;
             }
 
-            fineIFdEntry = imageFileInfo.fineIfdEntry(EmTagID.TAG_C_RESIDUAL_CORRECTION);
+            fineIFdEntry = imageFileInfo.fineIfdEntry(EmTagID.TAG_M_RESIDUAL_CORRECTION);
             if (fineIFdEntry != null)
             {
-                stAdjustment.srResidualMonochrome = FileIOToStructFloatData(imageFileInfo, EmTagID.TAG_C_RESIDUAL_CORRECTION, stAdjustment.srResidualMonochrome);
+                stAdjustment.srResidualMonochrome = FileIOToStructFloatData(imageFileInfo, EmTagID.TAG_M_RESIDUAL_CORRECTION, stAdjustment.srResidualMonochrome);
             }
             else
             {
