@@ -135,6 +135,11 @@ namespace FileConverter
                 }
                 finally
                 {
+                    if (img != null)
+                    {
+                        img.Dispose();
+                        img = null;
+                    }
                     DortanexPhotoProUtility.garbageCollect();
 
                     File.Delete(e.InputTempFileName);
