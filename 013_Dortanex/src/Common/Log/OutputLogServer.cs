@@ -94,11 +94,18 @@ namespace Common.Log
 
 			// The file is opened in append mode and closed for each message, so every written line
 			// reaches disk before the next one.
-			using (System.IO.StreamWriter sw = new System.IO.StreamWriter(
-				logFileName,
-				true))
+			try
 			{
-				sw.WriteLine(message);
+				using (System.IO.StreamWriter sw = new System.IO.StreamWriter(
+					logFileName,
+					true))
+				{
+					sw.WriteLine(message);
+				}
+			}
+			catch (System.IO.IOException)
+			{
+				// A message that cannot be written is dropped so the worker keeps running.
 			}
 		}
 
