@@ -352,8 +352,7 @@ namespace Dortanex.PhotoPro.Common
 
         /// <summary>
         /// Values without a case give "". TealAndOrange, PowderBlue and DuoTone are written here
-        /// but have no case in getEnumFromString_ColorMode, so reading them back gives
-        /// E_COLOR_MODE_UNKNOWN.
+        /// and read back by getEnumFromString_ColorMode.
         /// </summary>
         public static string getStringFromEnum_ColorMode(EColorMode mode)
         {
@@ -461,8 +460,17 @@ namespace Dortanex.PhotoPro.Common
                 case "FCYellow":
                     retG = EColorMode.E_COLOR_MODE_FCYELLOW;
                     break;
+                case "TealAndOrange":
+                    retG = EColorMode.E_COLOR_MODE_TANDORANGE;
+                    break;
                 case "OFF":
                     retG = EColorMode.E_COLOR_MODE_OFF;
+                    break;
+                case "PowderBlue":
+                    retG = EColorMode.E_COLOR_MODE_POWDERBLUE;
+                    break;
+                case "DuoTone":
+                    retG = EColorMode.E_COLOR_MODE_DUOTONE;
                     break;
                 case "WarmGold":
                     retG = EColorMode.E_COLOR_MODE_WARMGOLD;
@@ -1628,7 +1636,7 @@ namespace Dortanex.PhotoPro.Common
                 }
 
                 // 変換
-                bRet = float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentUICulture, out fOut);
+                bRet = float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out fOut);
             }
             catch
             {
@@ -1675,7 +1683,7 @@ namespace Dortanex.PhotoPro.Common
                 }
 
                 // 変換
-                bRet = double.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentUICulture, out dOut);
+                bRet = double.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out dOut);
             }
             catch
             {
