@@ -2862,7 +2862,7 @@ namespace Dortanex.PhotoPro.Manager.PreferenceManager
                 {tag_Warning + "/" + tag_FileOverWriteAlert, value_FileOverWriteAlert},
                 {tag_Warning + "/" + tag_RichMemoryAlert, value_RichMemoryAlert},
                 {tag_SaveDlg + "/" + tag_SppaSelectGroup, value_SppaSelectGroup},
-                {tag_PrintSetting + "/" + tag_SppaSelectGroup, tag_SppaSelectGroup},
+                {tag_PrintSetting + "/" + tag_SppaSelectGroup, value_SppaSelectGroup},
                 {tag_Warning + "/" + tag_ComposeFlagOverWriteAlert, value_ComposeFlagOverWriteAlert},
                 {tag_LogMode, value_LogMode},
                 {tag_Log + "/DevelopmentOutputCritical", value_DevelopmentLogLevelCritical},
