@@ -61,7 +61,7 @@ namespace Dortanex.PhotoPro.Manager.PreferenceManager
 									break;
 								case 1:
 									stringTxtData.FontID = aryLine[i];
-									if (stringTxtData.FontID != "0000")
+									if (stringTxtData.FontID != "0000" && this.m_hashTableFontData.ContainsKey(stringTxtData.FontID))
 									{
 										stringTxtData.StringFont = (Microsoft.Maui.Font)this.m_hashTableFontData[stringTxtData.FontID];
 									}
