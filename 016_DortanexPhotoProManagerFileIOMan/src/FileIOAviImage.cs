@@ -33,6 +33,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ref movi_length);
             if (ret != EmReturn.OK)
             {
+                fileRead.close();
                 return ret;
             }
 
@@ -41,12 +42,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             ret = fileRead.readBytes(movi_offset, ref buffer);
             if (ret != EmReturn.OK)
             {
+                fileRead.close();
                 return ret;
             }
 
             MemoryStream byteImage = new MemoryStream(buffer);
 
-            image = Image.FromStream(byteImage);
+            Image tmp_image = Image.FromStream(byteImage);
+            image = new Bitmap(tmp_image);
+            tmp_image.Dispose();
 
             byteImage.Close();
 
@@ -142,6 +146,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             while (true)
             {
                 ret = fileRead.readBytes(ref bytes);
+                if (ret != EmReturn.OK)
+                {
+                    return ret;
+                }
                 if ((bytes[0] != 'L') || (bytes[1] != 'I') || (bytes[2] != 'S') ||
                     (bytes[3] != 'T'))
                 {
@@ -165,6 +173,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileRead.readValue(ref listLength);
 
                 ret = fileRead.readBytes(ref listType);
+                if (ret != EmReturn.OK)
+                {
+                    return ret;
+                }
 
                 if ((listType[0] == 'm') && (listType[1] == 'o') && (listType[2] ==
                                                                      'v') &&
