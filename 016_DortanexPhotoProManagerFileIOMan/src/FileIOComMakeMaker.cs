@@ -842,6 +842,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // ExposureMode
 
             uValue2 = 0;
+            uw1 = 0;
             if (fileInfo.IfdInfo.list.ContainsKey((uint)EmTagID.TAG_SENSORSHAPE))
             {
                 tmpIfdEntryOld = fileInfo.IfdInfo.list[(uint)EmTagID.TAG_SENSORSHAPE];
@@ -2063,6 +2064,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // ExposureMode
 
             uValue2 = 0;
+            uw1 = 0;
             if (fileInfo.IfdInfo.list.ContainsKey((uint)EmTagID.TAG_SENSORSHAPE))
             {
                 tmpIfdEntryOld = fileInfo.IfdInfo.list[(uint)EmTagID.TAG_SENSORSHAPE];
