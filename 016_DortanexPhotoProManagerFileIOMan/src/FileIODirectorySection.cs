@@ -531,9 +531,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // 追加後のlengthに調整して上書き
             if (countIma2 == 3)
             {
-                // With three counted entries, only one saved entry is rewritten. findImage3 picks
-                // which of the two buffers that is. The other buffer is still all zeros when only
-                // one was read.
+                // With three counted entries, only one saved entry is rewritten, and it always
+                // comes from the first buffer, the only one that was read.
                 if (fileInfo.Directory.findImage3())
                 {
                     uint addedDecOffset = BitConverter.ToUInt32(bImageOffsetBufBefore, 0);
@@ -548,12 +547,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 }
                 else
                 {
-                    uint addedDecOffset = BitConverter.ToUInt32(bImageOffsetBufBefore2, 0);
+                    uint addedDecOffset = BitConverter.ToUInt32(bImageOffsetBufBefore, 0);
                     addedDecOffset += (uint)lAddedByteSize;
 
                     byte[] bValue = BitConverter.GetBytes(addedDecOffset);
-                    bValue.CopyTo(bImageOffsetBufBefore2, 0);
-                    fileUpdate.writeBytes(bImageOffsetBufBefore2);
+                    bValue.CopyTo(bImageOffsetBufBefore, 0);
+                    fileUpdate.writeBytes(bImageOffsetBufBefore);
                 }
 
                 // After the table grows by 12 bytes, the trailing 4-byte table offset is rewritten
