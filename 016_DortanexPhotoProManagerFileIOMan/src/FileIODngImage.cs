@@ -104,6 +104,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         using (FileStream outStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                         {
                             index = 0;
+                            if (bitspersample != 8)
+                            {
+                                outStream.Write(bitmapHeaderBytes, 0, 54);
+                            }
                             //奇数処理込みのため以下のループ条件は<=としない
                             while (index + 84000u < dataLength)
                             {
@@ -346,9 +350,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         uint dataLength = stripByteCounts;
                         uint index = 0;
                         byte[] buf = new byte[84000];
-                        using (FileStream outStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (FileStream outStream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite))
                         {
                             index = 0;
+                            if (bitspersample != 8)
+                            {
+                                outStream.Write(bitmapHeaderBytes, 0, 54);
+                            }
                             //奇数処理込みのため以下のループ条件は<=としない
                             while (index + 84000u < dataLength)
                             {
