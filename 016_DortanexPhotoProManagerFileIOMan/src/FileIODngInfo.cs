@@ -90,18 +90,19 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, update);
                 if (ret != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return ret;
                 }
 
                 updateInfoPhotoInfo = fileInfo.fineIfdEntry(EmTagID.TAG_ORIENTATION);
                 byte[] data = new byte[4];
-                uint tmp = update;
-                data = BitConverter.GetBytes(tmp);
+                data = BitConverter.GetBytes(update);
                 fileWrite.swap(data);
                 ret =
                     fileWrite.writeBytes(updateInfoPhotoInfo.valueOffset, data);
                 if (ret != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return ret;
                 }
             }
@@ -114,6 +115,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_MARKBITS, updateInfo);
                 if (ret != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return ret;
                 }
 
@@ -125,6 +127,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     fileWrite.writeBytes(updateInfoIfd.valueOffset, data);
                 if (ret != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return ret;
                 }
             }
