@@ -32,9 +32,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     ImageFileInfo newFileInfo = null;
                     // File information is reread first so the writer works from the offsets
                     // currently on disk.
-                    if (manager.reReadFileInfoIfSkip(imageFileInfo, out newFileInfo, false) != EmReturn.OK)
+                    ret = manager.reReadFileInfoIfSkip(imageFileInfo, out newFileInfo, false);
+                    if (ret != EmReturn.OK)
                     {
-                        // If the reread fails, ret still holds OK, so the caller sees success.
+                        // If the reread fails, its result is returned to the caller.
                         return ret;
                     }
                     if (newFileInfo != null)
