@@ -173,9 +173,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     rtn = updatePrivateDataField(fileUpdate, ifdEntry2, ifdEntry1);
                     if (rtn != EmReturn.OK)
                     {
-                        // A failed write returns OK and ends the loop, so the remaining entries
-                        // are neither written nor checked.
-                        return EmReturn.OK;
+                        // A failed write ends the loop and its result is passed back to the
+                        // caller.
+                        return rtn;
                     }
                     // update image FileInfo to new IfdEntry
                     for (int i = 0; i < ifdEntry2.Value.Count; i++)
