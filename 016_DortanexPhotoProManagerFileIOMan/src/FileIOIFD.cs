@@ -369,6 +369,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ifdCount = 0;
                 for (int bufIdx = 0; bufIdx < ifdIndicateNum * 12; bufIdx = bufIdx + 12)
                 {
+                    if (DecideSkipByIDList(ifdEntry[ifdCount], bSkip, bNotOverWriteRAW))
+                    {
+                        ifdCount++;
+                        continue;
+                    }
                     emReturn = getValue(fileRead, byteOrderOffset, entryBlockOffset, tagKind, buf, bufIdx, ifdEntry[ifdCount], fileIOReadMemory, BufOffsetValue, bSkip, bNotOverWriteRAW);
                     if (emReturn != EmReturn.OK)
                     {
@@ -1397,6 +1402,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     if (uiCount > 1)
                     {
                         ulong ulConverterTemp = Convert.ToUInt64(adjustValue);
+                        ByteValue = BitConverter.GetBytes(ulConverterTemp);
                         int iOffsetTemp = (int)lDataOffset;
                         ByteValueOffset = BitConverter.GetBytes(iOffsetTemp);
                         fileUpdate.writeBytes(lDataOffset + lOffsetFromSPPAHeader, ByteValue);
@@ -1496,6 +1502,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         {
                             fileUpdate.writeBytes((long)adjustValue.valueOffset, ByteValue);
                         }
+                        else
+                        {
+                            ByteValueOffset = ByteValue;
+                            ByteValue = null;
+                        }
                     }
                     else
                     {
@@ -1509,15 +1520,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case EmFieldType.SRATIONAL:
                     if (usType == EmFieldType.RATIONAL)
                     {
-                        UInt32[] tempAry = new UInt32[2];
-                        tempAry[0] = (UInt32)adjustValue.Value[0];
-                        tempAry[1] = (UInt32)adjustValue.Value[1];
+                        UInt32[] tempAry = new UInt32[2 * uiCount];
+                        for (int i = 0; i < tempAry.Length; i++)
+                        {
+                            tempAry[i] = (UInt32)adjustValue.Value[i];
+                        }
 
                         ByteValue = new byte[8 * uiCount];
 
                         byte[] tempByte = new byte[2];
 
-                        for (int i = 0; i < 2; i++)
+                        for (int i = 0; i < tempAry.Length; i++)
                         {
                             tempByte = BitConverter.GetBytes(tempAry[i]);
                             tempByte.CopyTo(ByteValue, i * 4);
@@ -1525,15 +1538,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
                     else
                     {
-                        Int32[] tempAry = new Int32[2];
-                        tempAry[0] = (Int32)adjustValue.Value[0];
-                        tempAry[1] = (Int32)adjustValue.Value[1];
+                        Int32[] tempAry = new Int32[2 * uiCount];
+                        for (int i = 0; i < tempAry.Length; i++)
+                        {
+                            tempAry[i] = (Int32)adjustValue.Value[i];
+                        }
 
                         ByteValue = new byte[8 * uiCount];
 
                         byte[] tempByte = new byte[2];
 
-                        for (int i = 0; i < 2; i++)
+                        for (int i = 0; i < tempAry.Length; i++)
                         {
                             tempByte = BitConverter.GetBytes(tempAry[i]);
                             tempByte.CopyTo(ByteValue, i * 4);
