@@ -24,7 +24,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 using (FileStream inFile = new FileStream(fileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {
-                    image = Image.FromStream(inFile);
+                    image = Image.FromStream(new MemoryStream(new BinaryReader(inFile).ReadBytes((int)inFile.Length)));
                 }
             }
             catch (Exception ex)
@@ -55,7 +55,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 using (FileStream inFile = new FileStream(fileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {
-                    image = Image.FromStream(inFile);
+                    image = Image.FromStream(new MemoryStream(new BinaryReader(inFile).ReadBytes((int)inFile.Length)));
                 }
             }
             catch (Exception ex)
@@ -188,6 +188,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             DortanexPhotoProUtility.garbageCollect();
 
             // ストリームFromによる対応(100Mは1.1秒、300Mは3.1秒、プレビューのキャッシュを利用して、GetThumbnailImageなら0.1秒)
+            bool created = false;
             for (int i = 0; i < 3; i++)
             {
                 try
@@ -212,6 +213,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         // reads from it lazily; taking the thumbnail after the using block would
                         // fail.
                         image = myImage.GetThumbnailImage(widthOrg, heightOrg, (Image.GetThumbnailImageAbort)null, IntPtr.Zero);
+                        created = true;
 
                         fromStream.Close();
 
@@ -227,7 +229,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 catch (Exception e)
                 {
                     // The log text says two seconds, but the wait below is 500 ms; after three
-                    // failed attempts the method still returns OK, and image is left as it was.
+                    // failed attempts the method returns NG, and image is left as it was.
                     DortanexPhotoProUtility.Log("--Exception occurred " + (i + 1) + "times attempt. sleep 2sec and retry. msg:" + e.Message, false);
 
                     DortanexPhotoProUtility.garbageCollect();
@@ -247,6 +249,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
 
             DortanexPhotoProUtility.garbageCollect();
+
+            if (!created)
+            {
+                return EmReturn.NG;
+            }
 
             return EmReturn.OK;
         }
