@@ -44,6 +44,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				// last one becomes the return value.
 				if (iRtn == EmReturn.NOT_EXIST)
 				{
+					iRtn = EmReturn.OK;
 					continue;
 				}
 
