@@ -470,6 +470,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     return (ret);
                 }
 
+                EmReturn gainMapRet = writeGainMapImage(orgImageFileInfo, orgFileRW, dstFileRW, newImageFileInfo);
+                if (gainMapRet != EmReturn.OK)
+                {
+                    DortanexPhotoProUtility.Log("error return from writeGainMapImage() : rtn =" + gainMapRet.ToString(), false);
+                }
+
                 orgFileRW.close();
                 dstFileRW.close();
 
@@ -526,7 +532,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             UInt32 secondIFDOffset = (UInt32)fileWrite.getPresentPosition();
 
             // DNGﾌｧｲﾙ+0～7
-            Byte[] newFile_Header = new Byte[8] { 0x49, 0x49, 0x2A, 0x00, 0x08, 0x00, 0x00, 0x00 };
+            Byte[] newFile_Header = (fileWrite.byteOrder == EmByteOrder.BIG_ENDIAN)
+                ? new Byte[8] { 0x4D, 0x4D, 0x00, 0x2A, 0x00, 0x00, 0x00, 0x08 }
+                : new Byte[8] { 0x49, 0x49, 0x2A, 0x00, 0x08, 0x00, 0x00, 0x00 };
             ret = fileWrite.seek(0);
             if (ret != EmReturn.OK)
             {
@@ -824,7 +832,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                  EmTagKind.TAG_KIND_Oth_EXTCAMERA6,
             };
 
-            uint[] newCameraOffsetValues = new uint[exCameraList.Count];
+            uint[] newCameraOffsetValues = new uint[entry.Value.Count];
             int exCameraLoopIndex = 0;
             // More than seven profile offsets would index past exCameraList. These IFDs are
             // written with no next-IFD pointer, unlike the others.
@@ -843,9 +851,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
 
             UInt32 currentIFDPos = (UInt32)fileWrite.getPresentPosition();
-            // The 0th IFD is taken from the source info here, not the new one. The patch position
-            // therefore comes from entryStartOffsetInFile/valueOffset as held in imageFileInfo.
-            Ifd ifdData_Imo0th = copyIFDFromTagKindCommon(imageFileInfo, EmTagKind.TAG_KIND_0TH);
+            // The 0th IFD is taken from the new info, so the patch lands on the entry as written
+            // in the new file.
+            Ifd ifdData_Imo0th = copyIFDFromTagKindCommon(newImageFileInfo, EmTagKind.TAG_KIND_0TH);
             ret = updateIFDOffsetCommonArray(fileWrite, ifdData_Imo0th, EmTagID.TAG_EXTRACAMERAPROFILE, EmIFDTagUpdateOverOffsetMode.TAG_VALUE_OFFSET, newCameraOffsetValues);
             if (ret != EmReturn.OK)
             {
@@ -1446,10 +1454,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     Byte[] whiteCount = new Byte[4];
                     fileWrite.uintToBytes(writeValues, ref whiteCount);
-                    // The comparison is made against ret, which is OK at this point. Any failing
-                    // write makes the values differ and returns ret, so the caller sees OK despite
-                    // the failure.
-                    if (ret != fileWrite.writeBytes(whiteCount))
+                    // A failing write returns its result to the caller.
+                    ret = fileWrite.writeBytes(whiteCount);
+                    if (ret != EmReturn.OK)
                     {
                         whiteCount = null;
                         return (ret);
@@ -1502,7 +1509,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     {
                         Byte[] values = new Byte[4];
                         fileWrite.uintToBytes(value, ref values);
-                        if (ret != fileWrite.writeBytes(values))
+                        ret = fileWrite.writeBytes(values);
+                        if (ret != EmReturn.OK)
                         {
                             values = null;
                             return (ret);
@@ -2361,7 +2369,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // The ratio is compared by cross-multiplying to avoid rounding. For example, 6000×4000
             // gives 18000 against 16000, so the height becomes 6000×3/4 = 4500. The image is
             // centred with a 250-pixel margin at the top and bottom.
-            if ((longSide * THUMBNAIL_IMAGE_RATIO_SHORT) != (shortSide * THUMBNAIL_IMAGE_RATIO_LONG))
+            if ((orgImageWidh < orgImageHeight) || (longSide * THUMBNAIL_IMAGE_RATIO_SHORT) != (shortSide * THUMBNAIL_IMAGE_RATIO_LONG))
             {
                 isEven = true;
             }
@@ -2381,14 +2389,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 }
                 else
                 {
-                    if ((shortSide * THUMBNAIL_IMAGE_RATIO_LONG) > (longSide * THUMBNAIL_IMAGE_RATIO_SHORT))
-                    {
-                        returnHeight = ((shortSide * THUMBNAIL_IMAGE_RATIO_LONG) / THUMBNAIL_IMAGE_RATIO_SHORT);
-                    }
-                    else
-                    {
-                        returnWidth = ((longSide * THUMBNAIL_IMAGE_RATIO_SHORT) / THUMBNAIL_IMAGE_RATIO_LONG);
-                    }
+                    returnWidth = ((longSide * THUMBNAIL_IMAGE_RATIO_LONG) / THUMBNAIL_IMAGE_RATIO_SHORT);
                 }
             }
 
