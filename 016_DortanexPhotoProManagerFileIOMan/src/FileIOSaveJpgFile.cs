@@ -712,7 +712,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             using (FileStream fs = new FileStream(strTmpJpegName, FileMode.Open, FileAccess.Read))
             {
 
-                int length = (int)fs.Length;
+                int length = (int)fs.Length - 2;
 
                 try
                 {
@@ -736,12 +736,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             nRet = fileWrite.writeBytes(jpegWriteByteTmp);
                             length -= 84000;
                         }
-                        // Because 2 bytes were consumed by the seek, the final chunk reads length
-                        // - 2 bytes. For a 100000-byte file: 84000 bytes are copied, then 15998,
+                        // length already excludes the 2 bytes consumed by the seek, so the final
+                        // chunk reads length bytes. For a 100000-byte file: 84000 bytes are copied, then 15998,
                         // for a total of 99998, which is the file minus its SOI.
                         if (length <= 84000)
                         {
-                            byte[] jpegWriteByteForRenameTmp = new byte[(length - 2)];
+                            byte[] jpegWriteByteForRenameTmp = new byte[length];
                             fs.Read(jpegWriteByteForRenameTmp, 0, jpegWriteByteForRenameTmp.Length);
                             nRet = fileWrite.writeBytes(jpegWriteByteForRenameTmp);
                             length -= length;
