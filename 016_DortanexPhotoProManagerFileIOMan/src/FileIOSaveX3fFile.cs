@@ -457,7 +457,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             {
                                 DirectorySectionEntry imaEntry = new DirectorySectionEntry();
                                 imaEntry.Offset = colorEntry.Offset + colorEntry.Length;
-                                imaEntry.Length = 28;
+                                imaEntry.Length = 0;
                                 imaEntry.Type = colorEntry.Type;
                                 diretory.entry.Add(imaEntry);
                                 diretory.EntriesNumber++;
@@ -684,9 +684,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // JPEGデータのサイズ取得
             MemoryStream memoryStreamJpegData = new MemoryStream();
-            // The same thumbnail is encoded a second time, and that result becomes the 1th JPEG
-            // data.
-            thumbnail.Save(memoryStreamJpegData, ImageFormat.Jpeg);
+            // The 1th JPEG data is the thumb1thW x thumb1thH image that the 1th IFD declares.
+            Image thumbnail1th = thumbnail.GetThumbnailImage(thumb1thW, thumb1thH, new Image.GetThumbnailImageAbort(this.thumbnailCallback), IntPtr.Zero);
+            thumbnail1th.Save(memoryStreamJpegData, ImageFormat.Jpeg);
+            thumbnail1th.Dispose();
             byte[] bJpegData = memoryStreamJpegData.ToArray();
             memoryStreamJpegData.Close();
             memoryStreamJpegData.Dispose();
@@ -722,13 +723,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             ifd0th.setTagValue(EmTagID.TAG_STRIPOFFSETS, off0thIFDStart);
 
             // off0thDataByte
-            ifd0th.setTagValue(EmTagID.TAG_STRIPOFFSETS, jpegThumbnail.Length);
+            ifd0th.setTagValue(EmTagID.TAG_STRIPBYTECOUNTS, (UInt32)jpegThumbnail.Length);
 
             // 配列作成
             byte[] byteArray = new byte[(uint)((uint)(off0thIFDStart + jpegThumbnail.Length)
                                                 + off1thHuffEnd - off1thIFDStart
                                                 + off0thDataEnd - off0thJpegStart)];
 
+            // Offsets count from 8 bytes before the buffer: the thumbnail JPEG starts the section
+            // data, where the readers decode it, at strip offset off0thIFDStart.
             int byteArrayIdx = 0;
 
             // サムネールデータ書き込み
@@ -742,12 +745,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             this.chgIFDtoArray(ifd0th, ref tmpByteArray);
 
-            byte[] tmpByte0 = BitConverter.GetBytes(off0thJpegStart);
+            byte[] tmpByte0 = BitConverter.GetBytes(off1thIFDStart);
             // The last 4 bytes of each IFD block hold its link pointer, overwriting whatever
-            // chgIFDtoArray left there.
+            // chgIFDtoArray left there: the 0th IFD points at the 1th, and the 1th ends with 0.
             tmpByte0.CopyTo(tmpByteArray, tmpByteArray.Length - 4);
             tmpByteArray.CopyTo(byteArray, byteArrayIdx);
-            byteArrayIdx += tmpByteArray.Length;
+            byteArrayIdx = (int)(off1thIFDStart - off0thIFDStart);
             // 書き込み後開放
             tmpByteArray = null;
 
@@ -756,11 +759,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             this.chgIFDtoArray(ifd1th, ref tmpByteArray2);
 
-            byte[] tmpByte1 = BitConverter.GetBytes(off1thIFDStart);
+            byte[] tmpByte1 = BitConverter.GetBytes((UInt32)0);
             tmpByte1.CopyTo(tmpByteArray2, tmpByteArray2.Length - 4);
 
             tmpByteArray2.CopyTo(byteArray, byteArrayIdx);
-            byteArrayIdx += tmpByteArray2.Length;
+            byteArrayIdx = (int)(off1thJpegStart - off0thIFDStart);
             // 書き込み後開放
             tmpByteArray2 = null;
 
@@ -1160,7 +1163,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             if (color == EmColor.MONOCHROME)
             {
                 // モノクロ削除
-                fileRead.seek(directory.entry[entryIdx].Offset);
+                uint offMono = directory.entry[entryIdx].Offset;
+                if (isUpdated == true)
+                {
+                    offMono -= 160;
+                }
+                fileRead.seek(offMono);
                 byte[] baseData = new byte[16];
                 fileRead.readBytes(ref baseData);
 
