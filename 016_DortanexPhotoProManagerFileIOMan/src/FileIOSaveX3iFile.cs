@@ -433,7 +433,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             // jpeg読み込み
             MemoryStream ms2 = new MemoryStream();
-            thumbnailImage.Save(ms2, System.Drawing.Imaging.ImageFormat.Jpeg);
+            System.Drawing.Image smallImage = thumbnailImage.GetThumbnailImage(w1th,
+                                                        h1th,
+                                                        new System.Drawing.Image.GetThumbnailImageAbort(thumbnailCallback),
+                                                        IntPtr.Zero);
+            smallImage.Save(ms2, System.Drawing.Imaging.ImageFormat.Jpeg);
+            smallImage.Dispose();
             var thumbJpgBuf = ms2.ToArray();
             ms2.Close();
             ms2.Dispose();
@@ -468,11 +473,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             ifd0th.setTagValue(Dortanex.PhotoPro.Common.EmTagID.TAG_STRIPOFFSETS, offset0thJPEG);
 
-            ifd0th.setTagValue(Dortanex.PhotoPro.Common.EmTagID.TAG_STRIPOFFSETS, jpegImage.Length);
+            ifd0th.setTagValue(Dortanex.PhotoPro.Common.EmTagID.TAG_STRIPBYTECOUNTS, (uint)jpegImage.Length);
 
             // The total size is the lead area, the main JPEG, the padded small JPEG, IFD1 with its
             // values, and IFD0 with its values.
             byte[] tiffStreamData = new byte[(int)offset0thJPEG + jpegImage.Length + (int)(thumbnailLen) + (int)(offset1thtDataEnd - offset1thDirEnd) + (int)(offset1thDirStart - offset0thEnd)];
+            // Offsets count from 8 bytes before the buffer: the main JPEG starts the section data,
+            // where the readers decode it, at strip offset offset0thJPEG.
             int idx = 0;
 
 
@@ -488,20 +495,20 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             chgIFDtoArray(ifd0th, ref bufB);
 
             // The last 4 bytes of each IFD block are overwritten with the value shown here before
-            // the block is copied out.
-            var nextOffset = BitConverter.GetBytes(offset0thEnd);
+            // the block is copied out: IFD0 points at IFD1, and IFD1 ends the chain with 0.
+            var nextOffset = BitConverter.GetBytes(offset1thDirStart);
             nextOffset.CopyTo(bufB, bufB.Length - 4);
             bufB.CopyTo(tiffStreamData, idx);
-            idx += bufB.Length;
+            idx = (int)(offset1thDirStart - offset0thJPEG);
             bufB = null;
 
             var bufC = new byte[((int)ifd1th.Count * 12) + 2 + 4];
             chgIFDtoArray(ifd1th, ref bufC);
 
-            var cur = BitConverter.GetBytes(offset1thDirStart);
+            var cur = BitConverter.GetBytes((uint)0);
             cur.CopyTo(bufC, bufC.Length - 4);
             bufC.CopyTo(tiffStreamData, idx);
-            idx += bufC.Length;
+            idx = (int)(offsetThumbnailwStart - offset0thJPEG);
             bufC = null;
 
             //1th JPEG Interchange Formatのデータを出力する
