@@ -42,18 +42,20 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, orientation);
                 if (ret != EmReturn.OK)
                 {
+                    fileRWObj.close();
                     return ret;
                 }
 
                 entry = fileInfo.fineIfdEntry(EmTagID.TAG_ORIENTATION);
                 byte[] bytes = new byte[4];
-                uint value = orientation;
+                ushort value = orientation;
 
                 bytes = BitConverter.GetBytes(value);
                 fileRWObj.swap(bytes);
                 ret = fileRWObj.writeBytes(entry.valueOffset, bytes);
                 if (ret != EmReturn.OK)
                 {
+                    fileRWObj.close();
                     return ret;
                 }
             }
@@ -67,6 +69,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileInfo.setTagValue(EmTagID.TAG_MARKBITS, markBits);
                 if (ret != EmReturn.OK)
                 {
+                    fileRWObj.close();
                     return ret;
                 }
                 entry = fileInfo.fineIfdEntry(EmTagID.TAG_MARKBITS);
@@ -77,6 +80,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 ret = fileRWObj.writeBytes(entry.valueOffset, bytes);
                 if (ret != EmReturn.OK)
                 {
+                    fileRWObj.close();
                     return ret;
                 }
             }
