@@ -48,10 +48,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     uint StripByteCounts = 0;
                     eRet = fileInfo.getTagValue(EmTagID.TAG_STRIPBYTECOUNTS, out StripByteCounts);
 
-                    if (recalcVal != (int)StripByteCounts && BitsPerSample != 16)
+                    if ((recalcVal != (int)StripByteCounts || SamplesPerPixel != 3) && BitsPerSample != 16)
                     {
                         //通常のTIFF表示処理を行う。
-                        image = Image.FromStream(stream);
+                        MemoryStream memStream = new MemoryStream();
+                        stream.CopyTo(memStream);
+                        memStream.Position = 0;
+                        image = Image.FromStream(memStream);
 
                         return EmReturn.OK;
                     }
@@ -275,9 +278,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 if (IntPtr.Size == 4 && fileName != null)
                 {
-                    using (FileStream stream = new FileStream(fileInfo.FileName, System.IO.FileMode.Open, FileAccess.Read))
+                    using (FileStream stream = new FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read))
                     {
-                        image = Image.FromStream(stream);
+                        MemoryStream memStream = new MemoryStream();
+                        stream.CopyTo(memStream);
+                        memStream.Position = 0;
+                        image = Image.FromStream(memStream);
                     }
                 }
             }
