@@ -1017,9 +1017,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         {
                             return ret;
                         }
-                        // The result of writeBytes is stored, but the next read overwrites it, so
-                        // a write failure does not stop the copy. Only read failures return early.
+                        // A read or write failure returns at once.
                         ret = fileWrite.writeBytes(rawBytes);
+                        if (EmReturn.OK != ret)
+                        {
+                            return ret;
+                        }
                         variableTotalSize = variableTotalSize - 84000;
                     }
 
@@ -1032,6 +1035,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             return ret;
                         }
                         ret = fileWrite.writeBytes(tmpBytes);
+                        if (EmReturn.OK != ret)
+                        {
+                            return ret;
+                        }
                         variableTotalSize = variableTotalSize - variableTotalSize;
                     }
                     i++;
