@@ -654,9 +654,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmColor color = EmColor.NON;
             if (color == EmColor.NON)
             {
-                // getColor seeks to a fixed 24 or 36 without HeadOffset, so the flag word is read
-                // from the start of the physical file.
-                color = getColor(fileRead, fileInfo.FileHeader.version);
+                // The flag word is read at 24 or 36 bytes past HeadOffset.
+                color = getColorFromHead(fileRead, fileInfo.FileHeader.version, fileInfo.HeadOffset);
             }
 
             bool ismonochromeimage = false;
@@ -909,8 +908,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmColor color = EmColor.NON;
             if (color == EmColor.NON)
             {
-                // The flag word is read at an absolute header position, without HeadOffset.
-                color = getColor(fileRead, fileInfo.FileHeader.version);
+                // The flag word is read at its header position past HeadOffset.
+                color = getColorFromHead(fileRead, fileInfo.FileHeader.version, fileInfo.HeadOffset);
             }
 
             bool ismonochromeimage = false;
@@ -1350,7 +1349,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
 
                     //JPEGを取りに行こうとしているのであって、サイズの大きくなる逆変換をしている場合はカエル
-                    if (monochromeflg == false)
+                    if (monochromeflg == false || iPicType != (uint)EmReadFormat.THUMBNAIL_I16)
                     {
                         // The payload starts after the 28-byte entry header. Width and height are
                         // only read in this branch, so with monochromeflg set they stay 0.
@@ -1571,13 +1570,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     if (image != null)
                     {
                         // Ends the retry loop on success. If all three attempts throw, the last
-                        // ret is returned and image may still be null.
+                        // ret, NG, is returned and image may still be null.
                         break;
                     }
                 }
                 catch (Exception ex)
                 {
                     DortanexPhotoProUtility.Log("--Exception occurred " + (i + 1).ToString() + "times attempt. sleep 2sec and retry. msg:" + ex.Message);
+                    ret = EmReturn.NG;
                     // The log message says 2 seconds but the sleep is 500 ms.
                     System.Threading.Thread.Sleep(500);
                     continue;
@@ -1632,8 +1632,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 try
                 {
                     uint version = 0;
-                    // The version is at HeadOffset + 4. getColor still reads the flag word at its
-                    // absolute position.
+                    // The version is at HeadOffset + 4. The flag word is also read past
+                    // HeadOffset.
                     ret = fileRead.readValue(4 + fileInfo.HeadOffset, ref version);
                     if (ret != EmReturn.OK)
                     {
@@ -1657,7 +1657,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     EmColor incolor = color;
                     if (incolor == EmColor.NON)
                     {
-                        incolor = getColor(fileRead, version);
+                        incolor = getColorFromHead(fileRead, version, fileInfo.HeadOffset);
                     }
                     switch (incolor)
                     {
@@ -1711,7 +1711,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
 
                     //JPEGを取りに行こうとしているのであって、サイズの大きくなる逆変換をしている場合はカエル
-                    if (monochromeflg == false)
+                    if (monochromeflg == false || iPicType != (uint)EmReadFormat.THUMBNAIL_I16)
                     {
                         // startOffset is a uint sum and the range check is done in long.
                         uint startOffset = fileInfo.HeadOffset + selectEntry.Offset + 28;
@@ -1920,6 +1920,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     // The log message says 2 seconds but the sleep is 500 ms.
                     DortanexPhotoProUtility.Log("--Exception occurred " + (i + 1).ToString() + "times attempt. sleep 2sec and retry. msg:" + ex.Message);
+                    ret = EmReturn.NG;
                     DortanexPhotoProUtility.garbageCollect();
                     System.Threading.Thread.Sleep(500);
                     continue;
@@ -2235,6 +2236,26 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             return EmColor.COLOR;
 
 
+        }
+
+        /// <summary>
+        /// Reads the color flag word at the same header position as getColor, counted from headOffset.
+        /// </summary>
+        private EmColor getColorFromHead(FileIOReadWrite fileRead, uint version, long headOffset)
+        {
+            long pos = (version >= 0x00040000) ? 36 : 24;
+            fileRead.seek(headOffset + pos);
+
+            uint bitFlags = 0;
+            fileRead.readValue(ref bitFlags);
+
+            uint MONOCHROMEBits = 2;
+            if ((MONOCHROMEBits & bitFlags) != 0)
+            {
+                return EmColor.MONOCHROME;
+            }
+
+            return EmColor.COLOR;
         }
 
     }
