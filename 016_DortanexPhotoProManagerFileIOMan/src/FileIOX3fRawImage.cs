@@ -57,12 +57,24 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 // huffman compression 14bit
                 case 30:
-                        huffman30(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        iRet = huffman30(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        if (iRet != EmReturn.OK)
+                        {
+                            // failed
+                            fileRead.close();
+                            return iRet;
+                        }
                     break;
 
                 // huffman compression 12bit
                 case 6:
-                        huffman06(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, size-28, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        iRet = huffman06(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, size-28, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        if (iRet != EmReturn.OK)
+                        {
+                            // failed
+                            fileRead.close();
+                            return iRet;
+                        }
                     break;
 
                 // huffman compression 12bit
@@ -76,7 +88,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 case 40:
                 case 41:
                 case 42:
-                        huffman31(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        iRet = huffman31(hdlDortanexHuffmanDll,fileInfo, fileRead, offset, rawImageInfo, surfHuffman, ref iUnCompSize);
+                        if (iRet != EmReturn.OK)
+                        {
+                            // failed
+                            fileRead.close();
+                            return iRet;
+                        }
 
                     string sQuality = null;
                     EmReturn iRet3 = fileInfo.IfdInfo.getTagValue(EmTagID.TAG_PICTUREQUALITYMODE, ref sQuality);
@@ -1438,7 +1456,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 UInt16 tmpCode = huffTable[i];
                 codeList[i] = (UInt16)(tmpCode & 0x000F);
-                codeTable[i] = (UInt16)((tmpCode & 0xFFF0) >> 12);
+                codeTable[i] = (UInt16)((tmpCode & 0xFFF0) >> 4);
             }
 
             IntPtr pCodeTablePtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(UInt16)) * codeTable.Length);
