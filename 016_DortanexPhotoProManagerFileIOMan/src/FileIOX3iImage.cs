@@ -169,6 +169,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     {
                         targetEntry = null;
                         targetEntry = this.getImageEntry(directory, 1);
+                        headOffset = targetEntry.Offset;
+                        startOffset = headOffset + 28;
                     }
                 }
             }
@@ -442,6 +444,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     {
                         targetEntry = null;
                         targetEntry = this.getImageEntry(directory, 1);
+                        headOffset = targetEntry.Offset;
+                        startOffset = headOffset + 28;
                     }
                 }
             }
