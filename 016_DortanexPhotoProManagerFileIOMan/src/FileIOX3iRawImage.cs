@@ -106,6 +106,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     break;
             }
             fileIO.close();
+            if (getReturn != EmReturn.OK)
+            {
+                return getReturn;
+            }
 
             getReturn = getLensData(hdlDortanexHuffmanDll, fileInfo, lensFilePath, rawImageInfo);
             getReturn = getCamFileData(hdlDortanexHuffmanDll, fileInfo, rawImageInfo);
@@ -1600,18 +1604,20 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             for (int i = 0; i < 65535; i++) sourceBytes[i] = ptrb[i];
             float shutterSpeed = 0.0f;
 
-            for (int i = 0;i<65535;i++)
+            for (int i = 0;i + 20 <= sourceBytes.Length;i++)
             {
                 if (sourceBytes[i] == 0x43 && sourceBytes[i+1] == 0x4D && sourceBytes[i+2] == 0x62 && sourceBytes[i+3] == 0x4D){
                     int camfType1 = BitConverter.ToInt32(sourceBytes, i + 4 + 4);
                     int offsetTypeName = BitConverter.ToInt32(sourceBytes, i + 4 + 4 + 4);
                     int offsetTypeValue = BitConverter.ToInt32(sourceBytes, i + 4 + 4 + 4 + 4);
+                    if (offsetTypeName < 0 || offsetTypeValue < offsetTypeName || i + (long)offsetTypeValue + 12 > sourceBytes.Length) continue;
                     String typeName = BitConverter.ToString(sourceBytes, i+offsetTypeName, offsetTypeValue - offsetTypeName);
                     if (typeName.Length >= strTarget.Length)
                     {
                         if (String.Compare(strTarget, typeName.Substring(0,strTarget.Length)) == 0)
                         {
                             int offsetParams = BitConverter.ToInt32(sourceBytes, i + offsetTypeValue + 4 + 4);
+                            if (offsetParams < 0 || i + (long)offsetParams + 4 > sourceBytes.Length) break;
                             shutterSpeed = BitConverter.ToSingle(sourceBytes, i + offsetParams);
                             break;
                         }
