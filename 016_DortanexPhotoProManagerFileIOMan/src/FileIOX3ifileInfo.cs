@@ -89,6 +89,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
 
             DirectorySectionEntry dE = null;
+            bool found = false;
 
             //it might be two strata in X3I, one is IMAG, another is IMA2, but they have the same content.
             for (int i = 0; i < fileInfo.Directory.EntriesNumber; i++)
@@ -104,8 +105,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     // +2 → Length
                     // +6 → “Exif\x00\x00”
                     byteOrderOffset = byteOrderOffset + 2 + 2 + 2 + 6;
+                    found = true;
                     break;
                 }
+            }
+
+            if (!found)
+            {
+                return EmReturn.NOT_EXIST;
             }
 
             byte[] last4bytes = new byte[4];
@@ -318,11 +325,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 byte[] tgRawData = new byte[84000];
 
                 FileStream FileWrite = null;
-                using (FileWrite = new System.IO.FileStream(outPath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite))
+                using (FileWrite = new System.IO.FileStream(outPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
                 {
                     for (index = 0; (index + 84000) < len; index += 84000)
                     {
                         ret = fileRead.readBytes((uint)pos, ref tgRawData);
+                        if (ret != EmReturn.OK)
+                        {
+                            return ret;
+                        }
                         FileWrite.Write(tgRawData, 0, 84000);
                         tgRawData = Enumerable.Repeat((byte)0, tgRawData.Length).ToArray();
                         pos += 84000;
@@ -331,6 +342,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     tgRawData = null;
                     tgRawData = new byte[n];
                     ret = fileRead.readBytes((uint)pos, ref tgRawData);
+                    if (ret != EmReturn.OK)
+                    {
+                        return ret;
+                    }
                     FileWrite.Write(tgRawData, 0, (int)n);
                     tgRawData = Enumerable.Repeat((byte)0, tgRawData.Length).ToArray();
                     tgRawData = null;
@@ -367,11 +382,15 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 byte[] tgRawData = new byte[84000];
 
                 FileStream FileWrite = null;
-                using (FileWrite = new System.IO.FileStream(outPath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite))
+                using (FileWrite = new System.IO.FileStream(outPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
                 {
                     for (index = 0; (index + 84000) < len; index += 84000)
                     {
                         ret = fileRead.readBytes((uint)pos, ref tgRawData);
+                        if (ret != EmReturn.OK)
+                        {
+                            return ret;
+                        }
                         FileWrite.Write(tgRawData, 0, 84000);
                         tgRawData = Enumerable.Repeat((byte)0, tgRawData.Length).ToArray();
                         pos += 84000;
@@ -380,6 +399,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     tgRawData = null;
                     tgRawData = new byte[n];
                     ret = fileRead.readBytes((uint)pos, ref tgRawData);
+                    if (ret != EmReturn.OK)
+                    {
+                        return ret;
+                    }
                     FileWrite.Write(tgRawData, 0, (int)n);
                     tgRawData = Enumerable.Repeat((byte)0, tgRawData.Length).ToArray();
                     tgRawData = null;
