@@ -717,9 +717,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             long lEntryOffset = 0;  //int32_tはなので意図的にちょっとバッドノウハウを使って多めのサイズにしてる
             long lValueOffset = 0;
 
-            // The result of this call is not checked before the seek, so a failed lookup still
-            // seeks to whatever offset it left.
+            // A failed lookup returns before the seek, so nothing is written.
             eRet = getSectionEntryFieldPosition(fileUpdate, uiSPPAOffset, eTagKind, ref lEntryOffset, ref lValueOffset);
+            if (eRet != EmReturn.OK)
+            {
+                return eRet;
+            }
 
             fileUpdate.seek(lEntryOffset);
 
@@ -834,10 +837,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 IfdEntry workIfdEntry = tagInfo.list[(uint)EmTagID.TAG_ID_CAMERAID];
                 // Zero-filled to 32 bytes so that a shorter ID stays zero-terminated in the fixed
-                // field. An ID longer than 32 bytes would overflow BlockCopy.
+                // field. An ID longer than 32 bytes is truncated to the field size.
                 byte[] cameraId = Enumerable.Repeat((byte)0x00, 32).ToArray();
                 byte[] cameraIdBytes = System.Text.Encoding.ASCII.GetBytes((string)workIfdEntry.Value[0]);
-                Buffer.BlockCopy(cameraIdBytes, 0, cameraId, 0, cameraIdBytes.Length);
+                Buffer.BlockCopy(cameraIdBytes, 0, cameraId, 0, Math.Min(cameraIdBytes.Length, cameraId.Length));
 
                 fileUpdate.writeBytes(40, cameraId);
             }
@@ -853,7 +856,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     IfdEntry workIfdEntry = tagInfo.list[(uint)EmTagID.TAG_ID_EXTERNAL_LED_APPOINTMENT];
                     byte[] externalLed = Enumerable.Repeat((byte)0x00, 32).ToArray();
                     byte[] externalLedBytes = System.Text.Encoding.ASCII.GetBytes((string)workIfdEntry.Value[0]);
-                    Buffer.BlockCopy(externalLedBytes, 0, externalLed, 0, externalLedBytes.Length);
+                    Buffer.BlockCopy(externalLedBytes, 0, externalLed, 0, Math.Min(externalLedBytes.Length, externalLed.Length));
 
                     fileUpdate.writeBytes(72, externalLed);
                 }
