@@ -588,8 +588,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
 				case EmFileType.FOVi:
 					FileIOX3fRawImage oFileRead = new FileIOX3fRawImage();
-					// FOVi takes its data format from the first frame, so x3fDataList must hold at
-					// least one entry or this throws.
+					// FOVi takes its data format from the first frame; with no frame entries an
+					// error is returned.
+					if (fileInfo.x3fDataList.Count() == 0)
+					{
+						return EmReturn.NG;
+					}
 					iRtn = oFileRead.readX3fRawImageDataformat(fileInfo.x3fDataList[0]);
 					if (iRtn != EmReturn.OK)
 					{
@@ -974,6 +978,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 			{
 				FileIODngProcess6ExportJpg oFileReadDngProcess6Image = new FileIODngProcess6ExportJpg();
 				iRtn = oFileReadDngProcess6Image.saveExportJpgFile(hdlDortanexHuffmanDll, fileInfo, outputFilePath);
+			}
+			else
+			{
+				iRtn = EmReturn.NOT_IMAGE;
 			}
 
 			return iRtn;
