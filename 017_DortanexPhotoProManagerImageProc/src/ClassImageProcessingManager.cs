@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using ObjCRuntime;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.PreferenceManager;
@@ -187,6 +188,7 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         /// finalizer releases it.
         /// </summary>
         private static UnManagedDll hdlDortanexSurfaceDll;
+        private static int iInstanceCount;
         #endregion
 
         #region " D l l   C a p a b i l i t y   D a t a "
@@ -217,6 +219,7 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         /// </summary>
         public ClassImageProcessingManager()
         {
+            Interlocked.Increment(ref iInstanceCount);
             //  If ImageProcessingManager class is new manufacturing, then
             if (ClassImageProcessingManager.pCertificationCharacter == IntPtr.Zero)
             {
@@ -258,6 +261,7 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                 {
                     // A zero handle means the dylib could not be loaded; the manager cannot run
                     // without it.
+                    hdlDortanexSurfaceDll = null;
                     throw new NotSupportedException("Surface");
                 }
                 else
@@ -279,6 +283,8 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                     }
                     catch (SystemException e)
                     {
+                        hdlDortanexSurfaceDll.Dispose();
+                        hdlDortanexSurfaceDll = null;
                         throw e;
                     }
 
@@ -286,6 +292,8 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                     // freed.
                     if (returnCode != 0)
                     {
+                        hdlDortanexSurfaceDll.Dispose();
+                        hdlDortanexSurfaceDll = null;
                         throw new NotSupportedException("Surface");
                     }
                 }
@@ -298,8 +306,8 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
         /// </summary>
         ~ClassImageProcessingManager()
         {
-            // Static state is torn down by whichever instance is finalized first, even if other
-            // instances are still alive.
+            // Static state is torn down only when the last live instance is finalized.
+            if (Interlocked.Decrement(ref iInstanceCount) > 0) return;
             if (ClassImageProcessingManager.pCertificationCharacter != IntPtr.Zero)
                 Marshal.FreeCoTaskMem(ClassImageProcessingManager.pCertificationCharacter);
             ClassImageProcessingManager.pCertificationCharacter = IntPtr.Zero;
@@ -320,6 +328,7 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
                 // stpSurface is set only by initSurface; if that never ran, this frees
                 // IntPtr.Zero.
                 Marshal.FreeCoTaskMem(stpSurface);
+                stpSurface = IntPtr.Zero;
             }
 
             if (!hdlDortanexSurfaceDll.ipModuleHandle.Equals(IntPtr.Zero))
@@ -461,13 +470,13 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
             DortanexPhotoProUtility.Log("Start", false);
 
             int returnCode = 0;
+            IntPtr stpAdjustmentParameters = IntPtr.Zero;
 
             try
             {
-                IntPtr stpAdjustmentParameters = IntPtr.Zero;
 
                 #region " Mermory Allocation "
-                // This native buffer is never freed in this method.
+                // This native buffer is freed in the finally block.
                 stpAdjustmentParameters = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(StructAdjustmentParameters)));
                 Marshal.StructureToPtr(stAdjustmentParameters, stpAdjustmentParameters, false);
                 #endregion
@@ -488,6 +497,10 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
             catch (Exception e)
             {
                 throw e;
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(stpAdjustmentParameters);
             }
 
             DortanexPhotoProUtility.Log("End", false);
