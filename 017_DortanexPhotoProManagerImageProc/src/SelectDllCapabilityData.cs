@@ -57,6 +57,10 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 
                 // 画像処理DLLを選択し返却する
                 clsTiff16DllCapabilityData = selectDllCapabilityDataSub(clsDllCapabilityDataList, uiX3FileVersion, sCammodel, ulProcessVersion, sFirmVersion);
+                if (clsSelDllCapabilityData == null || clsTiff16DllCapabilityData == null)
+                {
+                    return null;
+                }
 
                 // The default pick is copied first so the field assignments below overwrite only
                 // the listed members. Every other member keeps the default's values.
@@ -73,9 +77,9 @@ namespace Dortanex.PhotoPro.Manager.ImageProcessingManager
 
                 // カメラ毎VRGLファイルをTIFF16に適用出来ない為、JPEG用の処理モードに変更する
                 clsJne13bitDllCapabilityData.usProcessMode = clsTiff16DllCapabilityData.usProcessMode;
+                clsSelDllCapabilityData = clsJne13bitDllCapabilityData;
             }
-            // In the non-limited mode this returns the fixed default pick, not the combined
-            // instance built above.
+            // In the non-limited mode this returns the combined instance built above.
             return clsSelDllCapabilityData;
         }
 
