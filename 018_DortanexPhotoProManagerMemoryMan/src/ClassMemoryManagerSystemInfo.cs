@@ -25,9 +25,14 @@ namespace Dortanex.PhotoPro.Manager.MemoryManager
                     // 1 MB add nothing.
                     iMemoryUsage = iMemoryUsage + (Int32)(process.WorkingSet64 / 1048576L);
                 }
-                // The page size in bytes minus the total MB in use is compared with the request in
+                // The physical memory in MB minus the total MB in use is compared with the request in
                 // MB; sufficient only when the difference is at least the request.
-                if ((iSystemPageSize - iMemoryUsage) < iMemUsageInMB)
+                Int64 lPhysicalMemoryInMB;
+                using (PerformanceCounter physicalMemory = new PerformanceCounter("Mono Memory", "Total Physical Memory"))
+                {
+                    lPhysicalMemoryInMB = physicalMemory.RawValue / 1048576L;
+                }
+                if ((lPhysicalMemoryInMB - iMemoryUsage) < iMemUsageInMB)
                 {
                     bSufficientMemory = false;
                 }                
