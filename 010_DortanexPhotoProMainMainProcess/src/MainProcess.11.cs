@@ -596,7 +596,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
 
                     } else {
                         // 画像データ用のメモリ確保
-                        IntPtr iconData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Int32)));
+                        IntPtr iconData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
 
                         IntPtr surfaceSizeWH = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(UInt32)));
 
