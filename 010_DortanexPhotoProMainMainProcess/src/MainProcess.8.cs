@@ -876,7 +876,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                 // Larger outputs, and all 32-bit processes, use an engine surface.
                                 // These two small native cells receive the surface pointer and the
                                 // in/out flag word.
-                                cppbMaskGenarateParam_Org = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
+                                cppbMaskGenarateParam_Org = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)));
 
                                 pInternalExternalFlag = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(uint)));
 
