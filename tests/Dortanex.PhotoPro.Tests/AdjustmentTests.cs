@@ -267,5 +267,39 @@ namespace Dortanex.PhotoPro.Tests
             history.Undo(ref back);                                              // empty: nothing changes
             Assert.Equal(2, back.srExposureColor.slNum);
         });
+
+        [Fact]
+        public void SaveImageFile_FailsWhenTheTemporaryInputDoesNotDecode() => InHost(() =>
+        {
+            Directory.CreateDirectory(Mp.m_tmpPath);
+            string input = Path.Combine(Mp.m_tmpPath, Const.TMP_INPUT_NAME);
+            File.WriteAllBytes(input, new byte[64]);                             // neither a 48-bit BMP nor an encoded image
+            string jpg = Path.Combine(NewDir(), "out.jpg");
+            Assert.Equal(-1, Mp.saveImageFile(new ImageFileInfo { FileType = EmFileType.JPG }, jpg, null, new Ifd(), new ClassAdjustmentParameters(), true));
+            Assert.False(File.Exists(jpg));
+        });
+
+        [Fact]
+        public void ShutterSpeed_ReadsAFractionTextAsNumeratorOverDenominator() => InHost(() =>
+        {
+            var info = new ImageFileInfo { FileType = EmFileType.X3F };
+            info.IfdInfo.addEntry(new IfdEntry { tagId = (uint)EmTagID.SS_ExposureTime, fieldType = EmFieldType.ASCII, count = 6, valueSize = 6, Value = { "1/250" } });
+            ClassAdjustmentParameters.RATIONAL shutter = SetAdjustmentParametersFileIO.getShutterValueRational(info);
+            Assert.Equal(1u, shutter.ulNum);
+            Assert.Equal(250u, shutter.ulDen);
+        });
+
+        [Fact]
+        public void Flash_IsOnOnlyWhenTheFiredBitIsSet() => InHost(() =>
+        {
+            foreach (ushort flash in new ushort[] { 0x10, 0x19 })                // off (did not fire), auto (fired)
+            {
+                var info = new ImageFileInfo { FileType = EmFileType.X3F };
+                info.IfdInfo.addEntry(new IfdEntry { tagId = 0x00029209u, fieldType = EmFieldType.SHORT, count = 1, Value = { flash } });
+                var st = new StructAdjustmentParametersFloat();
+                SetAdjustmentParametersFileIO.AdjustmentParametersFileIOToStructFloatDataV4Common(info, ref st);
+                Assert.Equal(flash & 1, (int)st.usFlash);
+            }
+        });
     }
 }
