@@ -160,8 +160,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         ****************************/
         private EmReturn readString(FileIOReadWrite fileRead, uint offset, ref string strBuf)
         {
-            // Reads 2-byte UTF-16LE units until a unit whose first byte is 0. A string with no
-            // terminator before end of file ends with FILE_SIZE_ORVER.
+            // Reads 2-byte UTF-16LE units until a zero unit. A string with no terminator before
+            // end of file ends with FILE_SIZE_ORVER.
             EmReturn ret = EmReturn.OK;
 
             ret = fileRead.seek(offset);
@@ -172,9 +172,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 ret = fileRead.readBytes(ref nameBuf);
                 if (ret != EmReturn.OK) return ret;
-                // Only the first byte of each unit is tested, so any unit whose low byte is 0 (for
-                // example U+0100) also ends the string.
-                if (0 == nameBuf[0])
+                if ((0 == nameBuf[0]) && (0 == nameBuf[1]))
                     return ret;
                 // Always decoded as little-endian UTF-16, whatever byteOrder is set.
                 string str = System.Text.Encoding.Unicode.GetString(nameBuf);
