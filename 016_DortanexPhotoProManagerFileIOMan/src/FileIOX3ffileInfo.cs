@@ -335,7 +335,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     byte[] bytes = new byte[4];
                     bytes = BitConverter.GetBytes(markBits);
-                    fileRWObj.swap(bytes);
+                    // The value takes the Exif block's byte order, which may differ from the X3F order.
+                    byte[] exifOrder = new byte[2];
+                    ret = fileRWObj.readBytes(fileInfo.byteOrderOffset, ref exifOrder);
+                    if (ret != EmReturn.OK)
+                    {
+                        return ret;
+                    }
+                    if (((exifOrder[0] == 0x49) && (exifOrder[1] == 0x49)) != BitConverter.IsLittleEndian)
+                    {
+                        Array.Reverse(bytes);
+                    }
                     ret = fileRWObj.writeBytes(fileInfo.byteOrderOffset + (uint)entry.valueOffset, bytes);
                 }
 
