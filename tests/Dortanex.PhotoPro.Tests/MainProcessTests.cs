@@ -207,6 +207,50 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal(new SKSizeI(320, 240), new SKSizeI(bmp.Width, bmp.Height));
         });
 
+        /// <summary>
+        /// The preview section that setThumbnailImage appends (the last IMA2 of the file's directory): the JPEG the
+        /// readers decode starts its data, and its IFDs follow, their offsets counted from 8 bytes before the data. The
+        /// 0th IFD's strip is that JPEG, it links to the 1st IFD, which ends the chain, and the JPEG it points to is the
+        /// 160x120 image the 1st IFD declares.
+        /// </summary>
+        private static void AssertPreviewIfds(string file)
+        {
+            byte[] f = File.ReadAllBytes(file);
+            int dirPos = (int)BitConverter.ToUInt32(f, f.Length - 4), section = -1;
+            for (int i = 0; i < BitConverter.ToUInt32(f, dirPos + 8); i++)
+                if (Encoding.ASCII.GetString(f, dirPos + 12 + i * 12 + 8, 4) == "IMA2") section = (int)BitConverter.ToUInt32(f, dirPos + 12 + i * 12);
+            int data = section + 28, jpegEnd = data + 2;
+            Assert.Equal(new byte[] { 0xFF, 0xD8 }, new[] { f[data], f[data + 1] });
+            while (!(f[jpegEnd] == 0xFF && f[jpegEnd + 1] == 0xD9)) jpegEnd++;
+            int ifd0 = jpegEnd + 2;
+            Func<int, Dictionary<ushort, uint>> entries = ifd =>
+            {
+                var tags = new Dictionary<ushort, uint>();
+                for (int i = 0; i < BitConverter.ToUInt16(f, ifd); i++) tags[BitConverter.ToUInt16(f, ifd + 2 + i * 12)] = BitConverter.ToUInt32(f, ifd + 2 + i * 12 + 8);
+                return tags;
+            };
+            Func<int, uint> next = ifd => BitConverter.ToUInt32(f, ifd + 2 + BitConverter.ToUInt16(f, ifd) * 12);
+            var tags0 = entries(ifd0);
+            Assert.Equal(8u, tags0[0x0111]);                          // StripOffsets
+            Assert.Equal((uint)(ifd0 - data), tags0[0x0117]);         // StripByteCounts
+            int ifd1 = data - 8 + (int)next(ifd0);
+            Assert.Equal(0u, next(ifd1));
+            int thumb = data - 8 + (int)tags0[0x0201];                // JPEGInterchangeFormat
+            byte[] jpeg = new byte[tags0[0x0202]];
+            Array.Copy(f, thumb, jpeg, 0, jpeg.Length);
+            using (SKBitmap small = SKBitmap.Decode(jpeg)) Assert.Equal(new SKSizeI(160, 120), new SKSizeI(small.Width, small.Height));
+        }
+
+        [Fact]
+        public void Thumbnail_WrittenIntoAnX3fAndAnX3iCarriesItsPreviewIfds() => InEngine(() =>
+        {
+            string x3f = MakeX3f(), x3i = MakeX3i(1);
+            Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3f), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(MakeImage(".jpg", ImageFormat.Jpeg, 640, 480))));
+            AssertPreviewIfds(x3f);
+            Assert.Equal(0, Engine.setThumbnailImage(ReadInfo(x3i), EmColor.NOT_MONOCHROME, SKImage.FromEncodedData(MakeImage(".jpg", ImageFormat.Jpeg, 320, 240))));
+            AssertPreviewIfds(x3i);
+        });
+
         [Fact]
         public void PreviewInCameraJpegAndMainImage() => InEngine(() =>
         {
