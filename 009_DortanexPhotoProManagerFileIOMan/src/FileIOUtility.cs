@@ -1106,6 +1106,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             return err;
                         }
                         err = fileWrite.writeBytes(readAllocateData);
+                        if (EmReturn.OK != err)
+                        {
+                            return err;
+                        }
                         copySize -= 84000;//コピー済み面積
                     }
                     if (copySize <= 84000)    //no more
@@ -1119,6 +1123,10 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             return err;
                         }
                         err = fileWrite.writeBytes(remainData);
+                        if (EmReturn.OK != err)
+                        {
+                            return err;
+                        }
                         copySize -= copySize;
                     }
                     i++;
