@@ -127,6 +127,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 result = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, orientation);
                 if (result != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return result;
                 }
 
@@ -142,6 +143,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 result = fileWrite.writeBytes(entryNew.valueOffset, tmp);
                 if (result != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return result;
                 }
             }
@@ -166,11 +168,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 result = fileWrite.writeBytes(entryNew.valueOffset, tmp);
                 if (result != EmReturn.OK)
                 {
+                    fileWrite.close();
                     return result;
                 }
             }
 
-            // On an early error return above, the update handle is not closed.
+            // The update handle is closed on every return path.
             fileWrite.close();
 
             DortanexPhotoProUtility.Log("after close", false);
