@@ -223,6 +223,40 @@ namespace Dortanex.PhotoPro.Tests
         });
 
         [Fact]
+        public void ExtractMainImageRefusesAFileWithoutOne() => InHost(() =>
+        {
+            string jpg = NewFile(".jpg");
+            Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), jpg, Picture(40, 30), Request()));
+            string main = NewFile(".jpg");
+            Assert.Equal(EmReturn.NOT_IMAGE, Manager.extractMainImage(Read(jpg), main));   // nothing written is no success
+            Assert.False(File.Exists(main));
+        });
+
+        [Fact]
+        public void WritesOrientationIntoABigEndianTiff() => InHost(() =>
+        {
+            // an 8x8 RGB single-strip TIFF in Motorola byte order
+            var t = new List<byte>();
+            void U16(int v) { t.Add((byte)(v >> 8)); t.Add((byte)v); }
+            void U32(int v) { U16(v >> 16); U16(v & 0xFFFF); }
+            void Tag(int id, int type, int count, int value) { U16(id); U16(type); U32(count); if (type == 3 && count == 1) { U16(value); U16(0); } else U32(value); }
+            t.AddRange(Encoding.ASCII.GetBytes("MM")); U16(42); U32(8);
+            U16(10);
+            Tag(0x0100, 3, 1, 8); Tag(0x0101, 3, 1, 8); Tag(0x0102, 3, 3, 8 + 2 + 10 * 12 + 4);
+            Tag(0x0103, 3, 1, 1); Tag(0x0106, 3, 1, 2); Tag(0x0111, 4, 1, 8 + 2 + 10 * 12 + 4 + 6);
+            Tag(0x0112, 3, 1, 1); Tag(0x0115, 3, 1, 3); Tag(0x0116, 3, 1, 8); Tag(0x0117, 4, 1, 8 * 8 * 3);
+            U32(0); U16(8); U16(8); U16(8);
+            for (int i = 0; i < 8 * 8 * 3; i++) t.Add(128);
+            string file = NewFile(".tif");
+            File.WriteAllBytes(file, t.ToArray());
+            ImageFileInfo info = Read(file);
+            Assert.Equal(EmReturn.OK, Manager.writeFileInfo(info, Request(Entry((uint)EmTagID.TAG_ORIENTATION, EmFieldType.SHORT, (ushort)6))));
+            ushort orientation = 0;
+            Assert.Equal(EmReturn.OK, Read(file).getTagValue(EmTagID.TAG_ORIENTATION, ref orientation));
+            Assert.Equal(6, orientation);
+        });
+
+        [Fact]
         public void RefusesWhatItCannotReadOrWrite() => InHost(() =>
         {
             string png = NewFile(".png");
