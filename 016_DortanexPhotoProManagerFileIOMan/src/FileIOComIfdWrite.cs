@@ -212,6 +212,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 Single val = (Single)entry.Value[0];
                 Byte[] byteArray = BitConverter.GetBytes(val);
+                fileWrite.swap(byteArray);
                 return fileWrite.writeBytes( byteArray );
             }
             else
@@ -228,7 +229,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 UInt32 val = (UInt32)entry.Value[0];
                 Byte[] byteArray = BitConverter.GetBytes(val);
-                // Unlike the FLOAT and SLONG inline paths, the bytes are passed through swap
+                // Unlike the SLONG inline path, the bytes are passed through swap
                 // before writing, to match the file's byte order.
                 fileWrite.swap(byteArray);
                 return fileWrite.writeBytes( byteArray );
@@ -432,6 +433,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         switch (ifdEntry.fieldType)
                         {
                             case basetiff.EmFieldType.ASCII:
+                            case basetiff.EmFieldType.UNICODE:
                                 emRet = writeIfdDataACSIIToFile(fileWrite, ifdEntry, isWriteOriginalASCIIByteFlag);
                                 break;
 
