@@ -108,13 +108,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return EmReturn.UNDEINED_TAG;
             }
 
-            // A LONG entry is also accepted and truncated to 16 bits, e.g. 70000 becomes 4464;
-            // this path reads Value[0] before the empty check below, so an empty LONG entry
-            // throws.
+            // A LONG entry is also accepted and truncated to 16 bits, e.g. 70000 becomes 4464.
             if (entry.fieldType != EmFieldType.SHORT)
             {
                 if (entry.fieldType == EmFieldType.LONG)
                 {
+                    if (entry.Value.Count == 0)
+                        return EmReturn.TAG_TYPE_UNMATCH;
                     uint data = Convert.ToUInt32(entry.Value[0]);
                     value = (ushort)data;
                     return EmReturn.OK;
