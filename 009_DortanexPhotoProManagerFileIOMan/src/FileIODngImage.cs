@@ -343,9 +343,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     byte[] data = null;
 
-                    // A 32-bit process copies the raw strip in 84,000-byte chunks and no BMP
-                    // header is written. A 64-bit process writes the whole buffer, with the header
-                    // when the sample depth is not 8 bits.
+                    // A 32-bit process copies the raw strip in 84,000-byte chunks, a 64-bit process
+                    // writes the whole buffer. Both write the header first when the sample depth is
+                    // not 8 bits.
                     if (IntPtr.Size == 4)
                     {
                         string filePath = outputFilePath;
@@ -354,11 +354,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         byte[] buffer = new byte[84000];
                         FileStream tempStream = null;
 
-                        // OpenOrCreate does not truncate, so an existing output file longer than
-                        // the strip keeps its old bytes at the end.
-                        using (tempStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (tempStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))
                         {
                             byteStep = 0;
+                            if (sampleBit != 8)
+                            {
+                                tempStream.Write(headerData, 0, 54);
+                            }
                             // The loop stops while data is still left, so the last chunk, 1 to
                             // 84,000 bytes, is always written after it. With stripByte 0,
                             // lastReadSize is 0.
