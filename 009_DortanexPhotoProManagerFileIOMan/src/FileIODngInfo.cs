@@ -125,6 +125,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 rtn = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, setData);
                 if (rtn != EmReturn.OK)
                 {
+                    fileUpdate.close();
                     return rtn;
                 }
 
@@ -132,13 +133,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 // FileIOComIfdWriteは利用出来ないので泣く泣くbyte変換から始める
                 byte[] writeBytes = new byte[4];
-                writeBytes = BitConverter.GetBytes((uint)setData);
+                writeBytes = BitConverter.GetBytes(setData);
 
                 // Swapped so the bytes match the file's byte order before writing.
                 fileUpdate.swap(writeBytes);
                 rtn = fileUpdate.writeBytes(chkEntry.valueOffset, writeBytes);
                 if (rtn != EmReturn.OK)
                 {
+                    fileUpdate.close();
                     return rtn;
                 }
 
@@ -153,6 +155,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 rtn = fileInfo.setTagValue(EmTagID.TAG_MARKBITS, setData);
                 if (rtn != EmReturn.OK)
                 {
+                    fileUpdate.close();
                     return rtn;
                 }
 
@@ -166,6 +169,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 rtn = fileUpdate.writeBytes(chkEntry.valueOffset, writeBytes);
                 if (rtn != EmReturn.OK)
                 {
+                    fileUpdate.close();
                     return rtn;
                 }
 
