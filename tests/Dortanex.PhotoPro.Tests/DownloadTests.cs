@@ -93,6 +93,25 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Contains("atxt=" + DownloadManager.UPDATE_APP.NEWAPP + ",5,99000000,http://127.0.0.1/update,Lens data 2 is out\n", run("atxt"));
         }
 
+        [Fact]
+        public void ADownloadStartedAfterACancelIsCarriedOut()
+        {
+            string printed = run("cancel", "ltxt");
+
+            Assert.Contains("ltxt=" + DownloadManager.DOWNLOAD_SUCCESS + "\n", printed);
+        }
+
+        [Fact]
+        public void UpdInfoLTxtFetchedAgainAfterAFailedZipIsReportedAsItself()
+        {
+            File.Delete(m_www + "/lpd_updata/LensUpd_2.zip");
+
+            string printed = run("ltxt", "zip", "ltxt", "localRev");
+
+            Assert.Contains("zip=" + DownloadManager.ERR_DOWNLOAD_FAILED + "\nltxt=" + DownloadManager.DOWNLOAD_SUCCESS + "\n", printed);
+            Assert.Contains("localRev=1\n", printed);
+        }
+
         [Theory]
         [InlineData("unreachable", DownloadManager.ERR_DOWNLOAD_FAILED)]
         [InlineData("missing", DownloadManager.ERR_DOWNLOAD_FAILED)]

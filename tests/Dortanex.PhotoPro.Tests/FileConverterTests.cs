@@ -18,7 +18,7 @@ namespace Dortanex.PhotoPro.Tests
     /// <summary>
     /// The test output laid out as the application's bundle, with a program named as the application that
     /// runs the engine's jobs: "convert mode source output colourspace" (MainProcess.startFileConverter),
-    /// "download url step..." (DownloadManager, see DownloadTests).
+    /// "download url step..." (DownloadManager, see DownloadTests; the step "cancel" stops a download).
     /// </summary>
     internal static class AppBundle
     {
@@ -65,6 +65,7 @@ static class P {
         case ""ltxt"": r = wait(dm.startFileDownloadUpdInfoLTxt); break;
         case ""zip"": r = wait(dm.startFileDownloadLpdUpdZip); break;
         case ""auto"": r = dm.startFileDownloadLpdUpdZipAuto().ToString(); break;
+        case ""cancel"": dm.startFileDownloadUpdInfoLTxt(); r = """"; break;
         default: r = dm.startFileDownloadUpdInfoATxt(ref l, ref d) + "","" + l + "","" + d + "","" + PreferenceManager.getSPhotoproXMLFileStringValue(""Preference/UpdateURL"")
           + "","" + PreferenceManager.getSPhotoproXMLFileStringValue(""Preference/UpdateDetail""); break;
       }

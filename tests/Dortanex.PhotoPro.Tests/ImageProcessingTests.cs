@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Dortanex.PhotoPro.Common;
 using Dortanex.PhotoPro.Manager.ImageProcessingManager;
 using Dortanex.PhotoPro.Manager.VersionCheckManager;
@@ -78,6 +79,49 @@ namespace Dortanex.PhotoPro.Tests
                 Assert.Equal(0xFFFE000000000000ul, SelectDllCapabilityData.selectDllCapabilityData(list, 0, "", 0xFFFE000000000000ul, "", true).ulProcessVersion);
                 // unknown camera: nothing
                 Assert.Null(SelectDllCapabilityData.selectDllCapabilityData(list, ClassImageProcessingConst.uiX3FileVersion_v23, "OTHER", 0, "1.00", true));
+            });
+        }
+
+        [Fact]
+        public void AnImageAboveTheLimitGetsTheTiff16CapabilityWithTheEngineOfItsCamera()
+        {
+            InEngine(() =>
+            {
+                List<ClassDllCapabilityData> list = Capabilities();
+                ClassDllCapabilityData dp2 = SelectDllCapabilityData.selectDllCapabilityData(list, ClassImageProcessingConst.uiX3FileVersion_v23, ClassImageProcessingConst.CammodelNameDP2, 0, "1.00", true);
+                ClassDllCapabilityData large = SelectDllCapabilityData.selectDllCapabilityData(list, ClassImageProcessingConst.uiX3FileVersion_v23, ClassImageProcessingConst.CammodelNameDP2, 0, "1.00", false);
+                Assert.Same(dp2.hdlDortanexDll, large.hdlDortanexDll);
+                Assert.Equal(dp2.ulProcessVersion, large.ulProcessVersion);
+                // unknown camera: nothing, as with the limit
+                Assert.Null(SelectDllCapabilityData.selectDllCapabilityData(list, ClassImageProcessingConst.uiX3FileVersion_v23, "OTHER", 0, "1.00", false));
+            });
+        }
+
+        [Fact]
+        public void ASecondUserOfTheSharedLibrariesCollectedLeavesThemLoaded()
+        {
+            EngineHost.Run("shared", () =>
+            {
+                Dortanex.PhotoPro.Manager.PreferenceManager.PreferenceManager.initialize();
+                ClassVersionCheckManager versionCheck = new ClassVersionCheckManager();
+                var list = new List<ClassDllCapabilityData>();
+                Assert.Equal(0, versionCheck.makeDllCapabilityDataList(list));
+                ClassImageProcessingManager manager = new ClassImageProcessingManager();
+                Assert.Equal(0, manager.initSurface());
+
+                // another version check and manager, made and dropped on a thread of their own, then collected
+                Thread other = new Thread(() => { new ClassVersionCheckManager(); new ClassImageProcessingManager(); });
+                other.Start();
+                other.Join();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+
+                Assert.All(list, c => Assert.NotEqual(IntPtr.Zero, c.hdlDortanexDll.ipModuleHandle));
+                IntPtr address = Marshal.AllocHGlobal(IntPtr.Size), index = Marshal.AllocHGlobal(4);
+                Assert.Equal(0, manager.getSurface(manager.stNumberOfSurface.sizeSurface5, address, index));
+                Assert.Equal(0, manager.returnSurface(Marshal.ReadIntPtr(address), (uint)Marshal.ReadInt32(index)));
+                Marshal.FreeHGlobal(address); Marshal.FreeHGlobal(index);
+                GC.KeepAlive(versionCheck);
             });
         }
 

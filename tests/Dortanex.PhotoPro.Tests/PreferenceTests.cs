@@ -132,6 +132,12 @@ static class P { static void Main(string[] args) {
         }
 
         [Fact]
+        public void PrintSettingGroupAlertDefaultsToOff()
+        {
+            Assert.Contains("PrintSetting/SppaSelectGroup=0\n", Run("PrintSetting/SppaSelectGroup"));
+        }
+
+        [Fact]
         public void BrokenPreferencesFileGivesDefaultsAndIsWrittenAnew()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(XmlPath));

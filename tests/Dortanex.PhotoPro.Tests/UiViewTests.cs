@@ -192,6 +192,22 @@ namespace Dortanex.PhotoPro.Tests
         }
 
         [Fact]
+        public void SortingWithExtensionComparerPutsOtherExtensionsBeforeVideo()
+        {
+            CtmListView listView = new CtmListView();
+            foreach (string name in new[] { "a.avi", "b.png", "c.tif", "d.dng", "e.x3f", "f.jpg" })
+            {
+                listView.Items.Add(new CtmListViewItem("/photos/" + name, name, null), null);
+            }
+
+            listView.Items.Sort(new ExtensionComparer(ExtensionComparer.ORDER.ASC));
+            Assert.Equal(new[] { "e.x3f", "f.jpg", "c.tif", "b.png", "d.dng", "a.avi" }, listView.Items.Select(item => item.Text));
+
+            listView.Items.Sort(new ExtensionComparer(ExtensionComparer.ORDER.DESC));
+            Assert.Equal(new[] { "a.avi", "b.png", "d.dng", "c.tif", "f.jpg", "e.x3f" }, listView.Items.Select(item => item.Text));
+        }
+
+        [Fact]
         public void AFileGoneBeforeDrawingLeavesTheTileWithoutThumbnail() => InHost(() =>
         {
             using (Tiles t = new Tiles())
