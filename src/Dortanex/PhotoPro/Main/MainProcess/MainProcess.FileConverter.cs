@@ -12,7 +12,7 @@ using System.Runtime.Remoting.Channels.Ipc;
 
 namespace Dortanex.PhotoPro.Main.MainProcess
 {
-	// startFileConverter, moved from 010's MainProcess.10.cs: hands a request to FileConverter.exe over its IPC channel.
+	// startFileConverter, moved from 010's WindowsVersion/MainProcess.ColorSpaceAndBitmap.cs: hands a request to FileConverter.exe over its IPC channel.
 	public partial class MainProcess
 	{
 		// クライアント通信用の構造体
