@@ -1,5 +1,5 @@
 // 016's copies of X3FTagIdTable, PropertySection and PropertySectionEntry, moved here out of
-// FileIOManager.2.cs. They stay out of the build: 009's copies (X3FTagIdTable.cs, FileIOPropertySection.cs) build.
+// FileIOManager.Enums.cs. They stay out of the build: 009's copies (X3FTagIdTable.cs, FileIOPropertySection.cs) build.
 using System;
 using System.Collections.Generic;
 
