@@ -50,20 +50,20 @@ namespace EngineExample
             string stem = Path.ChangeExtension(file, null) + "_" + Path.GetExtension(file).TrimStart('.');
             Console.WriteLine("== " + file);
 
-            // 1. file information
+            // file information
             ImageFileInfoItem item = new ImageFileInfoItem();
             Print("getFileInfo", mp.getFileInfo(file, item, false));
             ImageFileInfo fi = item.imageFileInfo;
             Print("FileType", fi.FileType);
             bool x3f = fi.FileType == EmFileType.X3F, x3i = fi.FileType == EmFileType.X3I;
 
-            // 3. preview, in-camera JPEG, main image
+            // preview, in-camera JPEG, main image
             SKImage preview = null, inCamera = null;
             Print("getPreviewImage", mp.getPreviewImage(fi, ref preview), preview);
             Print("getInCameraJPEGImage", mp.getInCameraJPEGImage(fi, ref inCamera), inCamera);
             Print("extractMainImage", mp.extractMainImage(fi, stem + "_main.jpg"));
 
-            // 2. thumbnail: an X3F or X3I gets one written from its preview first
+            // thumbnail: an X3F or X3I gets one written from its preview first
             if ((x3f || x3i) && preview != null)
             {
                 Print("setThumbnailImage", mp.setThumbnailImage(fi, EmColor.NOT_MONOCHROME, preview));
@@ -76,14 +76,14 @@ namespace EngineExample
             }
             Print("getThumbnailImage", mp.getThumbnailImage(file, ref thumb, fi), thumb);
 
-            // 5. adjustment parameters from the file's header / SPPA section
+            // adjustment parameters from the file's header / SPPA section
             ClassAdjustmentParameters adj = new ClassAdjustmentParameters();
             Print("getAdjustmentParameters", mp.getAdjustmentParameters(EmFilterMode.GetAdjustPram, 0, "", new AdjustmentParametersIF(fi), ref adj),
                 "process version " + ((ulong)adj.eProcessVersion).ToString("X16") + ", mode " + adj.eProcessMode);
             mp.fillAdjustParamFromFileInfo(fi, 0, ref adj);
             Print("fillAdjustParamFromFileInfo", "shutter " + adj.urShutterSpeed.ulNum + "/" + adj.urShutterSpeed.ulDen);
 
-            // 4. save as JPEG and 8-bit TIFF from the preview, as 16-bit TIFF from the developed 48-bit BMP
+            // save as JPEG and 8-bit TIFF from the preview, as 16-bit TIFF from the developed 48-bit BMP
             if (preview != null)
             {
                 byte[] developed = Bmp48(preview);
@@ -98,7 +98,7 @@ namespace EngineExample
                 Print("saveImageFile tif16", mp.saveImageFile(fi, stem + "_out16.tif", null, tiff16, adj));
             }
 
-            // 5. adjustment parameters back into the X3F, and its last SPPA section
+            // adjustment parameters back into the X3F, and its last SPPA section
             if (x3f)
             {
                 Print("setX3FAdjustmentParameters", mp.setX3FAdjustmentParameters(fi, adj));
@@ -108,7 +108,7 @@ namespace EngineExample
                 Print("getSppaLastSection", (int)mp.getSppaLastSection(fi, EProcessMode.PROCESS_MODE_0));
             }
 
-            // 6. a named custom setting: export, import
+            // a named custom setting: export, import
             string xml = stem + "_custom.xml";
             mp.customAdjust.addColor("EngineExample", new CustomAdjustColorEntry());
             Print("export", mp.export(xml));
@@ -116,7 +116,7 @@ namespace EngineExample
             Print("import", mp.import(xml, ref custom), string.Join(",", custom.getColorNameList()));
             mp.customAdjust.removeColor("EngineExample");
 
-            // 7. undo / redo in review window 0: the file's parameters, then the flash switch changed
+            // undo / redo in review window 0: the file's parameters, then the flash switch changed
             ReviewWindowInfoItem window = mp.reviewWindowInfoManagement.reviewWindowInfoItemArray[0];
             window.imageFileInfo = fi;
             window.clsAdjustmentParameters = adj.clone();
@@ -190,7 +190,7 @@ namespace EngineExample
             return b;
         }
 
-        // The develop pipeline (issue 8): engine choice, develop and save, cancel, auto adjustment and
+        // The develop pipeline: engine choice, develop and save, cancel, auto adjustment and
         // picker, batch, zoom/loupe decisions, preliminary develop.
         private static void RunDevelopJobs(MainProcess mp, ImageFileInfo fi, string stem)
         {
