@@ -84,7 +84,7 @@ namespace FileConverter
                         UInt16 uiPixel = BitConverter.ToUInt16(buff, 28);
 
                         // run ptr to the beginning
-                        fs.Seek((long)0, SeekOrigin.Begin);
+                        fs.Seek(0, SeekOrigin.Begin);
                         if (uiPixel == 48)
                         {
                             DortanexPhotoProUtility.InitLog("start for 16bit TIFF", true);

@@ -443,7 +443,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     // The entry's value is read as a list, and its third element decides whether
                     // cropping is enabled. That list must hold at least three items.
                     IfdEntry ie = IfParam.cFileInfo.IfdInfo.list.ContainsKey(0x8008FU) ? IfParam.cFileInfo.IfdInfo.list[0x8008FU] : null;
-                    if (ie != null && (byte)((List<object>)ie.Value)[2] > 0)
+                    if (ie != null && (byte)ie.Value[2] > 0)
                     {
                         clsAdjustmentParameters.usDCCroppingRaw = 1;
                     }

@@ -291,7 +291,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess {
             IfdEntry ent = new IfdEntry();
             // A single SHORT value is added to the IFD passed in, so the caller's Ifd gets this
             // entry before the file is written.
-            ent.Value.Add((ushort)exifWB);
+            ent.Value.Add(exifWB);
             ent.count = 1;
             ent.valueSize = 0;
 

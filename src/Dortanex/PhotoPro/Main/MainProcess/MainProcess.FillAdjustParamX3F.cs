@@ -330,7 +330,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     clAdjustParam.eSensorModel = ESensorModel.kSensorUnknown;
                 }
             }
-            else if (clAdjustParam.eProcessVersion == ((EProcessVersion)EProcessVersion.sdqh_bayer_Ver))  //means the Version is BAYER_VERSION
+            else if (clAdjustParam.eProcessVersion == (EProcessVersion.sdqh_bayer_Ver))  //means the Version is BAYER_VERSION
             {
                 clAdjustParam.eSensorModel = ESensorModel.kSensorSDQH;  //SDQH is Quattro H
             }

@@ -1280,7 +1280,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                         // consume. Example: 10 becomes 12, and 12 stays 12.
                         uiOutputImagePixelByteSize = ((uiOutputImagePixelByteSize + 3) / 4) * 4;
                     }
-                    int uiRemainByteSize = (int)uiOutputImagePixelByteSize;
+                    int uiRemainByteSize = uiOutputImagePixelByteSize;
                     uiRemainByteSize -= Offset;
                     int loopCnt = 0;
 

@@ -320,7 +320,7 @@ public partial class MainProcess
                         // resize-and-save requests always turn it off, because these checks run
                         // last.
                         bool requestAutoParam = SetAdjustmentParameters.IsFieldPresents(
-                            param.clsAdjustmentParameters, (EAdjustmentParameters)EAdjustmentParameters.Brightness);
+                            param.clsAdjustmentParameters, EAdjustmentParameters.Brightness);
                         if ((EmFileType.emRAW == fileInfo.FileType || EmFileType.emX3F == fileInfo.FileType)
                             && IntPtr.Zero == pCamfileData)
                         {

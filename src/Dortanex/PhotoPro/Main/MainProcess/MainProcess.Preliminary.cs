@@ -569,14 +569,14 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             // no cache work.
                             switch (fileInfo.DataFormat)
                             {
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_10_BIT_SONIC):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_12_BIT_SONIC):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_14_BIT_SONIC):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_12_BIT_SONIC):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_14_BIT_4x5):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_14_BIT_4x5_HF):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_16_BIT_4x5):
-                                case (uint)((uint)FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_16_BIT_4x5_HF):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_10_BIT_SONIC):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_12_BIT_SONIC):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_JPEG_14_BIT_SONIC):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_12_BIT_SONIC):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_14_BIT_4x5):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_14_BIT_4x5_HF):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_16_BIT_4x5):
+                                case (uint)(FileIOComDefine.emDataFormat.EM_DATA_FORMAT_RAW_16_BIT_4x5_HF):
                                     {
                                         bool select = param.preliminarySelect;
                                         // Selection priority applies to at most the first

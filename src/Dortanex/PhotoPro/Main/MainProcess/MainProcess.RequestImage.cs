@@ -594,7 +594,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             ifdEntry.count = 1;
             ifdEntry.fieldType = EmFieldType.TIFF_INT32;
             ifdEntry.tagId = (uint)EmTagID.X3F_FILE_VERSION;
-            ((List<object>)ifdEntry.Value).Add(x3FileVersion);
+            ifdEntry.Value.Add(x3FileVersion);
 
             ifdImageSizeJustification.addEntry(ifdEntry);
 

@@ -712,7 +712,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             }
             catch (Exception err)
             {
-                DortanexPhotoProException.throwDortanexException((Exception)err, (object)fileName);
+                DortanexPhotoProException.throwDortanexException(err, (object)fileName);
             }
             finally
             {
@@ -759,7 +759,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             }
             catch (Exception err)
             {
-                DortanexPhotoProException.throwDortanexException((Exception)err, (object)fileName);
+                DortanexPhotoProException.throwDortanexException(err, (object)fileName);
             }
             finally
             {

@@ -546,7 +546,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 					// camera model, numeric firmware, firmware version string and the image limit
 					// status.
 					clsDllCapabilityData = SelectDllCapabilityData.selectDllCapabilityData(m_clsDllCapabilityDataList,
-					                                                                       (uint)resultGet,
+					                                                                       resultGet,
 					                                                                       camModel,
 					                                                                       camFW,
 					                                                                       camFWVersion,

@@ -263,7 +263,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 						else if ((4 == param.clsAdjustmentParameters.uiDevelopingDesignation) ||
 								 (5 == param.clsAdjustmentParameters.uiDevelopingDesignation))
 						{
-							setSaveImageParam((uint)max_width_height, param_fileInfo, ref clsAdjustmentParameters, ref pInputImage);
+							setSaveImageParam(max_width_height, param_fileInfo, ref clsAdjustmentParameters, ref pInputImage);
 						}
 					}
 					else

@@ -496,7 +496,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     // The entry needs at least three elements because index 2 is read below. That
                     // element is unboxed as a byte, so any other boxed type throws and ends up in
                     // the catch below.
-                    if (null != iEntry && 3 <= ((List<object>)iEntry.Value).Count)
+                    if (null != iEntry && 3 <= iEntry.Value.Count)
                     {
                         // The aspect data entry for the current setting is looked up once. Its
                         // isDcCrop flag decides the overrides on the non-Merrill path.
@@ -506,13 +506,13 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             // For DNG Merrill files, a nonzero crop byte always means Crop16_9 and
                             // zero means ASPECT_FULL. This replaces the setting from the
                             // parameters.
-                            eAspectRatio = (byte)((List<object>)iEntry.Value)[2] > 0 ? E_ASPECT_RATIO_SETTING.Crop16_9 : E_ASPECT_RATIO_SETTING.ASPECT_FULL;
+                            eAspectRatio = (byte)iEntry.Value[2] > 0 ? E_ASPECT_RATIO_SETTING.Crop16_9 : E_ASPECT_RATIO_SETTING.ASPECT_FULL;
                         }
                         else
                         {
                             // On other DNG files, a nonzero crop byte becomes Crop_16_9_by_Another
                             // only when the current setting is not a camera crop.
-                            if ((byte)((List<object>)iEntry.Value)[2] > 0 && false == data.isDcCrop)
+                            if ((byte)iEntry.Value[2] > 0 && false == data.isDcCrop)
                             {
                                 eAspectRatio = E_ASPECT_RATIO_SETTING.Crop_16_9_by_Another;
                             }

@@ -45,27 +45,27 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             }
 
             /* Monochrome */
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_EXPOSURE, clsAdjustment.srExposureMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_CONTRAST, clsAdjustment.srContrastMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHADOW, clsAdjustment.srShadowMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_HIGHLIGHT, clsAdjustment.srHighlightMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHARPNESS, clsAdjustment.srSharpnessMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_X3_FILL_LIGHT, clsAdjustment.srX3FillLightMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_EXPOSURE, clsAdjustment.srExposureMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_CONTRAST, clsAdjustment.srContrastMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHADOW, clsAdjustment.srShadowMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_HIGHLIGHT, clsAdjustment.srHighlightMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHARPNESS, clsAdjustment.srSharpnessMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_X3_FILL_LIGHT, clsAdjustment.srX3FillLightMonochrome, ref ifd);
             // Monochromeタブ内容
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_R, clsAdjustment.usColorMixingRed, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_G, clsAdjustment.usColorMixingGreen, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_B, clsAdjustment.usColorMixingBlue, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SWITCH, clsAdjustment.bFilmGrainSwitch, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SIZE, clsAdjustment.srFilmGrainSize, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_ROUGHNESS, clsAdjustment.srFilmGrainRoughness, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_LUMA_NOISE, clsAdjustment.srLumaNoiseMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BANDING_NOISE, clsAdjustment.srBandingNoiseMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_SWITCH, clsAdjustment.bVignettingEffectSwitch, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_MIDPOINT, clsAdjustment.srVignettingEffectMidpoint, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_AMOUNT, clsAdjustment.srVignettingEffectAmount, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_R, clsAdjustment.usMonochromeToneRed, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_G, clsAdjustment.usMonochromeToneGreen, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_B, clsAdjustment.usMonochromeToneBlue, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_R, clsAdjustment.usColorMixingRed, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_G, clsAdjustment.usColorMixingGreen, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_B, clsAdjustment.usColorMixingBlue, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SWITCH, clsAdjustment.bFilmGrainSwitch, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SIZE, clsAdjustment.srFilmGrainSize, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_ROUGHNESS, clsAdjustment.srFilmGrainRoughness, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_LUMA_NOISE, clsAdjustment.srLumaNoiseMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BANDING_NOISE, clsAdjustment.srBandingNoiseMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_SWITCH, clsAdjustment.bVignettingEffectSwitch, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_MIDPOINT, clsAdjustment.srVignettingEffectMidpoint, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_EFFECT_AMOUNT, clsAdjustment.srVignettingEffectAmount, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_R, clsAdjustment.usMonochromeToneRed, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_G, clsAdjustment.usMonochromeToneGreen, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_B, clsAdjustment.usMonochromeToneBlue, ref ifd);
 
             stRECT trimmig = new stRECT();
             // The trimming rectangle is written only in trimming mode. Other modes leave the
@@ -73,7 +73,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             if (mode == EProcessMode.ADJUST_TRIMMING) //TRIMMING setting情報の書き込み
             {
                 trimmig = new stRECT(clsAdjustment.usTrimmingLeft, clsAdjustment.usTrimmingTop, clsAdjustment.usTrimmingRight, clsAdjustment.usTrimmingBottom);
-                setAdjustmentParameterToImageFileInfoV4_RECT(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TRIMMING_SETTING, trimmig, ref ifd);
+                setAdjustmentParameterToImageFileInfoV4_RECT(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TRIMMING_SETTING, trimmig, ref ifd);
             }
             EmReturn ret = EmReturn.RETURN_OK;
             //HP CORRECTION
@@ -99,27 +99,27 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             // The switch is stored as 1 or 0, not as a bool.
             if (true == clsAdjustment.bMonochromeHPCorrectionSwitch)
             {
-                setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_HOT_PIXEL_CORRECTION, 1, ref ifd);
+                setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_HOT_PIXEL_CORRECTION, 1, ref ifd);
             }
             else
             {
-                setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_HOT_PIXEL_CORRECTION, 0, ref ifd);
+                setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_HOT_PIXEL_CORRECTION, 0, ref ifd);
             }
             //残留色
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RESIDUAL_COLOR, clsAdjustment.srResidualMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RESIDUAL_COLOR, clsAdjustment.srResidualMonochrome, ref ifd);
 
             // モノ調整のRange調整
-            ret = setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER1, clsAdjustment.usToneCurveEditorRangeSlider1stMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER2, clsAdjustment.usToneCurveEditorRangeSlider2ndMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER3, clsAdjustment.usToneCurveEditorRangeSlider3rdMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER4, clsAdjustment.usToneCurveEditorRangeSlider4thMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER5, clsAdjustment.usToneCurveEditorRangeSlider5thMonochrome, ref ifd);
+            ret = setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER1, clsAdjustment.usToneCurveEditorRangeSlider1stMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER2, clsAdjustment.usToneCurveEditorRangeSlider2ndMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER3, clsAdjustment.usToneCurveEditorRangeSlider3rdMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER4, clsAdjustment.usToneCurveEditorRangeSlider4thMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER5, clsAdjustment.usToneCurveEditorRangeSlider5thMonochrome, ref ifd);
 
             // モノ調整のShadow&Minute調整
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_SHADOW, clsAdjustment.srToneCurveEditorShadowMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_DARK, clsAdjustment.srToneCurveEditorDarkMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_LIGHT, clsAdjustment.srToneCurveEditorLightMonochrome, ref ifd);
-            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_HIGHLIGHT, clsAdjustment.srToneCurveEditorHighlightMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_SHADOW, clsAdjustment.srToneCurveEditorShadowMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_DARK, clsAdjustment.srToneCurveEditorDarkMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_LIGHT, clsAdjustment.srToneCurveEditorLightMonochrome, ref ifd);
+            setAdjustmentParameterToImageFileInfoV4_SRATIONAL(ref imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_HIGHLIGHT, clsAdjustment.srToneCurveEditorHighlightMonochrome, ref ifd);
 
 
             return ret;
@@ -142,31 +142,31 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             try
             {
                 /* モノクロ */
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_EXPOSURE, clsAdjustment.srExposureMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_CONTRAST, clsAdjustment.srContrastMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHADOW, clsAdjustment.srShadowMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_HIGHLIGHT, clsAdjustment.srHighlightMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHARPNESS, clsAdjustment.srSharpnessMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_X3_FILL_LIGHT, clsAdjustment.srX3FillLightMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_LUMA_NOISE, clsAdjustment.srLumaNoiseMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_EXPOSURE, clsAdjustment.srExposureMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_CONTRAST, clsAdjustment.srContrastMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHADOW, clsAdjustment.srShadowMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_HIGHLIGHT, clsAdjustment.srHighlightMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BASE_SHARPNESS, clsAdjustment.srSharpnessMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_X3_FILL_LIGHT, clsAdjustment.srX3FillLightMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_LUMA_NOISE, clsAdjustment.srLumaNoiseMonochrome, ref ifd);
                 //固定値で埋める
                 clsAdjustment.srBandingNoiseMonochrome.slNum = 2;
                 clsAdjustment.srBandingNoiseMonochrome.slDen = 4;
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BANDING_NOISE, clsAdjustment.srBandingNoiseMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_BANDING_NOISE, clsAdjustment.srBandingNoiseMonochrome, ref ifd);
 
                 
                 /* Monochromeタブ */
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_R, clsAdjustment.usColorMixingRed, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_G, clsAdjustment.usColorMixingGreen, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_B, clsAdjustment.usColorMixingBlue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SWITCH, clsAdjustment.bFilmGrainSwitch, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SIZE, clsAdjustment.srFilmGrainSize, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_ROUGHNESS, clsAdjustment.srFilmGrainRoughness, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_R, clsAdjustment.usMonochromeToneRed, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_G, clsAdjustment.usMonochromeToneGreen, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_B, clsAdjustment.usMonochromeToneBlue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_R, clsAdjustment.usColorMixingRed, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_G, clsAdjustment.usColorMixingGreen, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_COLOR_MIXING_B, clsAdjustment.usColorMixingBlue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SWITCH, clsAdjustment.bFilmGrainSwitch, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_SIZE, clsAdjustment.srFilmGrainSize, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_FILM_GRAIN_ROUGHNESS, clsAdjustment.srFilmGrainRoughness, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_R, clsAdjustment.usMonochromeToneRed, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_G, clsAdjustment.usMonochromeToneGreen, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONE_B, clsAdjustment.usMonochromeToneBlue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
                 //残留色
-                setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RESIDUAL_COLOR, clsAdjustment.srResidualMonochrome, ref ifd);
+                setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RESIDUAL_COLOR, clsAdjustment.srResidualMonochrome, ref ifd);
 
 
                 // Trimming
@@ -212,34 +212,34 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             }
                         }
                     }
-                    ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_ASPECT_RATIO_COORDINATE, aspectValue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                    ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_ASPECT_RATIO_COORDINATE, aspectValue, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
                 }
 
 
                 // モノ補正タブの調整
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_HIGHLIGHT, clsAdjustment.srToneCurveEditorHighlightMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_LIGHT, clsAdjustment.srToneCurveEditorLightMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_DARK, clsAdjustment.srToneCurveEditorDarkMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_SWITCH, clsAdjustment.bShadingCorrectionSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_VALUE_R, clsAdjustment.srShadingCorrectionRedMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_VALUE_B, clsAdjustment.srShadingCorrectionBlueMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_SHADOW, clsAdjustment.srToneCurveEditorShadowMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_HIGHLIGHT, clsAdjustment.srToneCurveEditorHighlightMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_LIGHT, clsAdjustment.srToneCurveEditorLightMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_DARK, clsAdjustment.srToneCurveEditorDarkMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_SWITCH, clsAdjustment.bShadingCorrectionSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_VALUE_R, clsAdjustment.srShadingCorrectionRedMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_SHADING_CORRECTION_VALUE_B, clsAdjustment.srShadingCorrectionBlueMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_SHADOW, clsAdjustment.srToneCurveEditorShadowMonochrome, ref ifd);
 
                 //Toneカーブ補正
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER1, clsAdjustment.usToneCurveEditorRangeSlider1stMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER2, clsAdjustment.usToneCurveEditorRangeSlider2ndMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER3, clsAdjustment.usToneCurveEditorRangeSlider3rdMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER4, clsAdjustment.usToneCurveEditorRangeSlider4thMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER5, clsAdjustment.usToneCurveEditorRangeSlider5thMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER1, clsAdjustment.usToneCurveEditorRangeSlider1stMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER2, clsAdjustment.usToneCurveEditorRangeSlider2ndMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER3, clsAdjustment.usToneCurveEditorRangeSlider3rdMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER4, clsAdjustment.usToneCurveEditorRangeSlider4thMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_RANGE_SLIDER5, clsAdjustment.usToneCurveEditorRangeSlider5thMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_SHORT);
 
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RANGE_FINE_ADJ, clsAdjustment.srMonochromeToneEffectSlider, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_RANGE_FINE_ADJ, clsAdjustment.srMonochromeToneEffectSlider, ref ifd);
 
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_PRESET_TONE, clsAdjustment.eMonochromeTonePreset, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_PRESET_TONE, clsAdjustment.eMonochromeTonePreset, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
 
                 // レンズプロファイル補正の調整
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_PROFILE_SWITCH, clsAdjustment.bVignettingProfileSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_MANUAL_RADIUS, clsAdjustment.srVignettingManualRadiusMonochrome, ref ifd);
-                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_MANUAL_AMOUNT, clsAdjustment.srVignettingManualAmountMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_PROFILE_SWITCH, clsAdjustment.bVignettingProfileSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_MANUAL_RADIUS, clsAdjustment.srVignettingManualRadiusMonochrome, ref ifd);
+                ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_VIGNETTING_MANUAL_AMOUNT, clsAdjustment.srVignettingManualAmountMonochrome, ref ifd);
 
                 // ディストーション補正の調整
                 bool DistortionOnOffFlag = clsAdjustment.bDistortionProfileSwitchMonochrome;
@@ -252,19 +252,19 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 }
                 else
                 {
-                    ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DISTORTION_PROFILE_CONTROL, clsAdjustment.srDistortionProfileControlMonochrome, ref ifd);
+                    ret = setAdjustmentParameterToImageFileInfoDNG_SRATIONAL(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DISTORTION_PROFILE_CONTROL, clsAdjustment.srDistortionProfileControlMonochrome, ref ifd);
                 }
                 // The switch is written in both branches, so it always reflects the forced or user
                 // value.
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DISTORTION_PROFILE_SWITCH, DistortionOnOffFlag, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DISTORTION_PROFILE_SWITCH, DistortionOnOffFlag, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
 
                 // ディフラクション補正
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DIFFRACTION_PROFILE_POSITION, clsAdjustment.bDiffractionSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_DIFFRACTION_PROFILE_POSITION, clsAdjustment.bDiffractionSwitchMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
 
 
 
                 //スクリーニング用(でFF13による逆変換文字列格納)
-                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, (uint)ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_STRING, clsAdjustment.eToneurveEditorStringMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
+                ret = setAdjustmentParameterToImageFileInfoDNG(imageFileInfo, ifdId | (uint)EmTagID.EM_TAG_SPPA_MONOCHROME_TONECURVE_EDITOR_STRING, clsAdjustment.eToneurveEditorStringMonochrome, ref ifd, EmFieldType.EM_FIELD_TYPE_UNDEF);
             }
             catch
             {

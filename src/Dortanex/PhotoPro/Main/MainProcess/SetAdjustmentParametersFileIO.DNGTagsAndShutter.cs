@@ -243,7 +243,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     break;
                 case EmFieldType.LONG:
                     clsImageFileInfo.getTagValue(uiId, ref tmpSS);
-                    objReturn = (uint)tmpSS;
+                    objReturn = tmpSS;
                     break;
                 case EmFieldType.SLONG:
                     clsImageFileInfo.getTagValue(uiId, ref iArrayWork);
@@ -413,8 +413,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                             // takes the modulo by zero here.
                             if (0 < uiCommonDivisor)
                             {
-                                uiValue[0] = (uint)(uiValue[0] / uiCommonDivisor);
-                                uiValue[1] = (uint)(uiValue[1] / uiCommonDivisor);
+                                uiValue[0] = uiValue[0] / uiCommonDivisor;
+                                uiValue[1] = uiValue[1] / uiCommonDivisor;
                             }
                         }
                     }

@@ -237,9 +237,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             ushort[] srMonochromeToneValue = new ushort[3];
             imageFileInfo.getTagValue(EmTagID.CustomMonochromeTone, ref srMonochromeToneValue);
             // Monochrome tone uses the same 32768 = 1.0 scale as colour mixing.
-            stAdjustment.usMonochromeToneRed = (float)(srMonochromeToneValue[0] / 32768.0f);
-            stAdjustment.usMonochromeToneGreen = (float)(srMonochromeToneValue[1] / 32768.0f);
-            stAdjustment.usMonochromeToneBlue = (float)(srMonochromeToneValue[2] / 32768.0f);
+            stAdjustment.usMonochromeToneRed = srMonochromeToneValue[0] / 32768.0f;
+            stAdjustment.usMonochromeToneGreen = srMonochromeToneValue[1] / 32768.0f;
+            stAdjustment.usMonochromeToneBlue = srMonochromeToneValue[2] / 32768.0f;
         }
 
 

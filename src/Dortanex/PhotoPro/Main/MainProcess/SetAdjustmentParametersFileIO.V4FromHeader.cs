@@ -347,14 +347,14 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             {
                 // Colour gains are written as the scaled float. Unlike the read path, they are not
                 // multiplied back by 32768.
-                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000007u, (float)stAdjustment.usColorAdjustRed, ref ifd);
+                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000007u, stAdjustment.usColorAdjustRed, ref ifd);
                 // 画質調整カテゴリカラー調整 グリーン
-                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000008u, (float)stAdjustment.usColorAdjustGreen, ref ifd);
+                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000008u, stAdjustment.usColorAdjustGreen, ref ifd);
                 // 画質調整カテゴリカラー調整 ブルー
-                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000009u, (float)stAdjustment.usColorAdjustBlue, ref ifd);
+                setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000009u, stAdjustment.usColorAdjustBlue, ref ifd);
             }
             // 画質調整カテゴリマトリックスカラー レッド
-            setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000018u, (float)stAdjustment.usColorMixingRed, ref ifd);
+            setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000018u, stAdjustment.usColorMixingRed, ref ifd);
             // 画質調整カテゴリマトリックスカラー グリーン
             setAdjustmentParameterToImageFileInfo(imageFileInfo, 0x02000019u, stAdjustment.usColorMixingGreen, ref ifd);
             // 画質調整カテゴリマトリックスカラー ブルー

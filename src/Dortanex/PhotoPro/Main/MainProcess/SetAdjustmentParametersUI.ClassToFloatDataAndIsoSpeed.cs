@@ -76,9 +76,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             stAdjustment.srDefringeMagentaFuzziness = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srDefringeMagentaFuzziness);
             // Colour mixing uses the same 32768 fixed-point scale as colour adjust, so 32768 maps
             // to 1.0.
-            stAdjustment.usColorMixingRed = (float)clAdjustment.usColorMixingRed / (float)32768.0f;
-            stAdjustment.usColorMixingGreen = (float)clAdjustment.usColorMixingGreen / (float)32768.0f;
-            stAdjustment.usColorMixingBlue = (float)clAdjustment.usColorMixingBlue / (float)32768.0f;
+            stAdjustment.usColorMixingRed = (float)clAdjustment.usColorMixingRed / 32768.0f;
+            stAdjustment.usColorMixingGreen = (float)clAdjustment.usColorMixingGreen / 32768.0f;
+            stAdjustment.usColorMixingBlue = (float)clAdjustment.usColorMixingBlue / 32768.0f;
             // The float structure holds every switch as a number, so each bool becomes exactly 1.0
             // or 0.0.
             if (clAdjustment.bFilmGrainSwitch == true)
@@ -102,9 +102,9 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             stAdjustment.srVignettingEffectMidpoint = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srVignettingEffectMidpoint);
             stAdjustment.srVignettingEffectAmount = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srVignettingEffectAmount);
             // Monochrome tone uses the same 32768 fixed-point scale, so 32768 maps to 1.0.
-            stAdjustment.usMonochromeToneRed = (float)clAdjustment.usMonochromeToneRed / (float)32768.0f;
-            stAdjustment.usMonochromeToneGreen = (float)clAdjustment.usMonochromeToneGreen / (float)32768.0f;
-            stAdjustment.usMonochromeToneBlue = (float)clAdjustment.usMonochromeToneBlue / (float)32768.0f;
+            stAdjustment.usMonochromeToneRed = (float)clAdjustment.usMonochromeToneRed / 32768.0f;
+            stAdjustment.usMonochromeToneGreen = (float)clAdjustment.usMonochromeToneGreen / 32768.0f;
+            stAdjustment.usMonochromeToneBlue = (float)clAdjustment.usMonochromeToneBlue / 32768.0f;
             stAdjustment.srWhiteBalanceTemperature = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srWhiteBalanceTemperature);
             // Crop edges are copied as they are. The aspect ratio derivation below reads these
             // same edges from the source object.
@@ -227,10 +227,10 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             stAdjustment.usInCameraToneControl = clAdjustment.usInCameraToneControl;
             // The display zoom edges are cast to ushort, so any value outside 0 to 65535 will not
             // be kept as it is.
-            stAdjustment.usZoomDisplayLeft = (ushort)clAdjustment.usZoomDisplayLeft;
-            stAdjustment.usZoomDisplayTop = (ushort)clAdjustment.usZoomDisplayTop;
-            stAdjustment.usZoomDisplayRight = (ushort)clAdjustment.usZoomDisplayRight;
-            stAdjustment.usZoomDisplayBottom = (ushort)clAdjustment.usZoomDisplayBottom;
+            stAdjustment.usZoomDisplayLeft = clAdjustment.usZoomDisplayLeft;
+            stAdjustment.usZoomDisplayTop = clAdjustment.usZoomDisplayTop;
+            stAdjustment.usZoomDisplayRight = clAdjustment.usZoomDisplayRight;
+            stAdjustment.usZoomDisplayBottom = clAdjustment.usZoomDisplayBottom;
             stAdjustment.usToneCurveEditorRangeSlider1stMonochrome = clAdjustment.usToneCurveEditorRangeSlider1stMonochrome;
             stAdjustment.usToneCurveEditorRangeSlider2ndMonochrome = clAdjustment.usToneCurveEditorRangeSlider2ndMonochrome;
             stAdjustment.usToneCurveEditorRangeSlider3rdMonochrome = clAdjustment.usToneCurveEditorRangeSlider3rdMonochrome;

@@ -1969,7 +1969,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     if (aspectData == null)
                     {
                         // 見つからない場合も、DCクロップモードON==DC、それ以外はDXと割り切る
-                        if ((byte)((List<object>)tag.Value)[2] > 0)
+                        if ((byte)tag.Value[2] > 0)
                         {
                             aspectRatio = E_ASPECT_RATIO_SETTING.SETTING_10_8;
                         }
@@ -1981,7 +1981,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     else
                     {
                         // DNGだが、DC座標が格納されている
-                        if ((byte)((List<object>)tag.Value)[2] > 0 && !aspectData.isDcCrop)
+                        if ((byte)tag.Value[2] > 0 && !aspectData.isDcCrop)
                         {
                             aspectRatio = E_ASPECT_RATIO_SETTING.SETTING_10_8;
                         }
