@@ -86,7 +86,7 @@ namespace EngineExample
             // save as JPEG and 8-bit TIFF from the preview, as 16-bit TIFF from the developed 48-bit BMP
             if (preview != null)
             {
-                byte[] developed = Bmp48(preview);
+                byte[] developed = ToBmp(preview);
                 Print("saveImageFile jpg", mp.saveImageFile(fi, stem + "_out.jpg", preview, new Ifd(), adj));
                 Print("saveImageFile tif8", mp.saveImageFile(fi, stem + "_out8.tif", preview, new Ifd(), adj));
                 Directory.CreateDirectory(mp.m_tmpPath);
@@ -140,11 +140,11 @@ namespace EngineExample
                 IfdEntry wb = new IfdEntry { tagId = (uint)EmTagID.TAG_WHITEBALANCE, fieldType = EmFieldType.SHORT, count = 1 };
                 wb.Value.Add((ushort)1);
                 tags.addEntry(wb);
-                Convert(mp, fi, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv.jpg", tags, 0);
+                Convert(mp, fi, ToBmp(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv.jpg", tags, 0);
                 tags.addEntry(new IfdEntry { tagId = (uint)EmTagID.TAG_PRM_TIFF_BIT, fieldType = EmFieldType.SHORT, count = 1, Value = { (ushort)16 } });   // 16-bit TIFF, as a save hands on its own parameters
-                Convert(mp, fi, Bmp48(preview), Const.TMP_INPUT_NAME, stem + "_conv.tif", tags, 0);
+                Convert(mp, fi, ToBmp(preview), Const.TMP_INPUT_NAME, stem + "_conv.tif", tags, 0);
                 Convert(mp, new ImageFileInfo { FileName = stem + "_out8.tif" }, null, null, stem + "_conv.bmp", tags, 1);
-                Convert(mp, new ImageFileInfo { FileName = stem + "_missing.jpg" }, Bmp48(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv2.jpg", tags, 0);
+                Convert(mp, new ImageFileInfo { FileName = stem + "_missing.jpg" }, ToBmp(preview, 24), Const.TMP_INPUT_NAME, stem + "_conv2.jpg", tags, 0);
             }
         }
 
@@ -162,7 +162,7 @@ namespace EngineExample
 
         /// <summary>The image as the developing library leaves it in input.tmp: a 24-bit BMP (rows bottom up, B,G,R),
         /// or the 48-bit form the 16-bit TIFF writer reads (the 54-byte header, rows top down, R,G,B 16-bit little-endian).</summary>
-        private static byte[] Bmp48(SKImage image, int bits = 48)
+        private static byte[] ToBmp(SKImage image, int bits = 48)
         {
             SKBitmap bmp = SKBitmap.FromImage(image);
             int n = bits / 8, w = bmp.Width, h = bmp.Height, row = (w * n + 3) / 4 * 4;
