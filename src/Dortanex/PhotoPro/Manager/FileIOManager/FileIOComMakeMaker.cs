@@ -3046,7 +3046,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 newIfd = new IfdEntry();
                 newIfd.Value.Add( (uint)0 );
-                newIfd.count = (int)newIfd.Value.Count;
+                newIfd.count = newIfd.Value.Count;
                 newIfd.valueSize = 0;
                 newIfd.fieldType = EmFieldType.LONG;
                 newIfd.tagId = (uint)EmTagID.TAG_PREVIEWIMAGEOFFSET;
@@ -3054,7 +3054,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 newIfd = new IfdEntry();
                 newIfd.Value.Add( (uint)0 );
-                newIfd.count = (int)newIfd.Value.Count;
+                newIfd.count = newIfd.Value.Count;
                 newIfd.valueSize = 0;
                 newIfd.fieldType = EmFieldType.LONG;
                 newIfd.tagId = (uint)EmTagID.TAG_PREVIEWIMAGESIZE;
@@ -3066,7 +3066,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     newIfd.Value.Add( val );
                 }
-                newIfd.count = (int)newIfd.Value.Count;
+                newIfd.count = newIfd.Value.Count;
                 newIfd.valueSize = 0;
                 newIfd.fieldType = EmFieldType.UNDEFINED;
                 newIfd.tagId = (uint)EmTagID.TAG_SUPPORTEDFILEFORMAT;

@@ -1299,7 +1299,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             fileWrite.writeValue((ushort)0x07);
             // The MP Entry value is 16 bytes per image. At 32 or 48 bytes it cannot fit inline, so
             // it is referenced by an offset.
-            fileWrite.writeValue((uint)(16*numimage));
+            fileWrite.writeValue(16*numimage);
 
             // This offset is relative to the MPF TIFF header: 8 (header) + 2 (count) + 3 × 12
             // (entries) + 4 (next-IFD offset) = 50. The entry table therefore begins right after
@@ -1524,14 +1524,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             ret = fileWrite.writeBytes(Jpeg1thOffset);
 
             // MakerNote個数更新
-            ret = fileWrite.seek((int)((uint)ifdStartOffsetMakerNote + 10));
+            ret = fileWrite.seek((int)(ifdStartOffsetMakerNote + 10));
             if (ret != EmReturn.OK)
             {
                 return ret;
             }
 
             byte[] countJpeg = new byte[2];
-            fileWrite.ushortToBytes((ushort)makerNoteCount, ref countJpeg);
+            fileWrite.ushortToBytes(makerNoteCount, ref countJpeg);
             ret = fileWrite.writeBytes(countJpeg);
 
             return ret;
@@ -1668,17 +1668,17 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // main image size(byte)  main image offset Update
             fileIOReadWrite.seek(mainImageMPOffset);
 
-            fileIOReadWrite.writeValue((uint)mpf_mainImageSize);
+            fileIOReadWrite.writeValue(mpf_mainImageSize);
             fileIOReadWrite.writeValue((uint)0x00);
             fileIOReadWrite.writeValue((uint)0x00);
 
             fileIOReadWrite.seek(previewImageMPOffset);
 
-            fileIOReadWrite.writeValue((uint)previewImageSize);
+            fileIOReadWrite.writeValue(previewImageSize);
             // MP offsets are relative to the MPF TIFF header (mpfHeaderOffset), not to the file
             // start. The main image entry keeps offset 0 because it is the file that contains the
             // header.
-            fileIOReadWrite.writeValue((uint)(previewImageOffset - mpfHeaderOffset));
+            fileIOReadWrite.writeValue(previewImageOffset - mpfHeaderOffset);
             fileIOReadWrite.writeValue((uint)0x00);
 
             // The gain-map entry exists only when writeMPF reserved it (gainmapImageMPOffset is
@@ -1687,8 +1687,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             if (gainmapImageMPOffset > 0 && gainmapImageSize > 0)
             {
                 fileIOReadWrite.seek(gainmapImageMPOffset);
-                fileIOReadWrite.writeValue((uint)gainmapImageSize);
-                fileIOReadWrite.writeValue((uint)(gainmapImageOffset - mpfHeaderOffset));
+                fileIOReadWrite.writeValue(gainmapImageSize);
+                fileIOReadWrite.writeValue(gainmapImageOffset - mpfHeaderOffset);
                 fileIOReadWrite.writeValue((uint)0x00);
             }
 
@@ -2334,8 +2334,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 entry = CreateIfd(imageFileInfo, EmTagID.TAG_SHADOW);
                 entry.Value.Clear();
-                entry.Value.Add((Int32)0x00);
-                entry.Value.Add((Int32)0x01);
+                entry.Value.Add(0x00);
+                entry.Value.Add(0x01);
                 ifd.addEntry(entry);
             }
 
@@ -2346,8 +2346,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 entry = CreateIfd(imageFileInfo, EmTagID.TAG_HIGHLIGHT);
                 entry.Value.Clear();
-                entry.Value.Add((Int32)0x00);
-                entry.Value.Add((Int32)0x01);
+                entry.Value.Add(0x00);
+                entry.Value.Add(0x01);
                 ifd.addEntry(entry);
             }
 

@@ -210,9 +210,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
                     intArray = BitConverter.GetBytes(privateImageParam.Width * privateImageParam.Height * samplesPerPixel);
                     intArray.CopyTo(headerArray, 2);
-                    intArray = BitConverter.GetBytes((int)54);
+                    intArray = BitConverter.GetBytes(54);
                     intArray.CopyTo(headerArray, 10);
-                    intArray = BitConverter.GetBytes((int)40);
+                    intArray = BitConverter.GetBytes(40);
                     intArray.CopyTo(headerArray, 14);
                     intArray = BitConverter.GetBytes((int)privateImageParam.Width);
                     intArray.CopyTo(headerArray, 18);

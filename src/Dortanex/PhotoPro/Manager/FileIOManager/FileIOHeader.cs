@@ -455,7 +455,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     // Each embedded image has its own header at HeadOffset, so the same field
                     // offset is added to it. Example: with HeadOffset 1000 on the newer layout,
                     // the bits go to byte 1036.
-                    fileUpdate.writeValue((uint)(offset + fileInfo.x3fDataList[item].HeadOffset), fileMarkibit);
+                    fileUpdate.writeValue(offset + fileInfo.x3fDataList[item].HeadOffset, fileMarkibit);
                     fileInfo.x3fDataList[item].setTagValue(EmTagID.TAG_HEAD_MARK_BITS, fileMarkibit);
                 }
             }
@@ -497,7 +497,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 // Unlike the mark bits, rotation is copied whole into every embedded image header.
                 for (int item = 0; item < fileInfo.x3fDataList.Count(); item++)
                 {
-                    fileUpdate.writeValue((uint)(offset + fileInfo.x3fDataList[item].HeadOffset), (uint)rotation.Value[0]);
+                    fileUpdate.writeValue(offset + fileInfo.x3fDataList[item].HeadOffset, (uint)rotation.Value[0]);
                     fileInfo.x3fDataList[item].setTagValue(EmTagID.TAG_HEAD_ROTATION, (uint)rotation.Value[0]);
                 }
             }

@@ -182,7 +182,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				uint uiIfdEntryBufIdx = 0;
 				for (int i = 0; i < 12 * us; i += 12)
 				{
-					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
+					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret) {
 						return ret;
 					}
@@ -210,7 +210,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 						continue;
 					}
 
-					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
+					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret)
 					{
 						return ret;
@@ -281,7 +281,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				uint uiIfdEntryBufIdx = 0;
 				for (int i = 0; i < 12 * us; i += 12)
 				{
-					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
+					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret) {
 						return ret;
 					}
@@ -310,7 +310,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 						continue;
 					}
 
-					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
+					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret)
 					{
 						return ret;
@@ -380,7 +380,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 				uint uiIfdEntryBufIdx = 0;
 				for (int i = 0; i < 12 * us; i += 12)
 				{
-					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
+					ret = getIFDEntry(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret) {
 						return ret;
 					}
@@ -409,7 +409,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 						continue;
 					}
 
-					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, (int)i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
+					ret = getValue(fileRead, byteOrderOffset, uiEntryBlockOffset, tagKind, ifdBlockBuf, i, IfdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, bSkip, bNotOverWriteRAW);
 					if (EmReturn.OK != ret)
 					{
 						return ret;
@@ -1746,7 +1746,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 					uint uiIfdIdx = 0;
 					for (int i = 0; i < 12 * uiEntryCount; i += 12)
 					{
-						ret = getIFDEntry(fileRead, byteOrderOffset, uiSppaOffset, uiKind, tmpBytes, (int)i, ifdEntryBuf[uiIfdIdx], fileIOReadMemory);
+						ret = getIFDEntry(fileRead, byteOrderOffset, uiSppaOffset, uiKind, tmpBytes, i, ifdEntryBuf[uiIfdIdx], fileIOReadMemory);
 						if (EmReturn.OK != ret)
 						{
 							return ret;
@@ -1776,7 +1776,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 							continue;
 						}
 
-						ret = getValue(fileRead, byteOrderOffset, uiSppaOffset, uiKind, tmpBytes, (int)i, ifdEntryBuf[uiIfdIdx], fileIOReadMemory, valueBuf, false, false);
+						ret = getValue(fileRead, byteOrderOffset, uiSppaOffset, uiKind, tmpBytes, i, ifdEntryBuf[uiIfdIdx], fileIOReadMemory, valueBuf, false, false);
 						if (EmReturn.OK != ret)
 						{
 							return ret;
@@ -1867,7 +1867,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 					uint	uiIfdEntryBufIdx = 0;
 					uint	uiPlusForDngOffset = 18;
 					for (int i = 0; i < 12 * us; i += 12){
-						ret = getIFDEntry(fileRead, uiDngOffset, uiPlusForDngOffset, 0x00300000, tmpBytes, (int)i, ifdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory);
+						ret = getIFDEntry(fileRead, uiDngOffset, uiPlusForDngOffset, 0x00300000, tmpBytes, i, ifdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory);
 						if (EmReturn.OK != ret){
 							return ret;
 						}
@@ -1895,7 +1895,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 						continue;
 					}
 
-					ret = getValue(fileRead, uiDngOffset, uiPlusForDngOffset, 0x00300000, tmpBytes, (int)i, ifdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, false, false);
+					ret = getValue(fileRead, uiDngOffset, uiPlusForDngOffset, 0x00300000, tmpBytes, i, ifdEntryBuf[uiIfdEntryBufIdx], fileIOReadMemory, valueBuf, false, false);
 					if (EmReturn.OK != ret)
 					{
 						return ret;

@@ -138,7 +138,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 IfdEntry ifdEntry = tagInfo.list[274];
                 UInt16 newVal = (UInt16)ifdEntry.Value[0];
 
-                ret = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, (UInt16)newVal);
+                ret = fileInfo.setTagValue(EmTagID.TAG_ORIENTATION, newVal);
                 if (EmReturn.OK != ret)
                 {
                     return ret;
@@ -160,7 +160,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 IfdEntry ifdEntry = tagInfo.list[524335u];
                 UInt32 newVal = (UInt32)ifdEntry.Value[0];
 
-                fileInfo.setTagValue(EmTagID.TAG_MARKBITS, (UInt32)newVal);
+                fileInfo.setTagValue(EmTagID.TAG_MARKBITS, newVal);
                 ifdEntry = fileInfo.fineIfdEntry(EmTagID.TAG_MARKBITS);
                 Byte[] newValBytes = new Byte[4];
                 newValBytes = BitConverter.GetBytes(newVal);

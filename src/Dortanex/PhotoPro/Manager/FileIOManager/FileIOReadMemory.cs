@@ -83,7 +83,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 //マネージ領域の解放
                 memoryData = null;
-                startPositionOfMemoryData = (int)0;
+                startPositionOfMemoryData = 0;
             }
         }
 

@@ -875,7 +875,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 //Entry書きこむまん前の(＝シークを戻さない)状態で NextIFD OffsetはNULLなので0x00を書き込んでおく
                 long lAfterPageNextIFDPos = fRW.getPresentPosition();
-                retCode = fRW.writeValue((int)0);
+                retCode = fRW.writeValue(0);
                 if (retCode != EmReturn.OK)
                 {
                     DortanexPhotoProUtility.Log("writeValue NextIFD_OFFSET to dstFile failed " + "retCode" + ":" + retCode);
@@ -1040,7 +1040,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     // Everything from uiBackwardPos to the end of the source is appended to the
                     // temp file. This includes the trailing directory, which is why its pointer
                     // must be shifted afterwards.
-                    retCode = copyFileReadWrite(fOrg, fRW, (uint)(fOrg.getFileSize() - uiBackwardPos));
+                    retCode = copyFileReadWrite(fOrg, fRW, fOrg.getFileSize() - uiBackwardPos);
                     if (retCode != EmReturn.OK)
                     {
                         DortanexPhotoProUtility.Log("copyFileReadWrite failed " + "retCode" + ":" + retCode);
@@ -1079,7 +1079,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     // The 1 MB buffer is reused for every full chunk. The remainder, at most 1 MB,
                     // goes through an exact-size array, so no bytes past uiCopySize are read or
                     // written.
-                    if ((uint)(uiCopySize - uiCopiedSize) > arrayData.Length)
+                    if ((uiCopySize - uiCopiedSize) > arrayData.Length)
                     {
                         //1MB単位でコピー
                         retCode = fSrc.readBytes(ref arrayData);
@@ -1190,7 +1190,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 // On first insertion nothing is removed, so the directory moves forward by the
                 // whole new section size. The pointer in the file's last 4 bytes is rewritten to
                 // match.
-                uint uiDirectoryStartingOffset = (uint)(orgDirectorySectionPos + (uint)lAddedByteSize);
+                uint uiDirectoryStartingOffset = orgDirectorySectionPos + (uint)lAddedByteSize;
                 // The directory pointer is read from, and written back to, the final 4 bytes of
                 // the file. The directory is expected to stay at the end after the copy.
                 retCode = fOrg.writeValue((long)(fOrg.getFileSize() - 4), uiDirectoryStartingOffset);
@@ -1248,7 +1248,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 // the old length. For example, a new 3000-byte section replacing a 2800-byte one
                 // shifts the directory by +200. A shrink gives a negative long that wraps through
                 // the uint cast, and this still adds correctly in modulo-2^32 arithmetic.
-                uint uiDirectoryStartingOffset = (uint)(orgDirectorySectionPos + (uint)(lAddedByteSize - uiUpperLength));
+                uint uiDirectoryStartingOffset = orgDirectorySectionPos + (uint)(lAddedByteSize - uiUpperLength);
                 retCode = fOrg.writeValue((long)(fOrg.getFileSize() - 4), uiDirectoryStartingOffset);
                 if (retCode != EmReturn.OK)
                 {

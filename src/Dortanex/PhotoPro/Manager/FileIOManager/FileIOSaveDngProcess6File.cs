@@ -1032,7 +1032,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // and moves to 1002. A start of 1003 (mod 3) gets 4 + 2 - 3 = 3 bytes and moves to
             // 1006. A start already at the residual gets nothing.
             int ModAddr = (int)(currentImageStartOffset % FirstAlign);
-            int ShiftByte = (int)0;
+            int ShiftByte = 0;
             if (ModAddr != FirstResidual)
             {
                 if (ModAddr < FirstResidual)

@@ -583,7 +583,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             nRet = writeIfd(fileWrite, ifdMaine);
 
             // change for Thumbnail Location
-            nRet = fileWrite.writeValue((uint)off1thStart);
+            nRet = fileWrite.writeValue(off1thStart);
             nRet = writeIfdData(fileWrite, ifdMaine);
 
             nRet = writeIfd(fileWrite, ifdExif);
@@ -1009,7 +1009,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // The segment length is big-endian. The file's byte order is restored right after, so
             // later IFD writes stay little-endian.
             fileWrite.byteOrder = EmByteOrder.BIG_ENDIAN;
-            nRet = fileWrite.writeValue((ushort)xmpMetadataLength);
+            nRet = fileWrite.writeValue(xmpMetadataLength);
             fileWrite.byteOrder = orgByteOrder;
             nRet = fileWrite.writeBytes(APP1_NamespaceBuffer);
             if (nRet != EmReturn.OK)
@@ -1181,13 +1181,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             fileWrite.writeValue((ushort)0xb001);
             fileWrite.writeValue((ushort)0x04);
             fileWrite.writeValue((uint)1);
-            fileWrite.writeValue((uint)images);
+            fileWrite.writeValue(images);
 
             // images list offset
             fileWrite.writeValue((ushort)0xb002);
             fileWrite.writeValue((ushort)0x07);
             // The list takes 16 bytes per image: 32 bytes for two images, 48 for three.
-            fileWrite.writeValue((uint)(16 * images));
+            fileWrite.writeValue(16 * images);
             fileWrite.writeValue((uint)50);
             fileWrite.writeValue((uint)0);
 
@@ -1439,7 +1439,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // ImageDescriptionIfdEntry
             if (fileInfo.IfdInfo.list.ContainsKey(0x10E))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x10E];
+                orgEntry = fileInfo.IfdInfo.list[0x10E];
                 entry = new IfdEntry(orgEntry); entry.tagId = 0x10E; ifd.addEntry(entry);
             }
 
@@ -1447,12 +1447,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
             if (fileInfo.IfdInfo.list.ContainsKey(0x10010F))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x10010F];
+                orgEntry = fileInfo.IfdInfo.list[0x10010F];
                 entry = new IfdEntry(orgEntry); entry.tagId = 0x10F; ifd.addEntry(entry);
             }
             else if (fileInfo.IfdInfo.list.ContainsKey(0x10F))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x10F];
+                orgEntry = fileInfo.IfdInfo.list[0x10F];
                 entry = new IfdEntry(orgEntry);
                 entry.tagId = 0x10F;
                 ifd.addEntry(entry);
@@ -1463,12 +1463,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // ModelIfdEntry
             if (fileInfo.IfdInfo.list.ContainsKey(0x100110))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x100110];
+                orgEntry = fileInfo.IfdInfo.list[0x100110];
                 entry = new IfdEntry(orgEntry); entry.tagId = 0x110; ifd.addEntry(entry);
             }
             else if (fileInfo.IfdInfo.list.ContainsKey(0x110))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x110];
+                orgEntry = fileInfo.IfdInfo.list[0x110];
                 entry = new IfdEntry(orgEntry);
                 entry.tagId = 0x110;
                 ifd.addEntry(entry);
@@ -1661,14 +1661,14 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // MakeIfdEntry
             if (fileInfo.IfdInfo.list.ContainsKey(0x1010F))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x1010F];
+                orgEntry = fileInfo.IfdInfo.list[0x1010F];
                 entry = new IfdEntry(orgEntry); entry.tagId = 0x10F; ifd.addEntry(entry);
             }
 
             // ModelIfdEntry
             if (fileInfo.IfdInfo.list.ContainsKey(0x10110))
             {
-                orgEntry = (IfdEntry)fileInfo.IfdInfo.list[0x10110];
+                orgEntry = fileInfo.IfdInfo.list[0x10110];
                 entry = new IfdEntry(orgEntry); entry.tagId = 0x10110; ifd.addEntry(entry);
             }
 
@@ -2385,7 +2385,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // separate LONGs.
             foreach (UInt32 uivalue in entry.Value)
             {
-                uint uvalue = (uint)uivalue;
+                uint uvalue = uivalue;
                 byte[] bytes = BitConverter.GetBytes(uvalue);
                 fileWrite.swap(bytes);
                 nRet = fileWrite.writeBytes(bytes);
@@ -2404,7 +2404,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmReturn nRet = EmReturn.OK;
             foreach (UInt32 uivalue in entry.Value)
             {
-                uint uvalue = (uint)uivalue;
+                uint uvalue = uivalue;
                 byte[] bytes = BitConverter.GetBytes(uvalue);
                 fileWrite.swap(bytes);
                 nRet = fileWrite.writeBytes(bytes);

@@ -1514,7 +1514,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 offsetEnd = (uint)(offsetEnd + entry.valueSize);
                 if (entry.fieldType == EmFieldType.ASCII)
                 {
-                    offsetEnd = (uint)(offsetEnd + 1);
+                    offsetEnd = offsetEnd + 1;
                 }
             }
 

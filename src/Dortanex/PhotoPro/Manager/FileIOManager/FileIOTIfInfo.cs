@@ -79,7 +79,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 byte[] byte_value = new byte[4];
                 byte_value = BitConverter.GetBytes(temp);
                 file.swap(byte_value);
-                ret = file.writeBytes((UInt32)entry.valueOffset, byte_value);
+                ret = file.writeBytes(entry.valueOffset, byte_value);
                 if (ret != EmReturn.OK)
                 {
                     file.close();

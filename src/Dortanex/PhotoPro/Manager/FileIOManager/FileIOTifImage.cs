@@ -255,7 +255,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                         fileInfo.getTagValue(EmTagID.TAG_1TH_IMAGELENGTH, ref usTemp);
                         int nHeight = 0 - usTemp;
-                        BitConverter.GetBytes((int)nHeight).CopyTo(bitmapInfo, 22);
+                        BitConverter.GetBytes(nHeight).CopyTo(bitmapInfo, 22);
                         usTemp = 57654;
                         BitConverter.GetBytes((int)usTemp).CopyTo(bitmapInfo, 2);
                         BitConverter.GetBytes((UInt32)ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE).CopyTo(bitmapInfo, 14);

@@ -1343,13 +1343,13 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 return ret;
             }
-            DefInit = (UInt16)temp;
+            DefInit = temp;
 
             if ((ret = fileRead.readValue(ref temp)) != EmReturn.OK)
             {
                 return ret;
             }
-            imgInit = (UInt16)temp;
+            imgInit = temp;
 
             if ((ret = fileRead.readValue(ref Cols)) != EmReturn.OK)
             {
@@ -1629,7 +1629,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 Marshal.Copy(inData, 0, pData, inData.Length);
 
                 retValHandle = DynamicProgramLoadHuffmanDecodeLens.dllExecuteHuffmanDecodeLens(
-                    hdlDortanexHuffmanDll, pData, (UInt32)iDataSize, pRes);
+                    hdlDortanexHuffmanDll, pData, iDataSize, pRes);
             }
             catch (SystemException)
             {

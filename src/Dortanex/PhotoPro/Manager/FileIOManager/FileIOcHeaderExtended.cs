@@ -104,11 +104,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             //-----------reads the entry number-----------------
             if (fileInfo.FileType != EmFileType.FOVi)
             {
-                eRt = fileRead.readValue((long)FileIO_HEADEREXT.ENTRY_COUNT_OFFSET, ref ifdEntryCnt);
+                eRt = fileRead.readValue(FileIO_HEADEREXT.ENTRY_COUNT_OFFSET, ref ifdEntryCnt);
             }
             else
             {
-                eRt = fileRead.readValue((long)FileIO_HEADEREXT.ENTRY_COUNT_OFFSET_FOVI, ref ifdEntryCnt);
+                eRt = fileRead.readValue(FileIO_HEADEREXT.ENTRY_COUNT_OFFSET_FOVI, ref ifdEntryCnt);
             }
             if (eRt != EmReturn.OK)
                 return eRt;
@@ -210,11 +210,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             //-----------reads the entry number-----------------
             if (fileInfo.FileType != EmFileType.FOVi)
             {
-                eRt = fileRead.readValue(offset + (long)FileIO_HEADEREXT.ENTRY_COUNT_OFFSET, ref ifdEntryCnt);
+                eRt = fileRead.readValue(offset + FileIO_HEADEREXT.ENTRY_COUNT_OFFSET, ref ifdEntryCnt);
             }
             else
             {
-                eRt = fileRead.readValue(offset + (long)FileIO_HEADEREXT.ENTRY_COUNT_OFFSET_FOVI, ref ifdEntryCnt);
+                eRt = fileRead.readValue(offset + FileIO_HEADEREXT.ENTRY_COUNT_OFFSET_FOVI, ref ifdEntryCnt);
             }
             if (eRt != EmReturn.OK)
                 return eRt;
@@ -759,12 +759,12 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 //エントリ数ゲット
                 uiEntryCnt = 0;
-                eRt = fileUpdate.readValue((long)lEntryOffset + uiNextOffset + 4, ref uiEntryCnt);
+                eRt = fileUpdate.readValue(lEntryOffset + uiNextOffset + 4, ref uiEntryCnt);
                 if (EmReturn.OK != eRt)
                 {
                     return eRt;
                 }
-                lValueOffset = fileUpdate.getPresentPosition() + ((uint)(uiEntryCnt) * 12);
+                lValueOffset = fileUpdate.getPresentPosition() + (uiEntryCnt * 12);
 
                 if (tagID < (uint)eTagKind)
                 {
@@ -787,7 +787,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         {
             uint uiNextOffset = 0;
 
-            uiOffset += (uint)((12 * entryCount) + 4);
+            uiOffset += (12 * entryCount) + 4;
             fR.readValue(uiOffset, ref uiNextOffset);
 
             return uiNextOffset;

@@ -62,7 +62,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             foreach (KeyValuePair<uint, IfdEntry> keyValueIfd in sortList)
             {
                 IfdEntry valueIfd = keyValueIfd.Value;
-                if ((uint)tagId == keyValueIfd.Key)
+                if (tagId == keyValueIfd.Key)
                 {
                     return valueIfd;
                 }

@@ -1029,7 +1029,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         public E_ASPECT_RATIO_SETTING getAspectRatioFromFileInit(ImageFileInfo imageFileInfo, uint sppaGroup)
         {
             byte sppaAspectRatio = 0;
-            imageFileInfo.getTagValue((EmTagID)((uint)sppaGroup | (uint)DORTANEX.TAGID.TAG_ASPECT_RATIO_INFO), ref sppaAspectRatio);
+            imageFileInfo.getTagValue((EmTagID)(sppaGroup | DORTANEX.TAGID.TAG_ASPECT_RATIO_INFO), ref sppaAspectRatio);
 
             if (imageFileInfo.FileType == EmFileType.DNG_Process6_Frame ||
                 imageFileInfo.FileType == EmFileType.DNG_Process6_Cinema)
@@ -1046,7 +1046,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 return (E_ASPECT_RATIO_SETTING)sppaAspectRatio;
             }
 
-            IfdEntry ifdEntry = imageFileInfo.IfdInfo.list.ContainsKey((uint)DORTANEX.TAGID.TAG_LENS_ZOOM_TYPE) ? imageFileInfo.IfdInfo.list[(uint)DORTANEX.TAGID.TAG_LENS_ZOOM_TYPE] : null;
+            IfdEntry ifdEntry = imageFileInfo.IfdInfo.list.ContainsKey(DORTANEX.TAGID.TAG_LENS_ZOOM_TYPE) ? imageFileInfo.IfdInfo.list[DORTANEX.TAGID.TAG_LENS_ZOOM_TYPE] : null;
             if (imageFileInfo.FileType == EmFileType.DNG_Process6_Still)
             {
                 sppaAspectRatio = ifdEntry != null && ((int)ifdEntry.Value[2] > 0) ? (byte)E_ASPECT_RATIO_SETTING.ASPECT_RATIO_CROP45_DCCROP_OFF : (byte)E_ASPECT_RATIO_SETTING.ASPECT_RATIO_CROP45;
