@@ -79,8 +79,6 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmReturn emReturn = EmReturn.OK;
             newImageFileInfo = null;
 
-            ImageFileInfo imageFileInfo = oldImageFileInfo;
-
             bool blReReadRequired = false;
 
             //Fast Detect (X3fの場合に、スキップ読み込みされているかを簡易チェック)
@@ -90,9 +88,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             //Deep Detect (スキップ読み込みされた情報かどうかを厳密チェック)
             //Offset情報だけなのを厳密にチェック
-            else if (imageFileInfo.IfdInfo.list.ContainsKey(168572u))
+            else if (oldImageFileInfo.IfdInfo.list.ContainsKey(168572u))
             {
-                if (imageFileInfo.IfdInfo.list[168572u].Value.Count <= 0)
+                if (oldImageFileInfo.IfdInfo.list[168572u].Value.Count <= 0)
                 {
                     blReReadRequired = true;
                 }
@@ -102,8 +100,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 newImageFileInfo = new ImageFileInfo();
                 // This re-read is always a full one (bSkip false), with no image-request handler.
-                emReturn = readFileInfo(imageFileInfo.FileName, newImageFileInfo,false, null, false, bNotOverWriteRAW);
-                if (imageFileInfo.FileType == EmFileType.FOVb || imageFileInfo.FileType == EmFileType.FOVi)
+                emReturn = readFileInfo(oldImageFileInfo.FileName, newImageFileInfo,false, null, false, bNotOverWriteRAW);
+                if (oldImageFileInfo.FileType == EmFileType.FOVb || oldImageFileInfo.FileType == EmFileType.FOVi)
                 {
                     // For X3F and X3I, UNDEINED_TAG from the full read counts as success, so the
                     // partly filled info is still returned.

@@ -1602,8 +1602,6 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             uint orgIFDEntryTopOffset = ifdEntry.entryStartOffsetInFile;
             if (eIFDTagUpdateOffsetMode == EmIFDTagUpdateOverOffsetMode.TAG_VALUE_OFFSET)
             {
-                uint[] writedValues = writeValues;
-
                 // Array values are written at the entry's valueOffset, one 4-byte value each.
                 // writeValues must not hold more items than the entry's count, or the writes run
                 // past the reserved array.
@@ -1612,7 +1610,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {
                     return rtn;
                 }
-                foreach (uint value in writedValues)
+                foreach (uint value in writeValues)
                 {
                     byte[] Buffer = new byte[4];
 

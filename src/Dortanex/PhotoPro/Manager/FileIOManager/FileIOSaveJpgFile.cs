@@ -2385,8 +2385,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // separate LONGs.
             foreach (UInt32 uivalue in entry.Value)
             {
-                uint uvalue = uivalue;
-                byte[] bytes = BitConverter.GetBytes(uvalue);
+                byte[] bytes = BitConverter.GetBytes(uivalue);
                 fileWrite.swap(bytes);
                 nRet = fileWrite.writeBytes(bytes);
             }
@@ -2404,8 +2403,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmReturn nRet = EmReturn.OK;
             foreach (UInt32 uivalue in entry.Value)
             {
-                uint uvalue = uivalue;
-                byte[] bytes = BitConverter.GetBytes(uvalue);
+                byte[] bytes = BitConverter.GetBytes(uivalue);
                 fileWrite.swap(bytes);
                 nRet = fileWrite.writeBytes(bytes);
             }
