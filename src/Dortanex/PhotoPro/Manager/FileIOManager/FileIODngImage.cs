@@ -38,7 +38,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                 {                
                     // A 54-byte BMP header ("BM" magic, 14-byte file header plus 40-byte info
                     // header), filled in from the SUB1 tags.
-                    byte[] headerData = new byte[54];
+                    byte[] headerData = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                     headerData[0] = 0x42;
                     headerData[1] = 0x4d;
 
@@ -62,8 +62,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     fileInfo.getTagValue(EmTagID.TAG_SUB1_STRIPBYTECOUNTS, ref stripByte);
 
                     BitConverter.GetBytes(fileSize).CopyTo(headerData, 2);
-                    BitConverter.GetBytes(54).CopyTo(headerData, 10);
-                    BitConverter.GetBytes(40).CopyTo(headerData, 14);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_HEADER_SIZE).CopyTo(headerData, 10);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE).CopyTo(headerData, 14);
                     BitConverter.GetBytes(width).CopyTo(headerData, 18);                    
                     // A negative height marks a top-down BMP, so rows are stored in file order
                     // with no vertical flip.
@@ -86,11 +86,11 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                         if (sampleBit != 8)
                         {
-                            imageData = new byte[stripByte + 54];
+                            imageData = new byte[stripByte + ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                             headerData.CopyTo(imageData, 0);
                             // Read can return fewer bytes than asked for; the return value is not
                             // checked.
-                            fileStream.Read(imageData, 54, (int)stripByte);
+                            fileStream.Read(imageData, ImageFileInfo.TOKEN_BMP_HEADER_SIZE, (int)stripByte);
                         }
                         else
                         {
@@ -132,7 +132,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 using (FileStream fileStream = new FileStream(fileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {                
-                    byte[] headerData = new byte[54];
+                    byte[] headerData = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                     headerData[0] = 0x42;
                     headerData[1] = 0x4d;
 
@@ -153,8 +153,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     fileInfo.getTagValue(EmTagID.TAG_SUB1_STRIPBYTECOUNTS, ref stripByte);
 
                     BitConverter.GetBytes(fileSize).CopyTo(headerData, 2);
-                    BitConverter.GetBytes(54).CopyTo(headerData, 10);
-                    BitConverter.GetBytes(40).CopyTo(headerData, 14);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_HEADER_SIZE).CopyTo(headerData, 10);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE).CopyTo(headerData, 14);
                     BitConverter.GetBytes(width).CopyTo(headerData, 18);
                     BitConverter.GetBytes(height * -1).CopyTo(headerData, 22);
                     BitConverter.GetBytes((ushort)1).CopyTo(headerData, 26);
@@ -169,9 +169,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                         if (sampleBit != 8)
                         {
-                            imageData = new byte[stripByte + 54];
+                            imageData = new byte[stripByte + ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                             headerData.CopyTo(imageData, 0);
-                            fileStream.Read(imageData, 54, (int)stripByte);
+                            fileStream.Read(imageData, ImageFileInfo.TOKEN_BMP_HEADER_SIZE, (int)stripByte);
                         }
                         else
                         {
@@ -208,7 +208,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 using (FileStream fileStream = new FileStream(fileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {                
-                    byte[] headerData = new byte[54];
+                    byte[] headerData = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                     headerData[0] = 0x42;
                     headerData[1] = 0x4d;
 
@@ -229,8 +229,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     fileInfo.getTagValue(EmTagID.TAG_STRIPBYTECOUNTS, ref stripByte);
 
                     BitConverter.GetBytes(fileSize).CopyTo(headerData, 2);
-                    BitConverter.GetBytes(54).CopyTo(headerData, 10);
-                    BitConverter.GetBytes(40).CopyTo(headerData, 14);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_HEADER_SIZE).CopyTo(headerData, 10);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE).CopyTo(headerData, 14);
                     BitConverter.GetBytes(width).CopyTo(headerData, 18);
                     BitConverter.GetBytes(height * -1).CopyTo(headerData, 22);
                     BitConverter.GetBytes((ushort)1).CopyTo(headerData, 26);
@@ -247,9 +247,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     if (sampleBit != 8)
                     {
-                        imageData = new byte[stripByte + 54];
+                        imageData = new byte[stripByte + ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                         headerData.CopyTo(imageData, 0);
-                        fileStream.Read(imageData, 54, (int)stripByte);
+                        fileStream.Read(imageData, ImageFileInfo.TOKEN_BMP_HEADER_SIZE, (int)stripByte);
                     }
                     else
                     {
@@ -294,7 +294,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
         {
             // The sum is taken in long so offset + length cannot wrap in uint. Leaving 54 bytes
             // under FileIOConstant.ARRAY_MAX_LENGTH leaves room for the header in front of the strip.
-            if ((long)stripOffset + stripByte > fileStream.Length || stripByte > (uint)(FileIOConstant.ARRAY_MAX_LENGTH - 54))
+            if ((long)stripOffset + stripByte > fileStream.Length || stripByte > (uint)(FileIOConstant.ARRAY_MAX_LENGTH - ImageFileInfo.TOKEN_BMP_HEADER_SIZE))
             {
                 throw new InvalidDataException("strip data is out of file range");
             }
@@ -308,7 +308,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                 using (FileStream fileStream = new FileStream(fileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {
-                    byte[] headerData = new byte[54];
+                    byte[] headerData = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                     headerData[0] = 0x42;
                     headerData[1] = 0x4d;
 
@@ -329,8 +329,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     fileInfo.getTagValue(EmTagID.TAG_SUB1_STRIPBYTECOUNTS, ref stripByte);
 
                     BitConverter.GetBytes(fileSize).CopyTo(headerData, 2);
-                    BitConverter.GetBytes(54).CopyTo(headerData, 10);
-                    BitConverter.GetBytes(40).CopyTo(headerData, 14);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_HEADER_SIZE).CopyTo(headerData, 10);
+                    BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE).CopyTo(headerData, 14);
                     BitConverter.GetBytes(width).CopyTo(headerData, 18);
                     BitConverter.GetBytes(height * -1).CopyTo(headerData, 22);
                     BitConverter.GetBytes((ushort)1).CopyTo(headerData, 26);
@@ -359,7 +359,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                             byteStep = 0;
                             if (sampleBit != 8)
                             {
-                                tempStream.Write(headerData, 0, 54);
+                                tempStream.Write(headerData, 0, ImageFileInfo.TOKEN_BMP_HEADER_SIZE);
                             }
                             // The loop stops while data is still left, so the last chunk, 1 to
                             // 84,000 bytes, is always written after it. With stripByte 0,
@@ -394,9 +394,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                         if (sampleBit != 8)
                         {
-                            data = new byte[stripByte + 54];
+                            data = new byte[stripByte + ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                             headerData.CopyTo(data, 0);
-                            fileStream.Read(data, 54, (int)stripByte);
+                            fileStream.Read(data, ImageFileInfo.TOKEN_BMP_HEADER_SIZE, (int)stripByte);
                         }
                         else
                         {

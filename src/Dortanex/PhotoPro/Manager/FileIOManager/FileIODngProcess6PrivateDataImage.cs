@@ -197,7 +197,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 using (FileStream streamInput = new FileStream(imageFileInfo.FileName, FileMode.Open, FileAccess.Read))
                 {
-                    headerArray = new Byte[54];
+                    headerArray = new Byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                     headerArray[0] = 66;
                     headerArray[1] = 77;
 
@@ -210,9 +210,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     }
                     intArray = BitConverter.GetBytes(privateImageParam.Width * privateImageParam.Height * samplesPerPixel);
                     intArray.CopyTo(headerArray, 2);
-                    intArray = BitConverter.GetBytes(54);
+                    intArray = BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_HEADER_SIZE);
                     intArray.CopyTo(headerArray, 10);
-                    intArray = BitConverter.GetBytes(40);
+                    intArray = BitConverter.GetBytes(ImageFileInfo.TOKEN_BMP_INFO_HEADER_SIZE);
                     intArray.CopyTo(headerArray, 14);
                     intArray = BitConverter.GetBytes((int)privateImageParam.Width);
                     intArray.CopyTo(headerArray, 18);
@@ -231,7 +231,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     long imageOffset = (long)privateImageParam.Offsets;
                     if (imageOffset > streamInput.Length ||
                         (long)imageByteCount > streamInput.Length - imageOffset ||
-                        (long)imageByteCount > (long)int.MaxValue - 54)
+                        (long)imageByteCount > (long)int.MaxValue - ImageFileInfo.TOKEN_BMP_HEADER_SIZE)
                     {
                         return EmReturn.NOT_IMAGE;
                     }
@@ -240,9 +240,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
 
                     if (privateImageParam.BitPerSampleArray[0] != 8)
                     {
-                        imageArray = new Byte[(int)imageByteCount + 54];
+                        imageArray = new Byte[(int)imageByteCount + ImageFileInfo.TOKEN_BMP_HEADER_SIZE];
                         headerArray.CopyTo(imageArray, 0);
-                        streamInput.Read(imageArray, 54, (int)imageByteCount);
+                        streamInput.Read(imageArray, ImageFileInfo.TOKEN_BMP_HEADER_SIZE, (int)imageByteCount);
                     }
                     else
                     {

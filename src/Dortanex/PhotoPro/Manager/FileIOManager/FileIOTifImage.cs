@@ -244,7 +244,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                     // BMPヘッダー作成
                     if (ret == EmReturn.OK)
                     {
-                        byte[] bitmapInfo = new byte[54 + fileData.Length];
+                        byte[] bitmapInfo = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE + fileData.Length];
                         bitmapInfo[0] = (byte)'B';
                         bitmapInfo[1] = (byte)'M';
 
@@ -295,16 +295,16 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
                         }
 
                         // pilに合わせて4の倍数に幅をあわせる
-                        fileData.CopyTo(bitmapInfo, 54);
+                        fileData.CopyTo(bitmapInfo, ImageFileInfo.TOKEN_BMP_HEADER_SIZE);
                         int iRwSize = (nWidth * ImageFileInfo.TOKEN_BIT_COUNT_24_BPP + 31) / 32 * 4;
 
                         if (iRwSize != iPixel)
                         {
-                            byte[] byte_newdata = new byte[54 + iRwSize * iHeight];
-                            System.Array.Copy(bitmapInfo, 0, byte_newdata, 0, 54);
+                            byte[] byte_newdata = new byte[ImageFileInfo.TOKEN_BMP_HEADER_SIZE + iRwSize * iHeight];
+                            System.Array.Copy(bitmapInfo, 0, byte_newdata, 0, ImageFileInfo.TOKEN_BMP_HEADER_SIZE);
                             for (int i = 0; i < iHeight; i++)
                             {
-                                System.Array.Copy(fileData, iPixel * i, byte_newdata, 54 + iRwSize * i, nWidth * ImageFileInfo.TOKEN_LEN_OF_RGB);
+                                System.Array.Copy(fileData, iPixel * i, byte_newdata, ImageFileInfo.TOKEN_BMP_HEADER_SIZE + iRwSize * i, nWidth * ImageFileInfo.TOKEN_LEN_OF_RGB);
                             }
 
                             image = SKImage.FromEncodedData(byte_newdata);
