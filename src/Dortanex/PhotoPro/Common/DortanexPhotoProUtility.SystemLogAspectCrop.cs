@@ -1885,7 +1885,7 @@ namespace Dortanex.PhotoPro.Common
             return intRetCode;
         }
 
-        public static long GetDriveFreeSizeMB()
+        public static long GetDriveFreeSizeGB()
         {
             // Reports free space on the drive of the current directory, which can change at run
             // time.

@@ -271,7 +271,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             bool bDelete = false;
             List<string> remains = new List<string>();
             string dir = Path.GetDirectoryName(_path);
-            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeMB();
+            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeGB();
             lock (_a.SyncRoot)  //排他
             {
                 while (true)
@@ -360,7 +360,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             List<string> remove = new List<string>();
             List<string> remains = new List<string>();
             string dir = Path.GetDirectoryName(_path);
-            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeMB();
+            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeGB();
             lock (_a.SyncRoot)  //排他
             {
                 while (true)
@@ -448,7 +448,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
         /// </summary>
         private bool preliminaryDelete(string _path, bool _select = false)
         {
-            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeMB();
+            long totalFreeSpace = DortanexPhotoProUtility.GetDriveFreeSizeGB();
             long dirsize = GetDirectoryFileSize(this.m_tmpPath) / 1024 / 1024 / 1024; //Gバイトに換算
             if ((m_limit - 1 > dirsize) && (totalFreeSpace > 2))
             {
