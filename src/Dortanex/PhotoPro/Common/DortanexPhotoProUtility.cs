@@ -1828,7 +1828,7 @@ namespace Dortanex.PhotoPro.Common
         public static int debugDumpIntPtrToFile(string outputPath, string outputFileName, int uiImageSize, IntPtr cpInputImage)
         {
             string fullPathName = Path.Combine(outputPath, outputFileName);
-            int uiCopySizePerLoop = 28000 * 3; /* Const.DORTANEX_BUFFER_SIZE * 3 ... XYZ */
+            int uiCopySizePerLoop = Const.DORTANEX_BUFFER_SIZE * 3; /* 3: XYZ */
             int intRetCode = 0;
 
             byte[] objectBuffer = null;
@@ -1842,7 +1842,7 @@ namespace Dortanex.PhotoPro.Common
                 // after the dumped data.
                 using (System.IO.FileStream fs = new FileStream(fullPathName, FileMode.OpenOrCreate, FileAccess.Write))
                 {
-                    objectBuffer = new byte[(int)(28000) * 3]; /* Const.DORTANEX_BUFFER_SIZE * 3 ... XYZ */
+                    objectBuffer = new byte[Const.DORTANEX_BUFFER_SIZE * 3]; /* 3: XYZ */
                     int copyReturnSize = uiImageSize;
                     int loopCounter = 0;
 
