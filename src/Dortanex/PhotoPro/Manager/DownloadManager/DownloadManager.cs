@@ -17,7 +17,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
         /// <summary>
         /// ダウンロードサーバURL
         /// </summary>
-        private const string DOWNLOAD_SERVER_URL_DEFAULT = "http://update.vendor.example";
+        private const string DOWNLOAD_SERVER_URL_DEFAULT = "https://update.vendor.example";
 
         /// <summary>
         /// ダウンロードサーバURL: the preference Preference/DownloadServerURL, else the default

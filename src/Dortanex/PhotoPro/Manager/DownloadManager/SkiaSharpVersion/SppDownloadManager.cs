@@ -36,7 +36,7 @@ namespace Dortanex.PhotoPro.Manager.DownloadManager
 
 	public class DownloadManager  
 	{
-		const string DOWNLOAD_SERVER_URL	= "http://updates.example";
+		const string DOWNLOAD_SERVER_URL	= "https://updates.example";
 		const string UPDINFO_L_TXT_FILE_URL	= "/UpdInfo_L.txt";
 		const string UPDINFO_A_TXT_FILE_URL = "/spp_updata/Update_APP.txt";
 		const string LIBRALY_DIRECTORY		= "/Library";
