@@ -296,13 +296,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             uiStripOffset = (uint)stripOffsetEntry.Value[0];
 
+            // no RowsPerStrip: the TIFF default 2^32-1, the whole image in one strip
             IfdEntry rawsPerStripEntry = imageFileInfo.fineIfdEntry(getTagIDRawsPerStrip(imageFileInfo));
-            if (rawsPerStripEntry == null)
-            {
-                Log("rawsPerStripEntry() error");
-                return EmReturn.UNDEINED_TAG;
-            }
-            uiRowsPerStrip = (uint)rawsPerStripEntry.Value[0];
+            uiRowsPerStrip = rawsPerStripEntry == null ? uint.MaxValue : (uint)rawsPerStripEntry.Value[0];
 
             IfdEntry stripByteCountsEntry = imageFileInfo.fineIfdEntry(getTagIDStripByteCounts(imageFileInfo));
             if (stripByteCountsEntry == null)
@@ -768,7 +764,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             EmTagID emTagID;
             if (!isDNGStill(imageFileInfo))
             {
-                emTagID = EmTagID.TAG_STRIPBYTECOUNTS;
+                emTagID = EmTagID.TAG_ROWSPERSTRIP;
             }
             else
             {

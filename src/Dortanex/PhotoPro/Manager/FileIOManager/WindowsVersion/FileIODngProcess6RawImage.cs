@@ -312,13 +312,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             }
             uiStripOffset = (UInt32)stripOffsetEntry.Value[0];
 
+            // no RowsPerStrip: the TIFF default 2^32-1, the whole image in one strip
             IfdEntry rawsPerStripEntry = imageFileInfo.fineIfdEntry(this.getTagIDRawsPerStrip(imageFileInfo));
-            if (rawsPerStripEntry == null)
-            {
-                DortanexPhotoProUtility.Log("rawsPerStripEntry() error");
-                return EmReturn.UNDEINED_TAG;
-            }
-            uiRowsPerStrip = (UInt32)rawsPerStripEntry.Value[0];
+            uiRowsPerStrip = (rawsPerStripEntry == null) ? UInt32.MaxValue : (UInt32)rawsPerStripEntry.Value[0];
 
             IfdEntry stripByteCountsEntry = imageFileInfo.fineIfdEntry(this.getTagIDStripByteCounts(imageFileInfo));
             if (stripByteCountsEntry == null)
@@ -689,7 +685,7 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             {
                 return EmTagID.TAG_SUB0_RAWSPERSTRIP;
             }
-            return EmTagID.TAG_STRIPBYTECOUNTS;
+            return EmTagID.TAG_ROWSPERSTRIP;
         }
     }
 }
