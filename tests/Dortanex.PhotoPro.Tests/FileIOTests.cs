@@ -181,9 +181,14 @@ namespace Dortanex.PhotoPro.Tests
             Assert.Equal(8, bits);
             AssertPixel(tif8, 10, 20, 10, 20);
             AssertPixel(tif8, 80, 20, 100, 25, 1);   // the thumbnail: 160x120 of the 200x150
+            string odd = NewFile(".tif");   // 321 * 3 is no multiple of 4: the strip is the unpadded rows
+            Assert.Equal(EmReturn.OK, Manager.writeFile(new ImageFileInfo(), odd, Picture(321, 10), Request()));
+            uint strip = 0;
+            Assert.Equal(EmReturn.OK, Read(odd).getTagValue(EmTagID.TAG_STRIPBYTECOUNTS, ref strip));
+            Assert.Equal(321u * 10 * 3, strip);
 
             // 16 bit: the engine hands a 48-bit BMP (14 + 40 byte headers, rows padded to 4 bytes) top down, R,G,B
-            int w = 320, h = 240, row = (w * 6 + 3) / 4 * 4;
+            int w = 321, h = 240, row = (w * 6 + 3) / 4 * 4;
             var bmp = new byte[54 + row * h];
             for (int y = 0; y < h; y++) for (int x = 0; x < w; x++) { int o = 54 + y * row + x * 6; bmp[o + 1] = (byte)(x / 2); bmp[o + 3] = (byte)y; bmp[o + 5] = 128; }
             BitConverter.GetBytes(54).CopyTo(bmp, 10); BitConverter.GetBytes(40).CopyTo(bmp, 14);
@@ -194,6 +199,8 @@ namespace Dortanex.PhotoPro.Tests
                 Request(Entry((uint)EmTagID.TAG_PRM_TIFF_BIT, EmFieldType.SHORT, (ushort)16)), ref thumb));
             Assert.Equal(EmReturn.OK, Read(tif16).getTagValue(EmTagID.TAG_BITSPERSAMPLE, ref bits));
             Assert.Equal(16, bits);
+            Assert.Equal(EmReturn.OK, Read(tif16).getTagValue(EmTagID.TAG_STRIPBYTECOUNTS, ref strip));
+            Assert.Equal((uint)(w * h * 6), strip);
             AssertPixel(tif16, 100, 20, 50, 20);
             AssertPixel(tif16, 50, 10, 50, 20, 1);
             Assert.Equal(EmReturn.NOT_IMAGE, Manager.writeFile_Tiff16(new ImageFileInfo(), NewFile(".jpg"), bmp, Request(), ref thumb));

@@ -95,14 +95,9 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             // image size
             uint iImageTotalSize = 0;
 
-            // 3 bytes per pixel padded up to a multiple of 4 per row. Example: width 1001 gives
-            // 3003, padded to 3004, then multiplied by the height.
+            // 3 bytes per pixel, rows unpadded as they are written below. Example: width 1001 gives
+            // 3003 per row, multiplied by the height.
             iImageTotalSize = (uint)(image.Width * 24 / 8);
-
-            if(iImageTotalSize % 4 != 0)
-            {
-                iImageTotalSize = ((iImageTotalSize / 4 + 1) * 4);
-            }
 
             iImageTotalSize *= (uint)image.Height;
 
@@ -499,8 +494,8 @@ namespace Dortanex.PhotoPro.Manager.FileIOManager
             ushort usCopyrightSave = 0;
             param.getTagValue(EmTagID.TAG_PRM_SAVE_COPYRIGHT, ref usCopyrightSave);
 
-            // The strip byte count is everything after the pixel start, including any row padding.
-            makeIfd0th(baseInfile, strTime, imageWidth, imageHeightUint, bitSperSample, (uint)(imageByte.Length - iImageStripeOffset), colorSpace, usRotate, usCopyrightSave, ifd0th);      // 0thIFD
+            // The strip byte count is the unpadded rows as they are written below.
+            makeIfd0th(baseInfile, strTime, imageWidth, imageHeightUint, bitSperSample, (uint)(readBitSize * imageHeightUint), colorSpace, usRotate, usCopyrightSave, ifd0th);      // 0thIFD
 
             // ExifIFD
             FileIOComMakeMaker comMaker = new FileIOComMakeMaker();
