@@ -140,6 +140,16 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     Marshal.Copy(debugDataArray, 0, scans0 + (y * Stride), Stride);
                 }
             }
+            // scans0 is only a converted copy, so the rows are written into the bitmap itself,
+            // R, G, B as RGBX2RGB lays them out, before it is freed.
+            for (int y = 0; y < Height; y++)
+            {
+                Marshal.Copy(scans0 + (y * Stride), debugDataArray, 0, Stride);
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    bmp.SetPixel(x, y, new SKColor(debugDataArray[x * 3], debugDataArray[x * 3 + 1], debugDataArray[x * 3 + 2]));
+                }
+            }
             debugDataArray = null;
 
             Marshal.FreeHGlobal(scans0);
