@@ -164,12 +164,20 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 						DortanexPhotoProUtility.garbageCollect();
 						Common.DortanexPhotoProUtility.Log("--Exception occurred msg:" + ex.Message, false);
 
-						// On a 32-bit process the exception is swallowed and the method still
-						// returns OK with bmp set to null; on 64-bit it is rethrown as the
-						// application's exception type.
+						// On a 64-bit process the exception is rethrown as the application's
+						// exception type; on a 32-bit process the image goes to the temp file
+						// instead, as in the 48-bit branch, and bmp stays null.
 						if (IntPtr.Size != 4)
 						{
 							Common.DortanexPhotoProException.throwDortanexException(ex);
+						}
+						else
+						{
+							if (Directory.Exists(this.m_tmpPath) == false)
+							{
+								System.IO.Directory.CreateDirectory(this.m_tmpPath);
+							}
+							dumpOutputTempImage(this.m_tmpPath + @"/" + @"temp.bin", writeSize, outBMPHeight, cpOutputImage, isFirst);
 						}
 					}
 
