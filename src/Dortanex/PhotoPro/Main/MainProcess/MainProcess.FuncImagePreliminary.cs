@@ -122,6 +122,20 @@ public partial class MainProcess
 
                                     fShutterSpeed = m_mainProcess.getShutterSpeed(pCamfileData);//list[0]のシャッター速度で計算
 
+                                    // These lens and cam buffers serve only the shutter speed; the
+                                    // second loop loads its own, so they are freed here.
+                                    if (IntPtr.Zero != pLensProfileData)
+                                    {
+                                        Marshal.FreeHGlobal(pLensProfileData);
+                                        pLensProfileData = IntPtr.Zero;
+                                    }
+
+                                    if (IntPtr.Zero != pCamfileData)
+                                    {
+                                        Marshal.FreeHGlobal(pCamfileData);
+                                        pCamfileData = IntPtr.Zero;
+                                    }
+
                                     clsAdjustmentParameters.eImageSize = inParam.eImageSize;
                                     clsAdjustmentParameters.eFocus = inParam.eFocus;
                                 }

@@ -121,6 +121,20 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
 										shutterSpeed = m_mainProcess.getShutterSpeed(pCamFile);
 
+										// These lens and camfile buffers serve only the shutter
+										// speed; the second pass loads its own, so they are freed
+										// here.
+										if (IntPtr.Zero != pLensInfo)
+										{
+											Marshal.FreeHGlobal(pLensInfo);
+											pLensInfo = IntPtr.Zero;
+										}
+										if (IntPtr.Zero != pCamFile)
+										{
+											Marshal.FreeHGlobal(pCamFile);
+											pCamFile = IntPtr.Zero;
+										}
+
 										clsAdjustmentParameters.eImageSize = tempAdjust.eImageSize;
 										clsAdjustmentParameters.eFocus = tempAdjust.eFocus;
 									}
