@@ -245,6 +245,19 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                     //uiImageDataType取得も行う
                                     getInputImage(imageFileInfo.x3fDataList[i], adjParam.usWindowID, ref pInputImage, ref pLensData, ref rcUsedEdited, ref pCamData, ref uiImageDataType, ref pPreliminaryFilename, ref pCurrentImageUniqueID, ref pCurrentImageLoadID, ref firmwareBuildNumber, ref uiSurfaceHeightSize, false, -1);
                                     fShutterSpeed = m_mainProcess.getShutterSpeed(pCamData);
+                                    // These lens and cam buffers serve only the shutter speed; the
+                                    // second pass loads its own, so they are freed here.
+                                    if (System.IntPtr.Zero != pLensData)
+                                    {
+                                        Marshal.FreeHGlobal(pLensData);
+                                        pLensData = System.IntPtr.Zero;
+                                    }
+
+                                    if (System.IntPtr.Zero != pCamData)
+                                    {
+                                        Marshal.FreeHGlobal(pCamData);
+                                        pCamData = System.IntPtr.Zero;
+                                    }
                                     adjParam.eImageSize = adjParamBase.eImageSize;
                                     adjParam.eFocus = adjParamBase.eFocus;
                                 }
@@ -1075,6 +1088,19 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                                     // This path reads the shutter speed from adjParamBase's camera
                                     // data, not from the pointer that getInputImage just filled.
                                     fShutterSpeed = m_mainProcess.getShutterSpeed(adjParamBase.pCamfileData);
+                                    // These lens and cam buffers are not used here; the second
+                                    // pass loads its own, so they are freed here.
+                                    if (System.IntPtr.Zero != pLensData)
+                                    {
+                                        Marshal.FreeHGlobal(pLensData);
+                                        pLensData = System.IntPtr.Zero;
+                                    }
+
+                                    if (System.IntPtr.Zero != pCamData)
+                                    {
+                                        Marshal.FreeHGlobal(pCamData);
+                                        pCamData = System.IntPtr.Zero;
+                                    }
                                     adjParam.eImageSize = adjParamBase.eImageSize;
                                     adjParam.eFocus = adjParamBase.eFocus;
                                 }

@@ -245,6 +245,18 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                                             // 開始画像のシャッタースピード取得
                                             DediShutterSpeed = m_mainProcess.getShutterSpeed(pInputImageSizeInfo);
+                                            // These lens and camfile buffers serve only the shutter speed; the
+                                            // second pass loads its own, so they are freed here.
+                                            if (IntPtr.Zero != cpLensInfo)
+                                            {
+                                                Marshal.FreeHGlobal(cpLensInfo);
+                                                cpLensInfo = IntPtr.Zero;
+                                            }
+                                            if (IntPtr.Zero != pInputImageSizeInfo)
+                                            {
+                                                Marshal.FreeHGlobal(pInputImageSizeInfo);
+                                                pInputImageSizeInfo = IntPtr.Zero;
+                                            }
 
                                             //詳細画像修正用画像サイズ取得用
                                             csAdjustmentParameters.eImageSize = adjParamX3I.eImageSize;
@@ -1092,6 +1104,18 @@ namespace Dortanex.PhotoPro.Main.MainProcess
 
                                                 // 開始画像のシャッタースピード取得
                                                 DediShutterSpeed = m_mainProcess.getShutterSpeed(adjParamX3I.pCamfileData);
+                                                // These lens and camfile buffers are not used here; the second pass
+                                                // loads its own, so they are freed here.
+                                                if (IntPtr.Zero != cpLensInfo)
+                                                {
+                                                    Marshal.FreeHGlobal(cpLensInfo);
+                                                    cpLensInfo = IntPtr.Zero;
+                                                }
+                                                if (IntPtr.Zero != pInputImageSizeInfo)
+                                                {
+                                                    Marshal.FreeHGlobal(pInputImageSizeInfo);
+                                                    pInputImageSizeInfo = IntPtr.Zero;
+                                                }
 
                                                 csAdjustmentParameters.eImageSize = adjParamX3I.eImageSize;
                                                 csAdjustmentParameters.eFocus = adjParamX3I.eFocus;
