@@ -145,6 +145,11 @@ namespace Dortanex.PhotoPro.Tests
             SetAdjustmentParametersUI.AdjustmentParametersStrucClassDataTotFloatData(cl, ref st);
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(cl, st, cap);
             Assert.False(Present(cl, EAdjustmentParameters.E_FID_srExposureColor));          // unchanged value: not marked
+            cap.srWhiteBalanceTemperatureStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 1 };
+            st.srWhiteBalanceTemperature = 5500;                                                 // a new temperature marks the temperature alone
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(cl, st, cap);
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srWhiteBalanceTemperature));
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srExposureColor));
 
             st.srExposureColor = 1.25f; st.srContrastColor = 0.5f;
             st.eToneurveEditorStringColor = (float)enTornCurveEditorPreset.E_TONECURVE_HIGHKEY;

@@ -1140,7 +1140,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             }
 
             #endregion
-            #region [ColorTemperature]WhiteBalanceTemperature EAdjustmentParameters.EXPOSUREL_COLOR
+            #region [ColorTemperature]WhiteBalanceTemperature EAdjustmentParameters.E_FID_srWhiteBalanceTemperature
 
             ClassAdjustmentParameters.SRATIONAL srWBTemperature = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srWhiteBalanceTemperature, clsDllCapability.srWhiteBalanceTemperatureStep);
             if (clsDllCapability.srWhiteBalanceTemperatureStep.slNum != 0)
@@ -1149,7 +1149,7 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                 {
                     clAdjustment.srWhiteBalanceTemperature = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srWhiteBalanceTemperature, clsDllCapability.srWhiteBalanceTemperatureStep);
                     {
-                        SetAdjustmentParameters.SetFieldPresents(clAdjustment, Common.EAdjustmentParameters.EXPOSUREL_COLOR);
+                        SetAdjustmentParameters.SetFieldPresents(clAdjustment, Common.EAdjustmentParameters.E_FID_srWhiteBalanceTemperature);
                     }
                 }
             }
