@@ -171,6 +171,22 @@ namespace Dortanex.PhotoPro.Tests
         });
 
         [Fact]
+        public void PaletteHPCorrectionLevels_AreStoredAndMarkedOnlyWhenChanged() => InHost(() =>
+        {
+            var cap = new ClassDllCapabilityData();
+            cap.srColorHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
+            var cl = new ClassAdjustmentParameters { srColorHPCorrectionLevel = R(5, 10) };
+            var st = new StructAdjustmentParametersFloat { srColorHPCorrectionLevel = 0.5f };
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));     // unchanged: not marked
+
+            st.srColorHPCorrectionLevel = 0.8f;
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
+            Assert.Equal(8, cl.srColorHPCorrectionLevel.slNum);
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));
+        });
+
+        [Fact]
         public void CustomSettings_RoundTripTheirValuesAndImportIntoTheMainSettings() => InHost(() =>
         {
             var color = new CustomAdjustColorEntry { Exposure = 1.5f, Contrast = -0.25f, ColorMode = 7 };

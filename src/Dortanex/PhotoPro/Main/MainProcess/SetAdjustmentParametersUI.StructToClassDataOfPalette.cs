@@ -680,9 +680,15 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_COLOR_HP_CORRECTION_SWITCH);
                 }
             }
+            srResultTemp = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srColorHPCorrectionLevel, clsDllCapability.srColorHPCorrectionLevelStep);
             if (clsDllCapability.srColorHPCorrectionLevelStep.slNum != 0)
             {
-                SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_COLOR_HP_CORRECTION_LEVEL);
+                if (clAdjustment.srColorHPCorrectionLevel.slDen != srResultTemp.slDen
+                    || clAdjustment.srColorHPCorrectionLevel.slNum != srResultTemp.slNum)
+                {
+                    clAdjustment.srColorHPCorrectionLevel = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srColorHPCorrectionLevel, clsDllCapability.srColorHPCorrectionLevelStep);
+                    SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_COLOR_HP_CORRECTION_LEVEL);
+                }
             }
             //高感度補正スイッチ:モノクローム用
             if (clsDllCapability.bMonochromeHPCorrectionSwitch)
