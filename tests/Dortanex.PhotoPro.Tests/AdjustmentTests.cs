@@ -175,15 +175,18 @@ namespace Dortanex.PhotoPro.Tests
         {
             var cap = new ClassDllCapabilityData();
             cap.srColorHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
-            var cl = new ClassAdjustmentParameters { srColorHPCorrectionLevel = R(5, 10) };
-            var st = new StructAdjustmentParametersFloat { srColorHPCorrectionLevel = 0.5f };
+            cap.srMonochromeHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
+            var cl = new ClassAdjustmentParameters { srColorHPCorrectionLevel = R(5, 10), srMonochromeHPCorrectionLevel = R(5, 10) };
+            var st = new StructAdjustmentParametersFloat { srColorHPCorrectionLevel = 0.5f, srMonochromeHPCorrectionLevel = 0.5f };
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
             Assert.False(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));     // unchanged: not marked
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srMonochromeHPCorrectionLevel));
 
-            st.srColorHPCorrectionLevel = 0.8f;
+            st.srColorHPCorrectionLevel = 0.8f; st.srMonochromeHPCorrectionLevel = 0.3f;
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
-            Assert.Equal(8, cl.srColorHPCorrectionLevel.slNum);
+            Assert.Equal(8, cl.srColorHPCorrectionLevel.slNum); Assert.Equal(3, cl.srMonochromeHPCorrectionLevel.slNum);
             Assert.True(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srMonochromeHPCorrectionLevel));
         });
 
         [Fact]

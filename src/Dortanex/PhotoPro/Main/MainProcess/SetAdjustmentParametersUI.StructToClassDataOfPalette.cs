@@ -707,9 +707,15 @@ namespace Dortanex.PhotoPro.Main.MainProcess
                     SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_MONOCHROME_HP_CORRECTION_SWITCH);
                 }
             }
+            srResultTemp = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srMonochromeHPCorrectionLevel, clsDllCapability.srMonochromeHPCorrectionLevelStep);
             if (clsDllCapability.srMonochromeHPCorrectionLevelStep.slNum != 0)
             {
-                SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_MONOCHROME_HP_CORRECTION_LEVEL);
+                if (clAdjustment.srMonochromeHPCorrectionLevel.slDen != srResultTemp.slDen
+                    || clAdjustment.srMonochromeHPCorrectionLevel.slNum != srResultTemp.slNum)
+                {
+                    clAdjustment.srMonochromeHPCorrectionLevel = AdjustmentParametersItemChange.FLOATtoSRATIONAL(stAdjustment.srMonochromeHPCorrectionLevel, clsDllCapability.srMonochromeHPCorrectionLevelStep);
+                    SetAdjustmentParameters.SetFieldPresents(clAdjustment, (int)SetAdjustmentParameters.E_FIELD_CONSTANT.FIELD_MONOCHROME_HP_CORRECTION_LEVEL);
+                }
             }
             //DeepColorCorrection
             if (clsDllCapability.usGCRemovalColorMax != 0)
