@@ -145,6 +145,11 @@ namespace Dortanex.PhotoPro.Tests
             SetAdjustmentParametersUI.AdjustmentParametersStrucClassDataTotFloatData(cl, ref st);
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(cl, st, cap);
             Assert.False(Present(cl, EAdjustmentParameters.E_FID_srExposureColor));          // unchanged value: not marked
+            cap.srWhiteBalanceTemperatureStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 1 };
+            st.srWhiteBalanceTemperature = 5500;                                                 // a new temperature marks the temperature alone
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(cl, st, cap);
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srWhiteBalanceTemperature));
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srExposureColor));
 
             st.srExposureColor = 1.25f; st.srContrastColor = 0.5f;
             st.eToneurveEditorStringColor = (float)enTornCurveEditorPreset.E_TONECURVE_HIGHKEY;
@@ -163,6 +168,25 @@ namespace Dortanex.PhotoPro.Tests
             cap.usToneCurveEditorStringColor = 0;                                                // no presets at all: none
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassData(cl, st, cap);
             Assert.Equal(enTornCurveEditorPreset.NONE, cl.eToneCurveEditorStringColor);
+        });
+
+        [Fact]
+        public void PaletteHPCorrectionLevels_AreStoredAndMarkedOnlyWhenChanged() => InHost(() =>
+        {
+            var cap = new ClassDllCapabilityData();
+            cap.srColorHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
+            cap.srMonochromeHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
+            var cl = new ClassAdjustmentParameters { srColorHPCorrectionLevel = R(5, 10), srMonochromeHPCorrectionLevel = R(5, 10) };
+            var st = new StructAdjustmentParametersFloat { srColorHPCorrectionLevel = 0.5f, srMonochromeHPCorrectionLevel = 0.5f };
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));     // unchanged: not marked
+            Assert.False(Present(cl, EAdjustmentParameters.E_FID_srMonochromeHPCorrectionLevel));
+
+            st.srColorHPCorrectionLevel = 0.8f; st.srMonochromeHPCorrectionLevel = 0.3f;
+            SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
+            Assert.Equal(8, cl.srColorHPCorrectionLevel.slNum); Assert.Equal(3, cl.srMonochromeHPCorrectionLevel.slNum);
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));
+            Assert.True(Present(cl, EAdjustmentParameters.E_FID_srMonochromeHPCorrectionLevel));
         });
 
         [Fact]
