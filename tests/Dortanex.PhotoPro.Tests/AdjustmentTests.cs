@@ -177,7 +177,8 @@ namespace Dortanex.PhotoPro.Tests
             cap.srColorHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
             cap.srMonochromeHPCorrectionLevelStep = new ClassDllCapabilityData.SRATIONAL { slNum = 1, slDen = 10 };
             var cl = new ClassAdjustmentParameters { srColorHPCorrectionLevel = R(5, 10), srMonochromeHPCorrectionLevel = R(5, 10) };
-            var st = new StructAdjustmentParametersFloat { srColorHPCorrectionLevel = 0.5f, srMonochromeHPCorrectionLevel = 0.5f };
+            var st = new StructAdjustmentParametersFloat();
+            SetAdjustmentParametersUI.AdjustmentParametersStrucClassDataTotFloatData(cl, ref st);     // the panel starts from the stored levels
             SetAdjustmentParametersUI.AdjustmentParametersStructFloatDataToClassDataOfPalette(cl, st, cap);
             Assert.False(Present(cl, EAdjustmentParameters.E_FID_srColorHPCorrectionLevel));     // unchanged: not marked
             Assert.False(Present(cl, EAdjustmentParameters.E_FID_srMonochromeHPCorrectionLevel));

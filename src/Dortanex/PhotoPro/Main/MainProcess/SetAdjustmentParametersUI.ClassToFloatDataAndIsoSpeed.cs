@@ -146,6 +146,8 @@ namespace Dortanex.PhotoPro.Main.MainProcess
             {
                 stAdjustment.bMonochromeHPCorrectionSwitch = 0.0f;
             }
+            stAdjustment.srColorHPCorrectionLevel = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srColorHPCorrectionLevel);
+            stAdjustment.srMonochromeHPCorrectionLevel = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srMonochromeHPCorrectionLevel);
             stAdjustment.eBinningSetting = (int)clAdjustment.eBinningSetting;
 
             stAdjustment.srResidualColor = AdjustmentParametersItemChange.SRATIONALtoFLOAT(clAdjustment.srResidualColor);
